@@ -1,0 +1,11 @@
+namespace Toolkit.Resources
+{
+	public class Marker
+	{
+		public Marker()
+		{
+		}
+
+		public static Marker AssemblyMarker = new Marker();
+	}
+}

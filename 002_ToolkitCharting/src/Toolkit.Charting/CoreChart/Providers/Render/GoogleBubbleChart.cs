@@ -1,0 +1,77 @@
+namespace Toolkit.Charting.Providers.Render {
+    using System.Collections.Generic;
+    using Toolkit.Charting.Rendering;
+    using Toolkit.Charting.Services;
+    using Toolkit.Web;
+    using Toolkit.Charting;
+    using Toolkit.Assemblies;
+    using Toolkit.Data;
+    using Toolkit.Globalization;
+
+	/// <summary>
+	/// Google chart provider for <see cref="ChartType.BUBBLE"/> charts
+	/// </summary>
+	public class GoogleBubbleChart :AChartGoogleRenderProvider, IChartRenderProvider {
+		
+		#region | Fields |
+		private static string OPTION_ANIMATION_DURATION = "animation.duration";
+		private static string OPTION_ANIMATION_EASING = "animation.easing";
+		private static string OPTION_AXIS_TITLE_POSITION = "axisTitlesPosition";
+		private static string OPTION_BACKGROUNDCOLOR = "backgroundColor";
+		private static string OPTION_BUBBLE = "bubble";
+		private static string OPTION_CHARTAREA = "chartArea";
+		private static string OPTION_COLOR = "colors";
+		private static string OPTION_COLORAXIS = "colorAxis";
+		private static string OPTION_ENABLE_INTERACTIVITY = "enableInteractivity";
+		private static string OPTION_FONTSIZE = "fontSize";
+		private static string OPTION_FONTNAME = "fontName";
+		private static string OPTION_HAXIS = "hAxis";
+		private static string OPTION_HEIGHT = "height";
+		private static string OPTION_LEGEND = "legend";
+		private static string OPTION_SERIES = "series";
+		private static string OPTION_SIZEAXIS = "sizeAxis";
+		private static string OPTION_SORTBUBBLEBYSIZE = "sortBubblesBySize";
+		private static string OPTION_THEME = "theme";
+		private static string OPTION_TITLE = "title";
+		private static string OPTION_TITLE_POSITION = "titlePosition";
+		private static string OPTION_TITLE_TEXTSTYLE = "titleTextStyle";
+		private static string OPTION_TOOLTIP = "tooltip";
+		private static string OPTION_VAXIS = "vAxis";
+		private static string OPTION_WIDTH = "width";
+		#endregion Fields
+
+		#region | Methods |
+		/// <summary>
+		/// Get options for this render
+		/// </summary>
+		public override System.Collections.Generic.IList<Toolkit.Core.CodeGen.Option> GetAvailableOptions() {
+			var res = base.GetAvailableOptions();
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_ANIMATION_DURATION));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_ANIMATION_EASING));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_AXIS_TITLE_POSITION));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_BACKGROUNDCOLOR));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_BUBBLE));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_CHARTAREA));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_COLOR));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_COLORAXIS));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_ENABLE_INTERACTIVITY));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_FONTSIZE));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_FONTNAME));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_HAXIS));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_HEIGHT));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_LEGEND));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_SERIES));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_SIZEAXIS));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_SORTBUBBLEBYSIZE));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_THEME));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_TITLE));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_TITLE_POSITION));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_TITLE_TEXTSTYLE));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_TOOLTIP));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_VAXIS));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_WIDTH));
+			return res;
+		}
+		#endregion Methods
+	}
+}

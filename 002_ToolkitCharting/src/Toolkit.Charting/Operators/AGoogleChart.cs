@@ -1,0 +1,155 @@
+using System;
+using Toolkit.Core.CodeGen;
+using System.Collections.Generic;
+using Toolkit.Core.Extensions;
+using Toolkit.DAL.Sets;
+using System.Linq;
+using Toolkit.Resources;
+using System.Web.UI.WebControls;
+using Table = Toolkit.DAL.Sets.Table;
+using TableRow = Toolkit.DAL.Sets.TableRow;
+
+namespace Toolkit.Charting.Operators
+{
+    public abstract class AGoogleChart : AChart
+    {
+        #region Properties
+
+        protected virtual string Package
+        {
+            get
+            {
+                return "corechart";
+            }
+        }
+
+        protected virtual string Type
+        {
+            get
+            {
+                return GetType().Name.Substring( "Google".Length );
+            }
+        }
+
+        #endregion
+
+        #region Computation
+
+        public override object GenerateChart( object data )
+        {
+            return GenerateGoogleChart( data,
+                                       Options.Values.ToList(),
+                                       0,
+                                       0,
+                                       Context );
+        }
+
+        public override void ParseWidthAndHeight( System.Xml.Linq.XElement elm )
+        {
+            System.Xml.Linq.XElement width = elm.GetOptionalChild( XML_NS, XML_ELM_WIDTH );
+            if ( width != null )
+            {
+                Width = Unit.Pixel( width.Value.ParseRequiredValue_Int() );
+            }
+
+            System.Xml.Linq.XElement height = elm.GetOptionalChild( XML_NS, XML_ELM_HEIGHT );
+            if ( height != null )
+            {
+                Height = Unit.Pixel( height.Value.ParseRequiredValue_Int() );
+            }
+        }
+
+        public object GenerateGoogleChart( object data, IEnumerable< Option > options, int width, int height, Context context )
+        {
+            if ( data is Table )
+            {
+                string googleType = "google";
+                string googleTarget = googleType + "_chart";
+                string googleGraph = "<div id=\"" + googleTarget + "\"" + "style=\"width:" + width + "px; height:" + height + "px;\"></div>";
+
+                string type = Type;
+                string package = Package;
+                string gOptions = options.UnparseToString( "{", "}", ", ", o => o.Name + ":" + ( o.Value.StartsWith( "{" ) ? o.Value : "'" + o.Value + "'" ) );
+                string gData = __ConvertTableToGoogleDataString( data as Table );
+
+                string NL = Environment.NewLine;
+                string code =
+                    "google.load('visualization', '1', {packages:['" + package + "']});" + NL +
+                    "google.setOnLoadCallback(drawChart);" + NL +
+                    "function drawChart() {" + NL +
+                    "   var options = " + gOptions + ";" + NL +
+                    "   var data = new google.visualization.arrayToDataTable(" + gData + ");" + NL +
+                    "   var chart = new google.visualization." + type + "(document.getElementById('" + googleTarget + "'));" + NL +
+                    "   chart.draw(data, options);" + NL +
+                    "}" + NL;
+
+                WebResource graph = new WebResource();
+                graph.Type = ResourceType.Script;
+                graph.Source = SourceType.Http;
+                graph.Value = "https://www.google.com/jsapi";
+
+                WebResource code_resource = new WebResource();
+                code_resource.Type = ResourceType.Script;
+                code_resource.Source = SourceType.Inline;
+                code_resource.Value = code;
+
+                return new WebFragment()
+                {
+                    MimeType = "text/html",
+                    Value = googleGraph,
+                    Resources =
+                            {
+                                graph,
+                                code_resource
+                            }
+                };
+            }
+
+            throw new Exception(
+                string.Format("{0} {1} requires a value of type {2} as its input data", Config.DEFAULT_ERROR_MSG_PREFIX,
+                              GetType().FullName, typeof(Table).ToString()));
+        }
+
+        protected string __ConvertTableToGoogleDataString( Table table )
+        {
+            string data = "[";
+
+            //Add Header
+            data += table.Header.UnparseToString( "[", "],", ", ",
+                                       col => "'" + col.Label + "'" );
+            for ( int i = 0; i < table.Rows.Count; i++ )
+            {
+                TableRow row = table.Rows[i];
+                string rowString = "[";
+                for ( int j = 0; j < row.Count; ++j )
+                {
+                    object element = row[j];
+
+                    string elementText = element.ToString();
+
+                    //Poor man's reconstruction
+                    rowString += elementText;
+                    
+                    //Add object seperator
+                    if ( j + 1 < row.Count )
+                    {
+                        rowString += ", ";
+                    }
+                }
+                rowString += "]";
+
+                //Add row seperator
+                if ( i + 1 < table.Rows.Count )
+                {
+                    rowString += ", ";
+                }
+                data += rowString;
+            }
+
+            data += "]";
+            return data;
+        }
+
+        #endregion
+    }
+}
