@@ -1,4 +1,4 @@
-namespace Toolkit.Charting
+namespace Toolkit.Charting.Operators
 {
   using Toolkit.Core.CodeGen;
 
