@@ -1,4 +1,6 @@
 using System;
+using System.Web;
+using System.Web.UI;
 using System.Xml.Linq;
 
 namespace Toolkit.Resources
@@ -177,6 +179,39 @@ namespace Toolkit.Resources
             elm.Add(new XAttribute(XML_ATT_VALUE, v));
 
             return elm;
+        }
+
+        /// <summary>
+        /// Returns the HTML tag of this script or style: a link to its URL (file or, through the current
+        /// page, embedded) or its inline content.
+        /// </summary>
+        public string GenerateHTML()
+        {
+            var url = Value;
+            var media = string.IsNullOrEmpty(Media) ? string.Empty : " media=\"" + HttpUtility.HtmlAttributeEncode(Media) + "\"";
+
+            if (Source == SourceType.EMBEDDED)
+            {
+                url = ((Page)HttpContext.Current.Handler).GetWebUrl(Type, Value);
+            }
+
+            switch (Type)
+            {
+                case ResourceType.SCRIPT:
+                    var scriptType = string.IsNullOrEmpty(MimeType) ? "text/javascript" : MimeType;
+                    return Source == SourceType.INLINE
+                        ? "<script type=\"" + scriptType + "\">" + Value + "</script>"
+                        : "<script type=\"" + scriptType + "\" src=\"" + HttpUtility.HtmlAttributeEncode(url) + "\"></script>";
+
+                case ResourceType.STYLE:
+                    var styleType = string.IsNullOrEmpty(MimeType) ? "text/css" : MimeType;
+                    return Source == SourceType.INLINE
+                        ? "<style type=\"" + styleType + "\"" + media + ">" + Value + "</style>"
+                        : "<link rel=\"stylesheet\" type=\"" + styleType + "\" href=\"" + HttpUtility.HtmlAttributeEncode(url) + "\"" + media + " />";
+
+                default:
+                    throw new Exception(string.Format("{0} resource type '{1}' has no HTML form", Config.DEFAULT_ERROR_MSG_PREFIX, Type));
+            }
         }
 
         public static WebResource ScriptInline(string value)

@@ -3,7 +3,6 @@ using Toolkit.Core.CodeGen;
 using System.Text;
 using Toolkit.Core.Extensions;
 using Toolkit.Resources;
-using Toolkit.Web.Extensions;
 using System.Web.UI.WebControls;
 
 namespace Toolkit.Charting.Engines

@@ -7,7 +7,6 @@ namespace Toolkit.Charting.Providers
   using Toolkit.Data;
   using Toolkit.Drawing.SVG.DOM;
   using Toolkit.Charting.Model;
-  using Toolkit.Drawing.Colors;
   using Toolkit.Resources;
   using Toolkit.Core.CodeGen;
   using Toolkit.Scripting.DataScript.Engines;

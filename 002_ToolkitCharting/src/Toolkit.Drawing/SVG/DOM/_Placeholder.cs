@@ -1,0 +1,3 @@
+namespace Toolkit.Drawing.SVG.DOM
+{
+}
