@@ -7,7 +7,6 @@ using Toolkit.Core.Extensions ;
 using Toolkit.Runtime.Values ;
 using Toolkit.Runtime.Engines ;
 using Toolkit.Data.Sources ;
-using Toolkit.Data.Sources.Config ;
 using Toolkit.Core.CodeGen;
 using Toolkit.Runtime.Types;
 
