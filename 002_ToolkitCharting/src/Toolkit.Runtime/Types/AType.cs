@@ -17,26 +17,36 @@ namespace Toolkit.Runtime.Types
 
     public class TUndef : AType
     {
-        public TUndef() : base("undef") { }
+        public TUndef() : base("undef")
+        {
+        }
     }
 
     public class TString : AType
     {
-        public TString() : base("string") { }
+        public TString() : base("string")
+        {
+        }
     }
 
     public class TInt : AType
     {
-        public TInt() : base("int") { }
+        public TInt() : base("int")
+        {
+        }
     }
 
     public class TFloat : AType
     {
-        public TFloat() : base("float") { }
+        public TFloat() : base("float")
+        {
+        }
     }
 
     public class TDate : AType
     {
-        public TDate() : base("date") { }
+        public TDate() : base("date")
+        {
+        }
     }
 }
