@@ -187,7 +187,7 @@
     <xsl:param name="property"/>
     <xsl:param name="colour"/>
     <xsl:param name="opacity"/>
-    <xsl:param name="default" select="'black'"/>
+    <xsl:param name="default" select="'Black'"/>
     <xsl:variable name="value">
       <xsl:choose>
         <xsl:when test="$colour"><xsl:value-of select="$colour"/></xsl:when>
