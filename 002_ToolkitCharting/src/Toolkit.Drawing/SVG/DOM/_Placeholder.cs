@@ -1,3 +1,0 @@
-namespace Toolkit.Drawing.SVG.DOM
-{
-}
