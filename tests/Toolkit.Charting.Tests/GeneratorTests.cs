@@ -27,14 +27,15 @@ namespace Toolkit.Charting.Tests
         [Fact]
         public void GeneratesHtmlInAContainer()
         {
-            string frag = Generator.GenerateHTML(EXAMPLE, new RenderOptions() { Width = 500, Height = 300 }, new Context());
+            string frag = Generator.GenerateHTML(EXAMPLE, new RenderOptions() { Width = 500, Height = 300 }, new Context(), "Fruit, week 49");
             Assert.StartsWith("<div style=\"width:500px;height:300px;\"><svg", frag);
+            Assert.Contains(">Fruit, week 49</text>", frag);
             Assert.EndsWith("</svg></div>", frag);
 
-            string none = Generator.GenerateHTML(EXAMPLE, new RenderOptions() { HtmlContainer = RenderOptions.HTML_CONTAINER_NONE }, new Context());
+            string none = Generator.GenerateHTMLFromUrl(EXAMPLE, new RenderOptions() { HtmlContainer = RenderOptions.HTML_CONTAINER_NONE }, new Context());
             Assert.StartsWith("<svg", none);
 
-            Assert.ThrowsAny<IOException>(() => Generator.GenerateHTML(Path.Combine(Path.GetTempPath(), "missing-chart.xml"), new RenderOptions(), new Context()));
+            Assert.ThrowsAny<IOException>(() => Generator.GenerateHTMLFromUrl(Path.Combine(Path.GetTempPath(), "missing-chart.xml"), new RenderOptions(), new Context()));
         }
 
         [Fact]

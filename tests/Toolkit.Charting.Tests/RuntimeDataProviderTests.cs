@@ -15,14 +15,6 @@ using Xunit;
 namespace Toolkit.Charting.Tests
 {
     // No render provider is in the build yet; the definitions name this one.
-    public class NoRenderProvider : AChartRenderProvider
-    {
-        public override WebFragment Generate(Chart chart, object data, RenderOptions render, Context context)
-        {
-            return null;
-        }
-    }
-
     public class RuntimeDataProviderTests : IDisposable
     {
         private const string VALUES_NS = "http://www.vendor.example/toolkit/runtime/values";
@@ -52,7 +44,7 @@ namespace Toolkit.Charting.Tests
             string path = Write("chart.xml",
                 "<chart xmlns='http://www.vendor.example/toolkit/charting'>" +
                 $"  <provider-data class='Toolkit.Charting.Providers.Data.{providerClass}'>{providerXml}</provider-data>" +
-                $"  <provider-render class='{typeof(NoRenderProvider).FullName}'/>" +
+                "  <provider-render class='Toolkit.Charting.Providers.Render.BarChart'/>" +
                 "</chart>");
             return Parsing.Parse(path, new Context()).DataProvider;
         }
