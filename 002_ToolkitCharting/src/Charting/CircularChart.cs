@@ -301,7 +301,7 @@ namespace Toolkit.Charting.Providers.Render {
             float LegendsStrokeFillOpacity = (float)SectorStrokeFillOpacityString.ParseOptionalValue_Double(DEFAULT_OPTION_SECTOR_STROKE_FILL_OPACITY, context.Lang.Culture);
        
             string SectorFillOpacityString = options.GetOptionalValue(OPTION_SECTOR_FILL_OPACITY, string.Empty);
-            float LegendsFillOpacity = (float)SectorFillOpacityString.ParseOptionalValue_Double(DEFAULT_OPTION_SECTOR_STROKE_FILL_OPACITY, context.Lang.Culture);
+            float LegendsFillOpacity = (float)SectorFillOpacityString.ParseOptionalValue_Double(DEFAULT_OPTION_SECTOR_FILL_OPACITY, context.Lang.Culture);
             
             SvgGroup LabelsGroup= new SvgGroup();
             float MaxWidth=0f;

@@ -6,8 +6,6 @@ using Toolkit.Core;
 using Toolkit.Core.CodeGen;
 using Toolkit.Core.DataTypes;
 using Toolkit.Core.Extensions;
-using Toolkit.Core.IO;
-using Toolkit.Drawing.SVG.Builder;
 using Toolkit.Drawing.SVG.DOM;
 using Toolkit.Charting.Model;
 using Toolkit.Drawing.SVG.DOM.Basic_Shapes;
@@ -15,7 +13,6 @@ using Toolkit.Drawing.SVG.DOM.DataTypes;
 using Toolkit.Drawing.SVG.DOM.Document_Structure;
 using Toolkit.Drawing.SVG.DOM.Pathing;
 using Toolkit.Drawing.SVG.DOM.Text;
-using Toolkit.Drawing.SVG.DOM.Transformations;
 using System.Data;
 using Toolkit.Charting.Engines;
 
@@ -489,7 +486,7 @@ namespace Toolkit.Charting.Providers.Render
                     SvgText aux = gAxis.Children[y] as SvgText;
                     if (VList[x] > Convert.ToDouble(aux.Text))
                     {
-                        Init_Y = (float)aux.Y - (dFont_Size / 2f) - (float)(VList[x] * diffGauge / Convert.ToDouble((gAxis.Children[y - 1] as SvgText).Text));
+                        Init_Y = (float)aux.Y - (dFont_Size / 2f) - (float)((VList[x] - Convert.ToDouble(aux.Text)) * diffGauge / (Convert.ToDouble((gAxis.Children[y - 1] as SvgText).Text) - Convert.ToDouble(aux.Text)));
                         break;
                     }
                 }

@@ -159,7 +159,7 @@ namespace Toolkit.Charting.Providers.Render
                     if (at.ColumnName.Equals(LabelColumnName)) continue;
                     
                     System.Drawing.Color c = (System.Drawing.Color)ColourConvert.ConvertFrom(
-                        options.GetOptionalValue(OPTION_BAR_FILL+s,
+                        options.GetOptionalValue(OPTION_BAR_FILL+s++,
                         "#" + Color.FromArgb(rnd.Next(0, 255), rnd.Next(0, 255), rnd.Next(0, 255)).Name));
 
                     RowsColors.Add(new SvgColourServer(c));//colors of bars
@@ -280,7 +280,7 @@ namespace Toolkit.Charting.Providers.Render
                     FontSize = Size,
                     Text = Title,
                     X = Position == "center" ? holder.Width / 2 : Position == "left" ? 0 : holder.Width,
-                    TextAnchor = Position == "center" ? SvgTextAnchor.middle : Position == "left" ? SvgTextAnchor.start : SvgTextAnchor.end,
+                    TextAnchor = Position == "center" ? SvgTextAnchor.Middle : Position == "left" ? SvgTextAnchor.Start : SvgTextAnchor.End,
                     Y = holder.Y + holder.Height / 2,
                     Fill = Fill,
                     FontFamily = TitleFont
@@ -330,7 +330,7 @@ namespace Toolkit.Charting.Providers.Render
                 SvgText text = new SvgText()
                 {
                     Text = (YLine * Scale).ToString(),
-                    TextAnchor = SvgTextAnchor.end,
+                    TextAnchor = SvgTextAnchor.End,
                     FontSize = YFontSize,
                     FontFamily = YFont,
                     Fill = YFill,
@@ -454,9 +454,10 @@ namespace Toolkit.Charting.Providers.Render
                         #endregion                                        
                     }
                     g2[j].Children.Add(rect);
+                    XAxis -= (float)height;
                 }
                 //Column Label                
-                Draw_LabelAxisX(gBar1, options, RowsLabels[i], position + ColumnWidth / 2, XAxis);
+                Draw_LabelAxisX(gBar1, options, RowsLabels[i], position + ColumnWidth / 2, XAxisPosets - 1);
                 position += ColumnWidth;
             }
             foreach (SvgGroup i in g2)
@@ -481,7 +482,7 @@ namespace Toolkit.Charting.Providers.Render
                 Text = text,
                 Y = y + FontSize,
                 X = x,
-                TextAnchor = SvgTextAnchor.middle
+                TextAnchor = SvgTextAnchor.Middle
             };
             g.Children.Add(ColLabel);
         }

@@ -130,7 +130,7 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     if (!dc.ColumnName.Equals(usedAxisColumnName))
                     {
-                        System.Drawing.Color color = (System.Drawing.Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LINE_FILL + curCol, "#" + System.Drawing.Color.FromArgb(rnd.Next(0, 255), rnd.Next(0, 255), rnd.Next(0, 255)).Name));
+                        System.Drawing.Color color = (System.Drawing.Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LINE_FILL + CList.Count, "#" + System.Drawing.Color.FromArgb(rnd.Next(0, 255), rnd.Next(0, 255), rnd.Next(0, 255)).Name));
                         CList.Add(new SvgColourServer(color));
                     }
                     curCol++;
@@ -481,7 +481,7 @@ namespace Toolkit.Charting.Providers.Render
                         SvgText valor = AxisY.Children[k] as SvgText;
                         if (VList[i][j] > Convert.ToDouble(valor.Text))
                         {
-                            curYAxis = (float)valor.Y - usedLabelAxisFontSize / 2 - ((float)(VList[i][j] * PointsPerValue / Convert.ToDouble((AxisY.Children[k - 1] as SvgText).Text)));
+                            curYAxis = (float)valor.Y - usedLabelAxisFontSize / 2 - ((float)((VList[i][j] - Convert.ToDouble(valor.Text)) * PointsPerValue / (Convert.ToDouble((AxisY.Children[k - 1] as SvgText).Text) - Convert.ToDouble(valor.Text))));
                             break;
                         }
                     }

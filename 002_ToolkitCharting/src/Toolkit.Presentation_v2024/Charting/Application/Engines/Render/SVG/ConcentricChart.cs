@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Collections.Generic;
 
 using Toolkit.Core;
-using Toolkit.Core.XML;
 using Toolkit.Core.Extensions;
 using Toolkit.Core.CodeGen;
 using Toolkit.Core.DataTypes;
@@ -15,7 +14,6 @@ using Toolkit.Drawing.SVG.DOM.DataTypes;
 using Toolkit.Drawing.SVG.DOM.Document_Structure;
 using Toolkit.Drawing.SVG.DOM.Paths;
 using Toolkit.Drawing.SVG.DOM.Pathing;
-using Toolkit.Drawing.SVG.DOM.Pathing.Patterns;
 using Toolkit.Drawing.SVG.DOM.Text;
 using Toolkit.Charting;
 using Toolkit.Charting.Model;
@@ -176,7 +174,7 @@ namespace Toolkit.Charting.Providers.Render {
                 }
                 List<string> labels_x_list = new List<string>();
                 List<string> labels_y_list = new List<string>();
-                List<double>[] Info = new List<double>[dt.Columns.Count - 1];
+                List<double>[] Info = new List<double>[dt.Rows.Count];
                 int k = 0;
                 foreach (DataRow r in dt.Rows) {
                     string labelx = r[dt.Columns[0].ColumnName].ToString().Replace("\"", "");
@@ -264,10 +262,10 @@ namespace Toolkit.Charting.Providers.Render {
             //calculos
             int paneldegree = 360;
             float cx = eradio + (holderC.Width*0.05f);
-            float cy = holderC.Height / 2;
+            float cy = holderC.Y + holderC.Height / 2;
             float pie = (float)0.017453292;
 
-            for (int k = 1; k < LabelList.Count; k++)
+            for (int k = 1; k <= ColumnLabel.Count; k++)
             {
                 double Summa = 0;
                 float w = 0;
@@ -275,9 +273,9 @@ namespace Toolkit.Charting.Providers.Render {
 
 
                 
-                for (int i = 0; i < ValueList[k].Count; i++)
+                for (int i = 0; i < ValueList.Length; i++)
                 {
-                    Summa += ValueList[k][i];
+                    Summa += ValueList[i][k - 1];
                 }
 
                 ////PATHS
@@ -288,13 +286,13 @@ namespace Toolkit.Charting.Providers.Render {
 
                 Draw_CircularLabel(doc, defs, "path" + k, xPath, xxPath, yPath, yyPath, eradio, ColumnLabel[k - 1], LL_FontSize, LL_Font, LL_Fill);
 
-                for (int i = 0; i < ValueList[k].Count; i++)
+                for (int i = 0; i < ValueList.Length; i++)
                 {
                     if (k == 1) //Pintar Legends
                     {
                         Draw_Legend(doc, LabelList[i], LL_FontSize, LL_Fill, LL_Font, (holderL.X), (holderL.Y + (i * (LL_FontSize * 2))), S_Stroke_Fill, S_Stroke_Opacity, S_Stroke_Width, Colour[i], S_Fill_Opacity);
                     }
-                    w2 += (float)((paneldegree * ValueList[i][k]) / Summa);
+                    w2 += (float)((paneldegree * ValueList[i][k - 1]) / Summa);
                     float x1 = (float)(cx + (eradio * Math.Cos(-w * pie)));
                     float x2 = (float)(cx + (eradio * Math.Cos(-w2 * pie)));
                     float y1 = (float)(cy + (eradio * Math.Sin(-w * pie)));
@@ -305,13 +303,13 @@ namespace Toolkit.Charting.Providers.Render {
                     float yy2 = (float)(cy + (intradio * Math.Sin(-w2 * pie)));
                     Draw_Sector(doc, x1, x2, y1, y2, xx1, xx2, yy1, yy2, eradio, intradio, (w2 - w > 180 ? SvgArcSize.Large : SvgArcSize.Small), S_Stroke_Fill, S_Stroke_Width, S_Stroke_Opacity, Colour[i], S_Fill_Opacity);
                     //Labels
-                    if (ValueList[i][k] > 0)
+                    if (ValueList[i][k - 1] > 0)
                     {
                         float ang = (w + w2) / 2;
                         double rad = (intradio + ((eradio - intradio) / 2));
                         float x = (float)(cx + (rad * Math.Cos(-ang * pie)));
                         float y = (float)(cy + (rad * Math.Sin(-ang * pie)));
-                        Draw_LabelValue(doc, (ValueList[i][k].ToString()), LV_FontSize, LV_Fill, LV_Font, x, y);
+                        Draw_LabelValue(doc, (ValueList[i][k - 1].ToString()), LV_FontSize, LV_Fill, LV_Font, x, y);
                     }
                     w = w2;
                 }

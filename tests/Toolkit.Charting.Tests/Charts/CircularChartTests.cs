@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Toolkit.Charting.Engines;
+using Toolkit.Charting.Model;
+using Toolkit.Charting.Providers.Data;
+using Toolkit.Core.CodeGen;
+using Toolkit.Runtime.Values;
+using Xunit;
+
+namespace Toolkit.Charting.Tests
+{
+    public class CircularChartTests
+    {
+        private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "circular-chart.xml");
+
+        [Fact]
+        public void DrawsOneSectorPerRowAroundTheCircle()
+        {
+            XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
+            Func<string, XElement> byId = id => svg.Descendants().Single(e => (string)e.Attribute("id") == id);
+            int[] rows = { 0, 1, 2, 3, 4 };
+
+            Assert.Equal("Browser share", byId("Title").Value);
+            Assert.Equal(new[] { "Chrome: 55.5", "Safari: 20", "Edge: 12", "Firefox: 7.5", "Other: 5" }, rows.Select(i => (string)byId("a." + i + ".graph").Attribute("title")));
+            Assert.Equal(new[] { "Chrome", "Safari", "Edge", "Firefox", "Other" }, rows.Select(i => byId("a." + i + ".text-legend").Value));
+            Assert.All(rows, i =>
+            {
+                Assert.Equal((string)byId("a." + i + ".graph").Attribute("fill"), (string)byId("a." + i + ".mark-legend").Attribute("fill"));
+                Assert.Equal((string)byId("a." + i + ".graph").Attribute("fill-opacity"), (string)byId("a." + i + ".mark-legend").Attribute("fill-opacity"));
+            });
+
+            // "M cx cy L x y A r r 0 large sweep x y …": each sector's arc ends where the next one starts, the last where the first starts
+            string[][] d = rows.Select(i => byId("a." + i + ".graph").Attribute("d").Value.Split(' ')).ToArray();
+            Func<string[], string> start = p => p[4] + " " + p[5];
+            Func<string[], string> end = p => p[Array.IndexOf(p, "A") + 6] + " " + p[Array.IndexOf(p, "A") + 7];
+            Assert.Equal(rows.Select(i => start(d[(i + 1) % 5])), rows.Select(i => end(d[i])));
+            Assert.Equal("1", d[0][Array.IndexOf(d[0], "A") + 4]);
+        }
+
+        [Fact]
+        public void RejectsDataOtherThanATable()
+        {
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            chart.DataProvider = new InstanceValueProvider(new VTable());
+
+            Exception e = Assert.Throws<Exception>(() => Generator.Generate(chart, new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
+            Assert.Contains("requires a valid table value", e.Message);
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Toolkit.Charting.Engines;
+using Toolkit.Charting.Model;
+using Toolkit.Charting.Providers.Data;
+using Toolkit.Core.CodeGen;
+using Toolkit.Runtime.Values;
+using Xunit;
+
+namespace Toolkit.Charting.Tests
+{
+    public class CompositeBarChartTests
+    {
+        private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "composite-bar-chart.xml");
+
+        [Fact]
+        public void StacksOneSegmentPerSeriesInEachBar()
+        {
+            XNamespace SVG = GeneratorTests.SVG;
+            XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
+            Func<string, XElement> byId = id => svg.Descendants().Single(e => (string)e.Attribute("id") == id);
+
+            Assert.Equal(new[] { "North", "South", "West" }, new[] { 0, 1, 2 }.Select(s => byId("a." + s + ".text-legend").Value));
+            Assert.Equal(new[] { "0", "180", "360", "540", "720", "900" }, svg.Descendants(SVG + "text").Where(t => (string)t.Attribute("text-anchor") == "end").Select(t => t.Value));
+
+            XElement bars = byId("Bars");
+            Assert.Equal(new[] { "Q1", "Q2", "Q3", "Q4" }, bars.Elements(SVG + "text").Select(t => t.Value));
+
+            string[][] values = { new[] { "300", "350", "250", "400" }, new[] { "250", "300", "350", "200" }, new[] { "200", "150", "300", "250" } };
+            string[] fills = { "#e4572e", "#29335c", "#4caf50" };
+            XElement[][] segments = new[] { 0, 1, 2 }.Select(s => byId("a." + s + ".graph").Elements(SVG + "rect").ToArray()).ToArray();
+            for (int s = 0; s < 3; s++)
+            {
+                Assert.Equal(values[s], segments[s].Select(r => (string)r.Attribute("title")));
+                Assert.All(segments[s], r => Assert.Equal(fills[s], (string)r.Attribute("fill")));
+                Assert.Equal(fills[s], (string)byId("a." + s + ".mark-legend").Attribute("fill"));
+            }
+
+            // each segment sits on the one below it
+            for (int row = 0; row < 4; row++)
+            {
+                for (int s = 1; s < 3; s++)
+                {
+                    Assert.Equal((double)segments[s - 1][row].Attribute("y"), (double)segments[s][row].Attribute("y") + (double)segments[s][row].Attribute("height"), 0.01);
+                }
+            }
+        }
+
+        [Fact]
+        public void RejectsDataOtherThanATable()
+        {
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            chart.DataProvider = new InstanceValueProvider(new VTable());
+
+            Exception e = Assert.Throws<Exception>(() => Generator.Generate(chart, new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
+            Assert.Contains("requires a valid table value", e.Message);
+        }
+    }
+}

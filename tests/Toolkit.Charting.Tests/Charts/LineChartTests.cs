@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Toolkit.Charting.Engines;
+using Toolkit.Charting.Model;
+using Toolkit.Charting.Providers;
+using Toolkit.Core.CodeGen;
+using Toolkit.Runtime.Values;
+using Xunit;
+
+namespace Toolkit.Charting.Tests
+{
+    public class LineChartTests
+    {
+        private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "line-chart.xml");
+
+        [Fact]
+        public void DrawsOneLinePerSeriesThroughItsValues()
+        {
+            XNamespace SVG = GeneratorTests.SVG;
+            XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
+            Func<string, XElement> group = id => svg.Descendants(SVG + "g").Single(g => (string)g.Attribute("id") == id);
+
+            Assert.Equal(new[] { "Jan", "Feb", "Mar", "Apr", "May" }, group("Axis_X").Elements().Select(t => t.Value));
+            Assert.Equal(new[] { "North", "South", "West" }, new[] { 0, 1, 2 }.Select(s => svg.Descendants().Single(e => (string)e.Attribute("id") == "a." + s + ".text-legend").Value));
+
+            // guides run from 40 (first) to 10 (last)
+            double[] guides = group("Guides").Elements().Select(l => (double)l.Attribute("y1")).ToArray();
+            string[][] values = { new[] { "12", "25", "31", "28", "36" }, new[] { "20", "18", "27", "33", "30" }, new[] { "15", "22", "24", "19", "26" } };
+            string[] fills = { "#e4572e", "#29335c", "#4caf50" };
+            for (int s = 0; s < 3; s++)
+            {
+                XElement series = group("a." + s + ".graph");
+                XElement[] points = series.Elements(SVG + "circle").ToArray();
+                Assert.Equal(values[s], points.Select(p => (string)p.Attribute("title")));
+                Assert.Equal(4, series.Elements(SVG + "line").Count());
+                Assert.All(points, p =>
+                {
+                    Assert.Equal(fills[s], (string)p.Attribute("fill"));
+                    Assert.Equal(guides[10] - ((double)p.Attribute("title") - 10) * (guides[10] - guides[0]) / 30, (double)p.Attribute("cy"), 0.01);
+                });
+            }
+        }
+
+        [Fact]
+        public void GivesNoDocumentForDataOtherThanATable()
+        {
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            Assert.Null(((AChartSVGRenderProvider)chart.RenderProvider).GenerateSVGChart(chart, new VTable(), new RenderOptions(), new Context()));
+        }
+    }
+}
