@@ -52,7 +52,7 @@ namespace Toolkit.Charting.Providers.Render
         private static double DEFAULT_OPTION_GUIDES_MAXIMUM_STROKE_WIDTH = 1.0;
         private static double DEFAULT_OPTION_GUIDES_MAXIMUM_STROKE_OPACITY = 1.0;
 
-        private static string DEFAULT_OPTION_GUIDES_STROKE_FILL = "LigthGray";
+        private static string DEFAULT_OPTION_GUIDES_STROKE_FILL = "LightGray";
         private static double DEFAULT_OPTION_GUIDES_STROKE_WIDTH = 0.5;
         private static double DEFAULT_OPTION_GUIDES_STROKE_OPACITY = 0.4;
         private static string DEFAULT_OPTION_GUIDES_SPACES = "0%";
@@ -514,7 +514,7 @@ namespace Toolkit.Charting.Providers.Render
                     // Label values 
                     if (_visible)
                     {
-                        Draw_ValueLabels(g, value.ToString(), x, y, _Size, _Color, _font);
+                        Draw_ValueLabels(g, ValuesList[i][j].ToString(), x, y, _Size, _Color, _font);
                     }
 
                     path.PathData.Add(new SvgLineSegment(new PointF(x2, y2), new PointF(x, y)));

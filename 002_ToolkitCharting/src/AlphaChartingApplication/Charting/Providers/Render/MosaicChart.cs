@@ -14,9 +14,6 @@ using Toolkit.Core.Extensions;
 using Toolkit.Charting.Engines;
 using Toolkit.Drawing.SVG.DOM.Pathing;
 
-using Toolkit.Charting.Providers.Render.PieChart;
-using Toolkit.Charting.Settings;
-using Toolkit.Charting.Providers.Render.Barchart;
 
 using SVG = Toolkit.Drawing.SVG;
 
@@ -281,10 +278,10 @@ namespace Toolkit.Charting.Providers.Render
                 titleText.Text = title;
                 //Calculate the X position
                 titleText.X = titlePos == "center" ? holder.Width / 2 : titlePos == "left" ? 0 : holder.Width;
-                titleText.TextAnchor = titlePos == "center" ? SVG.DOM.Text.SvgTextAnchor.middle
+                titleText.TextAnchor = titlePos == "center" ? SVG.DOM.Text.SvgTextAnchor.Middle
                                                             : titlePos == "left"
-                                                            ? SVG.DOM.Text.SvgTextAnchor.start
-                                                            : SVG.DOM.Text.SvgTextAnchor.end;
+                                                            ? SVG.DOM.Text.SvgTextAnchor.Start
+                                                            : SVG.DOM.Text.SvgTextAnchor.End;
 
                 //Calculate the Y position
                 titleText.Y = holder.Y + holder.Height / 2;
@@ -312,7 +309,7 @@ namespace Toolkit.Charting.Providers.Render
                                                                             );
 
             float fontYsize = options.GetOptionalValue(OPTION_LABEL_AXIS_Y_FONT_SIZE,
-                                                        DEFAULT_OPTION_LABEL_AXIS_Y_FONT_SIZE).ToFloat() * 5;
+                                                        DEFAULT_OPTION_LABEL_AXIS_Y_FONT_SIZE).ToFloat();
             float legendFontSize = options.GetOptionalValue(OPTION_LABEL_LEGEND_FONT_SIZE,
                                                             DEFAULT_OPTION_LABEL_LEGEND_FONT_SIZE).ToFloat();
 
@@ -334,7 +331,7 @@ namespace Toolkit.Charting.Providers.Render
             float axisX = fontYsize * 5;
             
             //Mosaics width
-            float mosaicWidth = holderC.Width;
+            float mosaicWidth = holderC.Width / ColumnLabels.Count;
 
             //Length of the horizontal line
             float hLine = ColumnLabels.Count * mosaicWidth + (ColumnLabels.Count+1);
@@ -414,7 +411,7 @@ namespace Toolkit.Charting.Providers.Render
             {
                 SVG.DOM.Text.SvgText myLabelHeight = new SVG.DOM.Text.SvgText();
                 myLabelHeight.Text = numRange.ToString();
-                myLabelHeight.TextAnchor = SVG.DOM.Text.SvgTextAnchor.end;
+                myLabelHeight.TextAnchor = SVG.DOM.Text.SvgTextAnchor.End;
                 myLabelHeight.FontSize = fontsize;
                 myLabelHeight.FontFamily = font;
                 myLabelHeight.Fill = fontColor;
@@ -443,7 +440,7 @@ namespace Toolkit.Charting.Providers.Render
             legend.Text = text;
             legend.Y = y;
             legend.X = x;
-            legend.TextAnchor = SVG.DOM.Text.SvgTextAnchor.middle;
+            legend.TextAnchor = SVG.DOM.Text.SvgTextAnchor.Middle;
             g.Children.Add(legend);
         }
         private static void Draw_Legend(SVG.DOM.Document_Structure.SvgGroup g, Toolkit.Core.CodeGen.OptionSet options, Toolkit.Core.CodeGen.Context context, List<string> RowsLabels, List<Toolkit.Drawing.SVG.DOM.Pathing.SvgColourServer> RowsColors, float x, float y)

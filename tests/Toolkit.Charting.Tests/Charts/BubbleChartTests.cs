@@ -1,0 +1,44 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Toolkit.Charting.Model;
+using Toolkit.Charting.Providers.Render;
+using Toolkit.Core.CodeGen;
+using Xunit;
+
+namespace Toolkit.Charting.Tests
+{
+    public class BubbleChartTests
+    {
+        private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "bubble.xml");
+
+        [Fact]
+        public void BubbleChartDrawsOneBubblePerRowSizedByTheValueColumn()
+        {
+            XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
+            Func<string, XElement> group = id => svg.Elements(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == id);
+            XElement[] bubbles = group("Bubbles").Elements().ToArray();
+
+            Assert.Equal(new[] { "Age", "40", "37", "34", "31", "28", "25", "22", "19", "16", "13", "10" }, group("Axis_Y").Elements().Select(t => t.Value));
+            Assert.Equal(new[] { "Income", "10", "13", "16", "19", "22", "25", "28", "31", "34", "37", "40" }, group("Axis_X").Elements().Select(t => t.Value));
+            Assert.Equal(11, group("Guides").Elements(GeneratorTests.SVG + "line").Count());
+            Assert.Equal(Enumerable.Range(0, 5).Select(i => "a." + i + ".graph"), bubbles.Select(b => (string)b.Attribute("id")));
+            Assert.Equal("Age: 22 - Income: 12", (string)bubbles[0].Attribute("title"));
+            // Radius proportional to Population (5, 10, 15, 8, 12).
+            float[] r = bubbles.Select(b => float.Parse((string)b.Attribute("r"), CultureInfo.InvariantCulture)).ToArray();
+            Assert.Equal(new[] { 5.0, 10, 15, 8, 12 }, r.Select(x => Math.Round(x / r[0] * 5, 3)));
+            Assert.Equal(new[] { "Avon", "Brent", "Crewe", "Dover", "Exeter" },
+                Enumerable.Range(0, 5).Select(i => group("Legends").Elements().Single(e => (string)e.Attribute("id") == "a." + i + ".text-legend").Value));
+        }
+
+        [Fact]
+        public void BubbleChartDrawsNothingForDataOtherThanADataTable()
+        {
+            Chart chart = RadarChartTests.WithValueTable(DEFINITION);
+
+            Assert.Null(((BubbleChart)chart.RenderProvider).GenerateSVGChart(chart, chart.DataProvider.ComputeData(new Context()), new RenderOptions(), new Context()));
+        }
+    }
+}

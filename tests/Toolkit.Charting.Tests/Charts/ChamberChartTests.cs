@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Toolkit.Charting.Engines;
+using Toolkit.Charting.Model;
+using Toolkit.Core.CodeGen;
+using Xunit;
+
+namespace Toolkit.Charting.Tests
+{
+    public class ChamberChartTests
+    {
+        private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "chamber.xml");
+
+        [Fact]
+        public void ChamberChartSeatsEachPartyInWholeRows()
+        {
+            XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
+            XElement[] rows = svg.Elements(GeneratorTests.SVG + "g").Last().Elements().ToArray();
+            XElement[] seats = rows.SelectMany(r => r.Elements()).ToArray();
+
+            Assert.Equal(new[] { "ID_Labour_10p", "ID_Greens_4p", "ID_Centre_5p", "ID_Liberal_3p", "ID_Conservative_8p" },
+                svg.Elements(GeneratorTests.SVG + "path").Select(p => (string)p.Attribute("id")));
+            Assert.Equal(new[] { 8, 11, 14 }, rows.Select(r => r.Elements().Count()).OrderBy(n => n));
+            Assert.All(seats, s => Assert.Equal(new[] { "circle", "rect" }, s.Elements().Select(e => e.Name.LocalName)));
+            string[] fills = seats.Select(s => (string)s.Element(GeneratorTests.SVG + "rect").Attribute("fill")).ToArray();
+            Assert.Equal(new[] { 10, 4, 5, 3, 8 }, new[] { "#e4572e", "#29335c", "#f3a712", "#669bbc", "#a8c686" }.Select(c => fills.Count(f => f == c)));
+            Assert.Equal(3, fills.Count(f => f == null));
+            Assert.Equal("Council seats", svg.Descendants(GeneratorTests.SVG + "text").Single().Value);
+        }
+
+        [Fact]
+        public void ChamberChartRefusesDataOtherThanADataTable()
+        {
+            Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(RadarChartTests.WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
+            Assert.Contains("requires a valid table value", error.Message);
+        }
+    }
+}

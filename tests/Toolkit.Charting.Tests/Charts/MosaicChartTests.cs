@@ -1,0 +1,49 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Toolkit.Charting.Engines;
+using Toolkit.Charting.Model;
+using Toolkit.Core.CodeGen;
+using Xunit;
+
+namespace Toolkit.Charting.Tests
+{
+    public class MosaicChartTests
+    {
+        private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "mosaic.xml");
+
+        private static float[] Numbers(XElement path)
+        {
+            return ((string)path.Attribute("d")).Split(' ').Where(s => s != "M" && s != "L" && s != "Z").Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        [Fact]
+        public void MosaicChartDrawsOneFullHeightColumnPerNumericColumn()
+        {
+            XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
+            XElement[] columns = svg.Descendants(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == "mosaics").Elements().ToArray();
+
+            Assert.Equal(new[] { "Q1", "Q2", "Q3" }, columns.Select(c => (string)c.Attribute("id")));
+            Assert.Equal(new[] { "Q1", "Q2", "Q3" }, columns.Select(c => c.Element(GeneratorTests.SVG + "text").Value));
+            Assert.Equal(new[] { "40", "35", "15", "10" }, columns[0].Elements(GeneratorTests.SVG + "path").Select(p => (string)p.Attribute("title")));
+            Assert.All(columns, c => Assert.Equal(new[] { "#e4572e", "#29335c", "#f3a712", "#669bbc" }, c.Elements(GeneratorTests.SVG + "path").Select(p => (string)p.Attribute("fill"))));
+            // Each column is a third of the chart area (480 px), ends inside the 640 px canvas, and its segments stack to the same top.
+            float[][] bottoms = columns.Select(c => Numbers(c.Elements(GeneratorTests.SVG + "path").First())).ToArray();
+            float[][] tops = columns.Select(c => Numbers(c.Elements(GeneratorTests.SVG + "path").Last())).ToArray();
+            Assert.All(bottoms, b => Assert.Equal(160f, b[4] - b[2], 3));
+            Assert.True(bottoms[2][4] <= 640);
+            Assert.All(tops, t => Assert.Equal(tops[0][3], t[3], 3));
+            Assert.Equal(new[] { "Retail", "Online", "Wholesale", "Export" },
+                svg.Elements(GeneratorTests.SVG + "g").Single(g => g.Elements(GeneratorTests.SVG + "rect").Any()).Elements(GeneratorTests.SVG + "text").Select(t => t.Value));
+        }
+
+        [Fact]
+        public void MosaicChartRefusesDataOtherThanADataTable()
+        {
+            Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(RadarChartTests.WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
+            Assert.Contains("requires a valid table value", error.Message);
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Toolkit.Charting.Engines;
+using Toolkit.Charting.Model;
+using Toolkit.Charting.Providers.Data;
+using Toolkit.Core.CodeGen;
+using Toolkit.Runtime.Engines;
+using Xunit;
+
+namespace Toolkit.Charting.Tests
+{
+    public class RadarChartTests
+    {
+        private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "radar.xml");
+
+        // The definition's chart fed with a runtime table (what the value, data-source and xScript providers return).
+        internal static Chart WithValueTable(string definition)
+        {
+            Chart chart = Parsing.Parse(definition, new Context());
+            chart.DataProvider = new AValueProvider()
+            {
+                Value = ValueXmlParser.Run(XElement.Parse(
+                    "<table xmlns='http://www.vendor.example/toolkit/runtime/values'>" +
+                    "<col name='Label' type='string'/><col name='A' type='int'/><col name='B' type='int'/><col name='C' type='int'/>" +
+                    "<row><string>a</string><int>1</int><int>2</int><int>3</int></row></table>"), new Context())
+            };
+            return chart;
+        }
+
+        [Fact]
+        public void RadarChartDrawsOnePolygonPerColumnAndASpokePerRow()
+        {
+            XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
+            XElement viewport = svg.Elements(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == "viewport");
+            XElement[] radars = viewport.Elements(GeneratorTests.SVG + "path").Where(p => (string)p.Attribute("class") == "radar").ToArray();
+
+            Assert.Equal("Team skills", svg.Descendants(GeneratorTests.SVG + "text").First().Value);
+            Assert.Equal(new[] { "#e4572e", "#29335c" }, radars.Select(p => (string)p.Attribute("fill")));
+            Assert.All(radars, p => Assert.Equal(5, ((string)p.Attribute("d")).Count(c => c == 'L')));
+            Assert.Equal(new[] { "Speed", "Power", "Stamina", "Tech", "Focus", "80", "50", "70", "90", "60", "60", "90", "40", "70", "80" },
+                viewport.Elements(GeneratorTests.SVG + "text").Select(t => t.Value));
+            Assert.Contains(viewport.Elements(GeneratorTests.SVG + "path"), p => (string)p.Attribute("stroke") == "#d3d3d3");
+        }
+
+        [Fact]
+        public void RadarChartRefusesDataOtherThanADataTable()
+        {
+            Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
+            Assert.Contains("requires a valid table value", error.Message);
+        }
+    }
+}
