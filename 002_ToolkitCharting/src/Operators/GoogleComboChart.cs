@@ -4,11 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Toolkit.Core;
 using Toolkit.Core.CodeGen;
-using Toolkit.Core.Logging;
-using Toolkit.Core.Exceptions;
 using Toolkit.Data;
 using Toolkit.Drawing;
-using Toolkit.Drawing.Coordinates;
 
 namespace Toolkit.Charting.Operators {
     public class GoogleComboChart : AGoogleChart {

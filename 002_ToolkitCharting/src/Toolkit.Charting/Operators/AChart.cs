@@ -49,6 +49,7 @@ namespace Toolkit.Charting.Operators
         {
             Width = Unit.Pixel( DEFAULT_WIDTH );
             Height = Unit.Pixel( DEFAULT_HEIGHT );
+            Options = new Dictionary< string, Option >();
         }
 
         #endregion

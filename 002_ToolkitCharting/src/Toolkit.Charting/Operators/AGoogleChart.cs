@@ -39,8 +39,8 @@ namespace Toolkit.Charting.Operators
         {
             return GenerateGoogleChart( data,
                                        Options.Values.ToList(),
-                                       0,
-                                       0,
+                                       (int)Width.Value,
+                                       (int)Height.Value,
                                        Context );
         }
 
@@ -84,13 +84,13 @@ namespace Toolkit.Charting.Operators
                     "}" + NL;
 
                 WebResource graph = new WebResource();
-                graph.Type = ResourceType.Script;
-                graph.Source = SourceType.Http;
+                graph.Type = ResourceType.SCRIPT;
+                graph.Source = SourceType.FILE;
                 graph.Value = "https://www.google.com/jsapi";
 
                 WebResource code_resource = new WebResource();
-                code_resource.Type = ResourceType.Script;
-                code_resource.Source = SourceType.Inline;
+                code_resource.Type = ResourceType.SCRIPT;
+                code_resource.Source = SourceType.INLINE;
                 code_resource.Value = code;
 
                 return new WebFragment()
@@ -125,7 +125,7 @@ namespace Toolkit.Charting.Operators
                 {
                     object element = row[j];
 
-                    string elementText = element.ToString();
+                    string elementText = element is string ? "'" + element + "'" : element.ToString();
 
                     //Poor man's reconstruction
                     rowString += elementText;
