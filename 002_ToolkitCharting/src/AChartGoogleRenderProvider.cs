@@ -66,8 +66,8 @@ namespace Toolkit.Charting.Providers
                     $"   chart.draw(data, options);{neol}" +
                     $"}}{neol}";
 
-                var res1 = new WebResource { Type = ResourceType.JavaScript, Source = SourceType.HyperlinkHTTPS, Value = "https://www.google.com/jsapi" };
-                var res2 = new WebResource { Type = ResourceType.JavaScript, Source = SourceType.Inline, Value = js };
+                var res1 = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.FILE, Value = "https://www.google.com/jsapi" };
+                var res2 = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.INLINE, Value = js };
                 return new WebFragment
                        {
                            MimeType  = "text/html",

@@ -1,13 +1,8 @@
 using Toolkit.Core.CodeGen;
 namespace Toolkit.Charting.Providers.Render {
 	using System.Collections.Generic;
-	using Toolkit.Charting.Rendering;
-	using Toolkit.Charting.Services;
-	using Toolkit.Web;
 	using Toolkit.Charting;
-	using Toolkit.Assemblies;
 	using Toolkit.Data;
-	using Toolkit.Globalization;
 
 	/// <summary>
 	/// Google chart provider for <see cref="ChartType.BAR"/> charts

@@ -1,12 +1,7 @@
 namespace Toolkit.Charting.Providers.Render {
     using System.Collections.Generic;
-    using Toolkit.Charting.Rendering;
-    using Toolkit.Charting.Services;
-    using Toolkit.Web;
     using Toolkit.Charting;
-    using Toolkit.Assemblies;
     using Toolkit.Data;
-    using Toolkit.Globalization;
 
 	/// <summary>
 	/// Google chart provider for <see cref="ChartType.BUBBLE"/> charts
