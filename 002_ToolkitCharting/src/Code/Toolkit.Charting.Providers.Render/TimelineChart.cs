@@ -8,11 +8,7 @@ using Toolkit.Core.CodeGen;
 using Toolkit.Core.Extensions;
 using Toolkit.Core.DataTypes;
 
-using Toolkit.Data.CodeGen;
-using Toolkit.Data.Helper.HTML;
 
-using Toolkit.Scripting.Parser;
-using Toolkit.Scripting.Parser.Tokens;
 
 using Toolkit.Runtime;
 using Toolkit.Runtime.Values;
@@ -24,19 +20,9 @@ using Toolkit.Drawing.SVG.DOM.Document_Structure;
 using Toolkit.Drawing.SVG.DOM.Paths;
 using Toolkit.Drawing.SVG.DOM.Basic_Shapes;
 using Toolkit.Drawing.SVG.DOM.Pathing;
-using Toolkit.Drawing.SVG.DOM.Animation_Elm;
 using Toolkit.Drawing.SVG.DOM.Text;
-using Toolkit.Drawing.SVG.DOM.Gadgets;
 
-using Toolkit.Packages.PackageDeveloperKit.CodeGeneration;
-using Toolkit.Scripting.Common.Tokens;
-using Toolkit.Charting.Engines.SVG;
-using Toolkit.OM;
-using Toolkit.Scripting.Debugging.Output;
-using Toolkit.Scripting.Functions;
-using Toolkit.Drawing.Drawing.SVG.DOM.Effects;
 using Toolkit.Charting.Model;
-using Toolkit.Charting.Engines.SWF;
 using Toolkit.Scripting;
 using Toolkit.Charting.Engines;
 
@@ -343,6 +329,7 @@ namespace Toolkit.Charting.Providers.Render
             float BHeight,BWidth;
             int count = 1;
             SvgLine line = Draw_TimeLine(options, context, holder);
+            g.Children.Add(line);
             int div = Dic.Count+1;
 
              BHeight = timeLineDisplay == "vertical" ? (float)(((float)line.EndY - (float)line.StartY) / div) : (float)((float)line.StartY * 0.7);
@@ -414,6 +401,7 @@ namespace Toolkit.Charting.Providers.Render
                 BHeight = 3* projectTitle.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First()as SvgTextSpan).FontSize.Value > BHeight ? 3* projectTitle.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First() as SvgTextSpan).FontSize.Value : BHeight;
                  isTextWrapped = true;
                     DrawMessagesBoxes(g, data, TextMessage, BWidth, BHeight, BX, BY, position);
+                    return;
                
                 
                

@@ -7,16 +7,11 @@ using System.Collections.Generic;
 using Toolkit.Core.DataTypes;
 using Toolkit.Core.Extensions;
 using Toolkit.Core.CodeGen;
-using Toolkit.Core.IO.Files;
-using Toolkit.Core.Environments;
 using Toolkit.Data;
-using Toolkit.Data.DataTable;
 using Toolkit.Drawing.SVG.DOM;
 using Toolkit.Drawing.SVG.DOM.DataTypes;
 using Toolkit.Drawing.SVG.DOM.Pathing;
-using Toolkit.Drawing.SVG.DOM.Styling;
 using Toolkit.Drawing.SVG.DOM.Document_Structure;
-using Toolkit.Drawing.SVG.DOM.Transformation;
 using Toolkit.Drawing.SVG.DOM.Basic_Shapes;
 using Toolkit.Drawing.SVG.DOM.Text;
 using Toolkit.Drawing.SVG.DOM.Paths;
@@ -24,9 +19,6 @@ using Toolkit.Charting.Engines;
 using Toolkit.Charting.Model;
 using Toolkit.Drawing;
 using Toolkit.Drawing.Drawing.SVG.DOM.Document_Structure;
-using Toolkit.Drawing.SVG.DOM.Linking;
-using Toolkit.Drawing.SVG.DOM.Shapes;
-using Toolkit.Core.DataTypes.Units;
 using Toolkit.Runtime.Values;
 namespace Toolkit.Charting.Providers.Render {
 
@@ -98,7 +90,7 @@ namespace Toolkit.Charting.Providers.Render {
 
 
 
-            if(data!=null && data is DataTable) {
+            if(data!=null && data is VList) {
                 //-------------[Options]-------------//
                 Percentage titleLayout=options.GetOptionalValue(OPTION_LAYOUT_TITLE,DEFAULT_OPTION_LAYOUT_TITLE).ParseRequiredValue_Percentage();
                 Percentage chartLayout=options.GetOptionalValue(OPTION_LAYOUT_CHART,DEFAULT_OPTION_LAYOUT_CHART).ParseRequiredValue_Percentage();
@@ -137,6 +129,7 @@ namespace Toolkit.Charting.Providers.Render {
                 if(titleLayout.Value>0) {
                     Draw_Title(doc,options,titleHolder);
                 }
+                if(chartLayout.Value>0) Draw_Chart(doc,options,context,(VList)data);
             } else {
                 throw new Exception("data must be a list");
             }
