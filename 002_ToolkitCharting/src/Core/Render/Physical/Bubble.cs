@@ -578,7 +578,7 @@ namespace Toolkit.Charting.Providers.Render
                         }
                         else
                         {
-                            bubble.CenterX = (float)(Convert.ToDouble(((xaxis.Children[j - 1] as SvgText).X).Value) + Convert.ToDouble((((xaxis.Children[j - 1] as SvgText).Bounds.Width) / 2)) + AXList[i] * RelX / Convert.ToDouble(label.Text));
+                            bubble.CenterX = (float)(Convert.ToDouble(((xaxis.Children[j - 1] as SvgText).X).Value) + Convert.ToDouble((((xaxis.Children[j - 1] as SvgText).Bounds.Width) / 2)) + (AXList[i] - Convert.ToDouble((xaxis.Children[j - 1] as SvgText).Text)) * RelX / (Convert.ToDouble(label.Text) - Convert.ToDouble((xaxis.Children[j - 1] as SvgText).Text)));
                             break;
                         }
                     }
@@ -589,7 +589,7 @@ namespace Toolkit.Charting.Providers.Render
                     SvgText label = yaxis.Children[j] as SvgText;
                     if (AYList[i] > Convert.ToDouble(label.Text))
                     {
-                        bubble.CenterY = (float)(((yaxis.Children[j] as SvgText).Y).Value - p_AxisY_Font_Size / 2) - (float)(Convert.ToDouble(label.Text) * RelY / Convert.ToDouble((yaxis.Children[j - 1] as SvgText).Text));
+                        bubble.CenterY = (float)(((yaxis.Children[j] as SvgText).Y).Value - p_AxisY_Font_Size / 2) - (float)((AYList[i] - Convert.ToDouble(label.Text)) * RelY / (Convert.ToDouble((yaxis.Children[j - 1] as SvgText).Text) - Convert.ToDouble(label.Text)));
                         break;
                     }
                 }
