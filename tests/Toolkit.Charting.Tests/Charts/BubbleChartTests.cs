@@ -29,6 +29,14 @@ namespace Toolkit.Charting.Tests
             // Radius proportional to Population (5, 10, 15, 8, 12).
             float[] r = bubbles.Select(b => float.Parse((string)b.Attribute("r"), CultureInfo.InvariantCulture)).ToArray();
             Assert.Equal(new[] { 5.0, 10, 15, 8, 12 }, r.Select(x => Math.Round(x / r[0] * 5, 3)));
+            // Brent (Income 25, Age 35) sits on the 25 tick and two thirds of the way from the 34 to the 37 tick.
+            Func<string, string, XElement> tick = (axis, text) => group(axis).Elements().Single(t => t.Value == text);
+            Func<XElement, string, float> at = (e, name) => float.Parse((string)e.Attribute(name), CultureInfo.InvariantCulture);
+            float y34 = at(tick("Axis_Y", "34"), "y"), y37 = at(tick("Axis_Y", "37"), "y");
+            Assert.Equal(y34 + (y37 - y34) / 3 - 6, at(bubbles[1], "cy"), 2);
+            // Avon (Income 12) sits two thirds of the way from the 10 to the 13 tick, both placed as Brent is on its tick.
+            float x10 = at(tick("Axis_X", "10"), "x"), x13 = at(tick("Axis_X", "13"), "x");
+            Assert.Equal((x13 - x10) * 2 / 3, (at(bubbles[0], "cx") - x10) - (at(bubbles[1], "cx") - at(tick("Axis_X", "25"), "x")), 2);
             Assert.Equal(new[] { "Avon", "Brent", "Crewe", "Dover", "Exeter" },
                 Enumerable.Range(0, 5).Select(i => group("Legends").Elements().Single(e => (string)e.Attribute("id") == "a." + i + ".text-legend").Value));
         }
