@@ -6,7 +6,7 @@ using Toolkit.Charting.Engines;
 using Toolkit.Charting.Model;
 using Toolkit.Charting.Providers.Data;
 using Toolkit.Core.CodeGen;
-using Toolkit.Runtime.Engines;
+using Toolkit.Runtime.Values;
 using Xunit;
 
 namespace Toolkit.Charting.Tests
@@ -19,13 +19,7 @@ namespace Toolkit.Charting.Tests
         internal static Chart WithValueTable(string definition)
         {
             Chart chart = Parsing.Parse(definition, new Context());
-            chart.DataProvider = new AValueProvider()
-            {
-                Value = ValueXmlParser.Run(XElement.Parse(
-                    "<table xmlns='http://www.vendor.example/toolkit/runtime/values'>" +
-                    "<col name='Label' type='string'/><col name='A' type='int'/><col name='B' type='int'/><col name='C' type='int'/>" +
-                    "<row><string>a</string><int>1</int><int>2</int><int>3</int></row></table>"), new Context())
-            };
+            chart.DataProvider = new InstanceValueProvider(new VTable());
             return chart;
         }
 
