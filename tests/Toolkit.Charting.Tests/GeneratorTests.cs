@@ -3,9 +3,11 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Toolkit.Charting.Engines;
 using Toolkit.Charting.Model;
+using Toolkit.Charting.Providers.Data;
 using Toolkit.Core.CodeGen;
 using Toolkit.Resources;
 using Xunit;
@@ -22,6 +24,22 @@ namespace Toolkit.Charting.Tests
             var options = new RenderOptions() { MimeType = mimeType };
             setup?.Invoke(options);
             return Generator.Generate(definition, options, new Context());
+        }
+
+        // The definition's chart drawn as SVG from a table set in code (the first row names the columns); a hang fails the test.
+        internal static XElement RenderTable(string definition, params object[][] rows)
+        {
+            var table = new DataTable();
+            for (int c = 0; c < rows[0].Length; c++)
+            {
+                table.Columns.Add((string)rows[0][c], rows[1][c].GetType());
+            }
+            rows.Skip(1).ToList().ForEach(r => table.Rows.Add(r));
+            Chart chart = Parsing.Parse(definition, new Context());
+            chart.DataProvider = new InstanceValueProvider(table);
+            Task<WebFragment> run = Task.Run(() => Generator.Generate(chart, new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
+            Assert.True(run.Wait(TimeSpan.FromSeconds(30)), "the chart never ends");
+            return XElement.Parse((string)run.Result.Value);
         }
 
         [Fact]

@@ -32,6 +32,20 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void ActivityChartWritesAMacroActivityText()
+        {
+            var context = new Context();
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants().Single(e => e.Value == "activity").Value = "macroactivity";
+            XElement svg = XElement.Parse((string)Generator.Generate(Parsing.Parse(definition, context), new RenderOptions() { MimeType = "image/svg+xml" }, context).Value);
+
+            // the macro-activity's frame holds the activity's box and its text, written as an activity's is
+            XElement text = svg.Descendants(SVG + "text").Single(t => t.Value == "Take order");
+            Assert.Equal(new[] { "rect", "g" }, text.Parent.Parent.Elements().Select(e => e.Name.LocalName));
+            Assert.Equal("#ffffff", (string)text.Attribute("fill"));
+        }
+
+        [Fact]
         public void ActivityChartNeedsAList()
         {
             var context = new Context();

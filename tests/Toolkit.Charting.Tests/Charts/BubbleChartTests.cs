@@ -42,6 +42,23 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void BubbleChartRoundsDecimalExtremesAndPutsAgesEqualToTheEndLabelsOnThem()
+        {
+            object[] header = { "City", "Income", "Age", "Population" };
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, header, new object[] { "Avon", 8.5, 10.0, 5.0 }, new object[] { "Brent", 38.25, 35.5, 10.0 });
+            Func<string, XElement> group = id => svg.Elements(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == id);
+            // the bubble i sits on the Age label (placed as Brent is between its labels)
+            Action<int, string> onLabel = (i, age) => Assert.Equal((double)group("Axis_Y").Elements().Single(t => t.Value == age).Attribute("y") - 6, (double)group("Bubbles").Elements().ElementAt(i).Attribute("cy"), 2);
+
+            Assert.Equal(new[] { "Age", "40", "37", "34", "31", "28", "25", "22", "19", "16", "13", "10" }, group("Axis_Y").Elements().Select(t => t.Value));
+            Assert.Equal(new[] { "Income", "0", "4", "8", "12", "16", "20", "24", "28", "32", "36", "40" }, group("Axis_X").Elements().Select(t => t.Value));
+            onLabel(0, "10");
+            svg = GeneratorTests.RenderTable(DEFINITION, header, new object[] { "Avon", 12.0, 10.0, 5.0 }, new object[] { "Brent", 25.0, 40.0, 10.0 });
+            onLabel(0, "10");
+            onLabel(1, "40");
+        }
+
+        [Fact]
         public void BubbleChartDrawsNothingForDataOtherThanADataTable()
         {
             Chart chart = RadarChartTests.WithValueTable(DEFINITION);

@@ -31,6 +31,19 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void ChamberChartRowsReachAcrossTheHalfCircle()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Party", "Seats" },
+                new object[] { "Labour", 18 }, new object[] { "Greens", 7 }, new object[] { "Centre", 12 }, new object[] { "Liberal", 6 }, new object[] { "Conservative", 17 });
+            XElement[] rows = svg.Elements(GeneratorTests.SVG + "g").Last().Elements().ToArray();
+            Func<XElement, double> cy = seat => (double)seat.Element(GeneratorTests.SVG + "circle").Attribute("cy");
+
+            Assert.Equal(new[] { 8, 11, 14, 17, 20 }, rows.Select(r => r.Elements().Count()).OrderBy(n => n));
+            // a row of 20 steps 180/21 degrees: its two ends sit at the same height, as the other rows' do
+            Assert.All(rows, r => Assert.Equal(cy(r.Elements().First()), cy(r.Elements().Last()), 2));
+        }
+
+        [Fact]
         public void ChamberChartRefusesDataOtherThanADataTable()
         {
             Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(RadarChartTests.WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));

@@ -40,6 +40,22 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void RoundsADecimalExtremeAndStandsValuesEqualToTheEndLabelsOnThem()
+        {
+            object[] header = { "Month", "Sales" };
+            foreach (XElement svg in new[] { GeneratorTests.RenderTable(DEFINITION, header, new object[] { "Jan", 20.0 }, new object[] { "Feb", 35.5 }, new object[] { "Mar", 55.8 }),
+                GeneratorTests.RenderTable(DEFINITION, header, new object[] { "Jan", 20.0 }, new object[] { "Feb", 60.0 }) })
+            {
+                Func<string, XElement> group = id => svg.Elements(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == id);
+
+                Assert.Equal(new[] { "60", "56", "52", "48", "44", "40", "36", "32", "28", "24", "20" }, group("Axis_Y").Elements().Select(t => t.Value));
+                double[] guides = group("Guides").Elements().Select(l => (double)l.Attribute("y1")).ToArray();
+                Assert.All(group("Columns").Elements(GeneratorTests.SVG + "rect"), c =>
+                    Assert.Equal(guides[10] - ((double)c.Attribute("title") - 20) * (guides[10] - guides[0]) / 40, (double)c.Attribute("y"), 0.01));
+            }
+        }
+
+        [Fact]
         public void GivesNoDocumentForDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

@@ -44,6 +44,22 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void RoundsADecimalExtremeAndPutsValuesEqualToTheEndLabelsOnThem()
+        {
+            object[] header = { "Month", "North" };
+            foreach (XElement svg in new[] { GeneratorTests.RenderTable(DEFINITION, header, new object[] { "Jan", 12.0 }, new object[] { "Feb", 0.0 }, new object[] { "Mar", 27.5 }),
+                GeneratorTests.RenderTable(DEFINITION, header, new object[] { "Jan", 30.0 }, new object[] { "Feb", 0.0 }) })
+            {
+                Func<string, XElement> group = id => svg.Descendants(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == id);
+
+                Assert.Equal(new[] { "30", "27", "24", "21", "18", "15", "12", "9", "6", "3", "0" }, group("Axis_Y").Elements().Select(t => t.Value));
+                double[] guides = group("Guides").Elements().Select(l => (double)l.Attribute("y1")).ToArray();
+                Assert.All(group("a.0.graph").Elements(GeneratorTests.SVG + "circle"), p =>
+                    Assert.Equal(guides[10] - (double)p.Attribute("title") * (guides[10] - guides[0]) / 30, (double)p.Attribute("cy"), 0.01));
+            }
+        }
+
+        [Fact]
         public void GivesNoDocumentForDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

@@ -40,6 +40,16 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void MosaicChartDrawsItsLegendRightOfTheLastColumn()
+        {
+            XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
+            float lastRight = Numbers(svg.Descendants(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == "Q3").Elements(GeneratorTests.SVG + "path").First())[4];
+
+            Assert.All(svg.Elements(GeneratorTests.SVG + "g").Single(g => g.Elements(GeneratorTests.SVG + "rect").Any()).Elements(GeneratorTests.SVG + "rect"),
+                mark => Assert.True((float)mark.Attribute("x") > lastRight));
+        }
+
+        [Fact]
         public void MosaicChartRefusesDataOtherThanADataTable()
         {
             Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(RadarChartTests.WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));

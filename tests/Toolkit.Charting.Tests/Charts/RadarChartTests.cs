@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -36,6 +37,21 @@ namespace Toolkit.Charting.Tests
             Assert.Equal(new[] { "Speed", "Power", "Stamina", "Tech", "Focus", "80", "50", "70", "90", "60", "60", "90", "40", "70", "80" },
                 viewport.Elements(GeneratorTests.SVG + "text").Select(t => t.Value));
             Assert.Contains(viewport.Elements(GeneratorTests.SVG + "path"), p => (string)p.Attribute("stroke") == "#d3d3d3");
+        }
+
+        [Fact]
+        public void RadarChartClosesItsRingsOnSevenAxesAndLeavesThemUnfilled()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Skill", "Alice" }, new object[] { "Speed", 80 }, new object[] { "Power", 50 },
+                new object[] { "Stamina", 70 }, new object[] { "Tech", 90 }, new object[] { "Focus", 60 }, new object[] { "Vision", 75 }, new object[] { "Grit", 65 });
+            XElement[] guides = svg.Descendants(GeneratorTests.SVG + "path").Where(p => p.Attribute("class") == null).ToArray();
+
+            Assert.All(guides, p => Assert.Equal("transparent", (string)p.Attribute("fill")));
+            // the outer ring's seven sides end where it began
+            double[] ring = ((string)guides[0].Attribute("d")).Split(' ').Where(s => s != "M" && s != "L").Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+            Assert.Equal(16, ring.Length);
+            Assert.Equal(ring[0], ring[14], 2);
+            Assert.Equal(ring[1], ring[15], 2);
         }
 
         [Fact]

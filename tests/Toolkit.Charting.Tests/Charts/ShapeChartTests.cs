@@ -64,6 +64,23 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void ShapeChartFillsExactlyTheOutlineOfAConcavePlan()
+        {
+            // An L-shaped plan (its base 45 below its top) gives 4 rooms covering the L (scaled by 432/480), not its hull.
+            XElement svg = Render(Shapes(typeof(double), new object[] { 120, 380, 335 }, new object[] { 480, 380, 335 }, new object[] { 480, 260, 215 },
+                new object[] { 300, 260, 215 }, new object[] { 300, 120, 75 }, new object[] { 120, 120, 75 }));
+            XElement[] rooms = svg.Descendants(SVG + "path").Where(p => (string)p.Attribute("class") == "room").ToArray();
+            Assert.Equal(4, rooms.Length);
+            Assert.Equal((360 * 120 + 180 * 140) * 0.9, rooms.Sum(Area), 2);
+
+            // A 12-point cross gives 10 rooms, one colour each.
+            svg = Render(Shapes(typeof(double), new object[] { 200, 100, 40 }, new object[] { 280, 100, 40 }, new object[] { 280, 180, 120 }, new object[] { 360, 180, 120 },
+                new object[] { 360, 260, 200 }, new object[] { 280, 260, 200 }, new object[] { 280, 340, 280 }, new object[] { 200, 340, 280 },
+                new object[] { 200, 260, 200 }, new object[] { 120, 260, 200 }, new object[] { 120, 180, 120 }, new object[] { 200, 180, 120 }));
+            Assert.Equal(10, svg.Descendants(SVG + "path").Count(p => (string)p.Attribute("class") == "room"));
+        }
+
+        [Fact]
         public void ShapeChartNeedsATableOfPointTables()
         {
             Assert.Contains("requires a valid table value", Assert.ThrowsAny<Exception>(() => Render(new object[0])).Message);

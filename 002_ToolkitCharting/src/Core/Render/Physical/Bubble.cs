@@ -329,8 +329,8 @@ namespace Toolkit.Charting.Providers.Render
             guides.ID = "Guides";
 
 
-            double YMax = MaxValue;
-            double YMin = MinValue;
+            double YMax = Math.Ceiling(MaxValue);
+            double YMin = Math.Floor(MinValue);
 
             do
             {
@@ -410,8 +410,8 @@ namespace Toolkit.Charting.Providers.Render
                 ax.Children.Add(legend);
             }
 
-            double max = AXList.Max(v => Convert.ToDouble(v));
-            double min = AXList.Min(v => Convert.ToDouble(v));
+            double max = Math.Ceiling(AXList.Max(v => Convert.ToDouble(v)));
+            double min = Math.Floor(AXList.Min(v => Convert.ToDouble(v)));
 
             do
             {
@@ -587,7 +587,7 @@ namespace Toolkit.Charting.Providers.Render
                 for (int j = 1; j < yaxis.Children.Count; j++)
                 {
                     SvgText label = yaxis.Children[j] as SvgText;
-                    if (AYList[i] > Convert.ToDouble(label.Text))
+                    if (j > 1 && AYList[i] >= Convert.ToDouble(label.Text))
                     {
                         bubble.CenterY = (float)(((yaxis.Children[j] as SvgText).Y).Value - p_AxisY_Font_Size / 2) - (float)((AYList[i] - Convert.ToDouble(label.Text)) * RelY / (Convert.ToDouble((yaxis.Children[j - 1] as SvgText).Text) - Convert.ToDouble(label.Text)));
                         break;

@@ -341,7 +341,7 @@ namespace Toolkit.Charting.Providers.Render
             string _strokeOpacity = options.GetOptionalValue(OPTION_GUIDES_STROKE_OPACITY, string.Empty);
             float _strokeOpacityV = (float)_strokeOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_GUIDES_STROKE_OPACITY, context.Lang.Culture);
 
-            float anguloCompletoEnGrados = 360 / Labels.Count;
+            float anguloCompletoEnGrados = 360f / Labels.Count;
             float anguloRangoUnidad = anguloCompletoEnGrados;
             float anguloRangoUnidadSuma = 0;
             float draw_gradiante = (float)(System.Math.PI / 180);
@@ -388,6 +388,7 @@ namespace Toolkit.Charting.Providers.Render
                     path.StrokeWidth = _strokeWidthV;
                     path.StrokeOpacity = _strokeOpacityV;
                 }
+                path.Fill = new SvgColourServer(Color.Transparent);
 
                 g.Children.Add(path);
 
@@ -448,7 +449,7 @@ namespace Toolkit.Charting.Providers.Render
 
             bool _visible = options.GetOptionalValue(OPTION_LABEL_VALUES_VISIBLE, DEFAULT_OPTION_LABEL_VALUES_VISIBLE).ParseRequiredValue_Bool();
 
-            float anguloCompletoEnGrados = 360 / ValuesList[0].Count;
+            float anguloCompletoEnGrados = 360f / ValuesList[0].Count;
             float anguloRangoUnidad = anguloCompletoEnGrados;
             float anguloRangoUnidadSuma = 0;
             float draw_gradiante = (float)(System.Math.PI / 180);

@@ -5,7 +5,7 @@ using Toolkit.Drawing.SVG.Triangle.Geometry;
 
 namespace Toolkit.Drawing.SVG.Triangle
 {
-    // The Delaunay triangulation of the input points (Bowyer-Watson), triangles as triples of point indexes.
+    // The triangulation of the polygon that the input points form in their order (ear clipping), triangles as triples of point indexes.
     public class Mesh
     {
         #region Properties
@@ -26,46 +26,36 @@ namespace Toolkit.Drawing.SVG.Triangle
             Segments = input.Segments.ToList();
             Triangles = new List<int[]>();
             int n = Vertices.Count;
-            if (n < 3)
+
+            // The sign of the outline's area tells which way it turns: an ear turns the same way.
+            double area = Enumerable.Range(0, n).Sum(i => Vertices[i].X * Vertices[(i + 1) % n].Y - Vertices[(i + 1) % n].X * Vertices[i].Y);
+            List<int> polygon = Enumerable.Range(0, n).ToList();
+
+            while (polygon.Count > 3)
             {
-                return;
+                // A simple outline always has an ear; where none is found (points on one line, a crossing outline) the first corner is taken.
+                int ear = Enumerable.Range(0, polygon.Count).FirstOrDefault(i => IsEar(polygon, i, area));
+                Triangles.Add(new[] { polygon[(ear + polygon.Count - 1) % polygon.Count], polygon[ear], polygon[(ear + 1) % polygon.Count] });
+                polygon.RemoveAt(ear);
             }
-
-            // A triangle far around all the points (so that the thin triangles along their hull are kept); its corners are removed at the end.
-            double minX = Vertices.Min(v => v.X), minY = Vertices.Min(v => v.Y);
-            double size = (System.Math.Max(Vertices.Max(v => v.X) - minX, Vertices.Max(v => v.Y) - minY) + 1) * 1e6;
-            List<Vertex> points = new List<Vertex>(Vertices)
+            if (polygon.Count == 3)
             {
-                new Vertex(minX - size, minY - size),
-                new Vertex(minX + 2 * size, minY - size),
-                new Vertex(minX - size, minY + 2 * size)
-            };
-            List<int[]> triangles = new List<int[]> { new[] { n, n + 1, n + 2 } };
-
-            for (int i = 0; i < n; i++)
-            {
-                Vertex p = points[i];
-                if (Vertices.Take(i).Any(v => v.X == p.X && v.Y == p.Y))
-                {
-                    continue;
-                }
-                // The triangles whose circumcircle holds the point leave a hole; its rim is joined to the point.
-                List<int[]> bad = triangles.Where(t => InCircle(points[t[0]], points[t[1]], points[t[2]], p)).ToList();
-                List<int[]> edges = bad.SelectMany(t => new[] { new[] { t[0], t[1] }, new[] { t[1], t[2] }, new[] { t[2], t[0] } }).ToList();
-                triangles.RemoveAll(bad.Contains);
-                triangles.AddRange(edges.Where(e => !edges.Any(o => o[0] == e[1] && o[1] == e[0])).Select(e => new[] { e[0], e[1], i }));
+                Triangles.Add(polygon.ToArray());
             }
-
-            Triangles = triangles.Where(t => t.All(k => k < n)).ToList();
         }
 
-        // Whether d lies inside the circumcircle of the triangle abc (of either orientation).
-        private static bool InCircle(Vertex a, Vertex b, Vertex c, Vertex d)
+        // Whether the corner i of the polygon turns as the outline does and no other point lies inside its triangle.
+        private bool IsEar(List<int> polygon, int i, double area)
         {
-            double ax = a.X - d.X, ay = a.Y - d.Y, bx = b.X - d.X, by = b.Y - d.Y, cx = c.X - d.X, cy = c.Y - d.Y;
-            double det = (ax * ax + ay * ay) * (bx * cy - cx * by) - (bx * bx + by * by) * (ax * cy - cx * ay) + (cx * cx + cy * cy) * (ax * by - bx * ay);
-            double orientation = (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X);
-            return orientation > 0 ? det > 0 : det < 0;
+            Vertex a = Vertices[polygon[(i + polygon.Count - 1) % polygon.Count]], b = Vertices[polygon[i]], c = Vertices[polygon[(i + 1) % polygon.Count]];
+            return Turn(a, b, c) * area > 0 && !polygon.Select(k => Vertices[k]).Any(p => p != a && p != b && p != c
+                && Turn(a, b, p) * area > 0 && Turn(b, c, p) * area > 0 && Turn(c, a, p) * area > 0);
+        }
+
+        // Twice the signed area of the triangle abc: positive when it turns counter-clockwise (in y-up axes).
+        private static double Turn(Vertex a, Vertex b, Vertex c)
+        {
+            return (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X);
         }
 
         #endregion

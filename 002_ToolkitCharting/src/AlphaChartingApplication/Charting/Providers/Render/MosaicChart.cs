@@ -355,7 +355,7 @@ namespace Toolkit.Charting.Providers.Render
             }
             stratX += 2 * legendFontSize;
             SVG.DOM.Document_Structure.SvgGroup LegendGroup = new SVG.DOM.Document_Structure.SvgGroup();
-            Draw_Legend(LegendGroup, options, context, RowsLabels, RowsColors, holderL.X, holderL.Y + holderL.Height);
+            Draw_Legend(LegendGroup, options, context, RowsLabels, RowsColors, stratX, holderL.Y + holderL.Height);
 
             doc.Children.Add(AxisGroup);
             doc.Children.Add(LegendGroup);

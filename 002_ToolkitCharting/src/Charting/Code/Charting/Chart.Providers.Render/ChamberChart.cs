@@ -292,7 +292,7 @@ namespace Toolkit.Charting.Providers.Render
                             LengthRow = LengthRow + 2;
                         }
 
-                        double relacion = (180 / (LengthRow + 1))* velocity2;
+                        double relacion = (180.0 / (LengthRow + 1))* velocity2;
 
                         double radioinnerDistance = inttenRadious + (numRow - 1) * SizeRowBeetween;
 

@@ -311,8 +311,8 @@ namespace Toolkit.Charting.Providers.Render
             //Create a new group
             SvgGroup gGuides = new SvgGroup { ID = "Guides" };
 
-            double AxisMax = MaxValue;
-            double AxisMin = MinValue;
+            double AxisMax = Math.Ceiling(MaxValue);
+            double AxisMin = Math.Floor(MinValue);
 
             //locks on possible guystyle values
             do
@@ -484,7 +484,7 @@ namespace Toolkit.Charting.Providers.Render
                 for (int y = 0; y < gAxis.Children.Count; y++)
                 {
                     SvgText aux = gAxis.Children[y] as SvgText;
-                    if (VList[x] > Convert.ToDouble(aux.Text))
+                    if (y > 0 && VList[x] >= Convert.ToDouble(aux.Text))
                     {
                         Init_Y = (float)aux.Y - (dFont_Size / 2f) - (float)((VList[x] - Convert.ToDouble(aux.Text)) * diffGauge / (Convert.ToDouble((gAxis.Children[y - 1] as SvgText).Text) - Convert.ToDouble(aux.Text)));
                         break;

@@ -273,8 +273,8 @@ namespace Toolkit.Charting.Providers.Render
             SvgColourServer usedGuidesFill = new SvgColourServer((System.Drawing.Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_GUIDES_FILL, DEFAULT_OPTION_GUIDES_FILL)));
             SvgGroup Division = new SvgGroup();
             Division.ID = "Guides";
-            double max = MaxValue;
-            double min = MinValue;
+            double max = Math.Ceiling(MaxValue);
+            double min = Math.Floor(MinValue);
 
             while (true)
             {
@@ -479,7 +479,7 @@ namespace Toolkit.Charting.Providers.Render
                     for (int k = 0; k < AxisY.Children.Count; k++)
                     {
                         SvgText valor = AxisY.Children[k] as SvgText;
-                        if (VList[i][j] > Convert.ToDouble(valor.Text))
+                        if (k > 0 && VList[i][j] >= Convert.ToDouble(valor.Text))
                         {
                             curYAxis = (float)valor.Y - usedLabelAxisFontSize / 2 - ((float)((VList[i][j] - Convert.ToDouble(valor.Text)) * PointsPerValue / (Convert.ToDouble((AxisY.Children[k - 1] as SvgText).Text) - Convert.ToDouble(valor.Text))));
                             break;

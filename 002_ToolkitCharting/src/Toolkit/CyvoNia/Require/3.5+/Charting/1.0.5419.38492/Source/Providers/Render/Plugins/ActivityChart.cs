@@ -218,9 +218,9 @@ namespace Toolkit.Charting.Providers.Render {
                     case "macroactivity": viewport.Children.Add(DrawMacroActivity(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float()-(v.Value.GetOptional("height",null).Int()/2),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int()));
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).Fill=colorList[j];
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).FillOpacity=fillOpacityValue;
-                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=White; //Letter Color
-                        (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
-                        (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtSz12; //Letter Size height
+                        (((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=White; //Letter Color
+                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
+                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtSz12; //Letter Size height
                         break;
                     case "decision": viewport.Children.Add(DrawDecison(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("no-connect",null).String(),v.Value.GetOptional("yes-connect",null).String(),v.Value.GetOptional("YesText",YesTxt).String(),v.Value.GetOptional("NoText",NoTxt).String(),v.Value.GetOptional("YesColor",YesColor).String(),v.Value.GetOptional("NoColor",NoColor).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float(),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int(),v.Value.GetOptional("no",null).String(),v.Value.GetOptional("yes",null).String(),dataList));
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath) as SvgVisualElement).Fill=colorList[j];
