@@ -35,7 +35,7 @@ namespace Toolkit.Drawing.SVG.Triangle
             {
                 // A simple outline always has an ear; where none is found (points on one line, a crossing outline) the first corner is taken.
                 int ear = Enumerable.Range(0, polygon.Count).FirstOrDefault(i => IsEar(polygon, i, area));
-                Triangles.Add(new[] { polygon[(ear + polygon.Count - 1) % polygon.Count], polygon[ear], polygon[(ear + 1) % polygon.Count] });
+                Triangles.Add(Corner(polygon, ear));
                 polygon.RemoveAt(ear);
             }
             if (polygon.Count == 3)
@@ -44,12 +44,19 @@ namespace Toolkit.Drawing.SVG.Triangle
             }
         }
 
+        // The corner i of the polygon between its two neighbours, as point indexes.
+        private static int[] Corner(List<int> polygon, int i)
+        {
+            return new[] { polygon[(i + polygon.Count - 1) % polygon.Count], polygon[i], polygon[(i + 1) % polygon.Count] };
+        }
+
         // Whether the corner i of the polygon turns as the outline does and no other point lies inside its triangle.
         private bool IsEar(List<int> polygon, int i, double area)
         {
-            Vertex a = Vertices[polygon[(i + polygon.Count - 1) % polygon.Count]], b = Vertices[polygon[i]], c = Vertices[polygon[(i + 1) % polygon.Count]];
-            return Turn(a, b, c) * area > 0 && !polygon.Select(k => Vertices[k]).Any(p => p != a && p != b && p != c
-                && Turn(a, b, p) * area > 0 && Turn(b, c, p) * area > 0 && Turn(c, a, p) * area > 0);
+            int[] corner = Corner(polygon, i);
+            Vertex a = Vertices[corner[0]], b = Vertices[corner[1]], c = Vertices[corner[2]];
+            return Turn(a, b, c) * area > 0 && !polygon.Except(corner).Select(k => Vertices[k])
+                .Any(p => Turn(a, b, p) * area > 0 && Turn(b, c, p) * area > 0 && Turn(c, a, p) * area > 0);
         }
 
         // Twice the signed area of the triangle abc: positive when it turns counter-clockwise (in y-up axes).
