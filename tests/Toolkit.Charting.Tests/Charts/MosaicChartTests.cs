@@ -14,7 +14,7 @@ namespace Toolkit.Charting.Tests
     {
         private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "mosaic.xml");
 
-        private static float[] Numbers(XElement path)
+        internal static float[] Numbers(XElement path)
         {
             return ((string)path.Attribute("d")).Split(' ').Where(s => s != "M" && s != "L" && s != "Z").Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
         }

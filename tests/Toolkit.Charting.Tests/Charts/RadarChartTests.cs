@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -48,7 +47,7 @@ namespace Toolkit.Charting.Tests
 
             Assert.All(guides, p => Assert.Equal("transparent", (string)p.Attribute("fill")));
             // the outer ring's seven sides end where it began
-            double[] ring = ((string)guides[0].Attribute("d")).Split(' ').Where(s => s != "M" && s != "L").Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+            float[] ring = MosaicChartTests.Numbers(guides[0]);
             Assert.Equal(16, ring.Length);
             Assert.Equal(ring[0], ring[14], 2);
             Assert.Equal(ring[1], ring[15], 2);
