@@ -35,8 +35,19 @@ namespace Toolkit.Charting.Tests
                 table.Columns.Add((string)rows[0][c], rows[1][c].GetType());
             }
             rows.Skip(1).ToList().ForEach(r => table.Rows.Add(r));
+            return RenderTable(definition, table);
+        }
+
+        internal static XElement RenderTable(string definition, DataTable table)
+        {
             Chart chart = Parsing.Parse(definition, new Context());
             chart.DataProvider = new InstanceValueProvider(table);
+            return RenderSvg(chart);
+        }
+
+        // The chart drawn as SVG; a hang fails the test.
+        internal static XElement RenderSvg(Chart chart)
+        {
             Task<WebFragment> run = Task.Run(() => Generator.Generate(chart, new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
             Assert.True(run.Wait(TimeSpan.FromSeconds(30)), "the chart never ends");
             return XElement.Parse((string)run.Result.Value);

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -53,6 +54,19 @@ namespace Toolkit.Charting.Tests
                 Assert.All(group("Columns").Elements(GeneratorTests.SVG + "rect"), c =>
                     Assert.Equal(guides[10] - ((double)c.Attribute("title") - 20) * (guides[10] - guides[0]) / 40, (double)c.Attribute("y"), 0.01));
             }
+        }
+
+        [Fact]
+        public void DrawsAnAxisOfTenForEqualValuesAndForAnEmptyTable()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Month", "Sales" }, new object[] { "Jan", 30.0 }, new object[] { "Feb", 30.0 });
+            Func<XElement, string, string[]> labels = (doc, id) => doc.Elements(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == id).Elements().Select(t => t.Value + (string)t.Attribute("title")).ToArray();
+            Assert.Equal(new[] { "40", "39", "38", "37", "36", "35", "34", "33", "32", "31", "30" }, labels(svg, "Axis_Y"));
+            Assert.Equal(new[] { "30", "30" }, labels(svg, "Columns"));
+
+            svg = GeneratorTests.RenderTable(DEFINITION, new DataTable { Columns = { { "Month", typeof(string) }, { "Sales", typeof(double) } } });
+            Assert.Equal(new[] { "10", "9", "8", "7", "6", "5", "4", "3", "2", "1", "0" }, labels(svg, "Axis_Y"));
+            Assert.Empty(labels(svg, "Columns"));
         }
 
         [Fact]

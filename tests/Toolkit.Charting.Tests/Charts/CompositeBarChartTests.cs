@@ -49,6 +49,17 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void WithoutAGuidesRangeLabelsOnlyTheBase()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants().Single(o => (string)o.Attribute("name") == "axis.y.guides.range").Remove();
+            XElement svg = GeneratorTests.RenderSvg(Parsing.Parse(definition, new Context()));
+
+            Assert.Equal(new[] { "0" }, svg.Descendants(GeneratorTests.SVG + "text").Where(t => (string)t.Attribute("text-anchor") == "end").Select(t => t.Value));
+            Assert.Equal(12, svg.Descendants(GeneratorTests.SVG + "g").Where(g => ((string)g.Attribute("id") ?? "").EndsWith(".graph")).SelectMany(g => g.Elements(GeneratorTests.SVG + "rect")).Count());
+        }
+
+        [Fact]
         public void RejectsDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

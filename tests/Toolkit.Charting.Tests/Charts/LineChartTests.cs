@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -57,6 +58,20 @@ namespace Toolkit.Charting.Tests
                 Assert.All(group("a.0.graph").Elements(GeneratorTests.SVG + "circle"), p =>
                     Assert.Equal(guides[10] - (double)p.Attribute("title") * (guides[10] - guides[0]) / 30, (double)p.Attribute("cy"), 0.01));
             }
+        }
+
+        [Fact]
+        public void DrawsAnAxisOfTenForEqualValuesAndForAnEmptyTable()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Month", "North" }, new object[] { "Jan", 0.0 }, new object[] { "Feb", 0.0 });
+            Func<XElement, string, XElement> group = (doc, id) => doc.Descendants(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == id);
+            string[] axis = { "10", "9", "8", "7", "6", "5", "4", "3", "2", "1", "0" };
+            Assert.Equal(axis, group(svg, "Axis_Y").Elements().Select(t => t.Value));
+            Assert.Equal(new[] { "0", "0" }, group(svg, "a.0.graph").Elements(GeneratorTests.SVG + "circle").Select(p => (string)p.Attribute("title")));
+
+            svg = GeneratorTests.RenderTable(DEFINITION, new DataTable { Columns = { { "Month", typeof(string) }, { "North", typeof(double) } } });
+            Assert.Equal(axis, group(svg, "Axis_Y").Elements().Select(t => t.Value));
+            Assert.Empty(group(svg, "a.0.graph").Elements());
         }
 
         [Fact]

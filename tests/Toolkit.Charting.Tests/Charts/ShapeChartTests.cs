@@ -26,6 +26,9 @@ namespace Toolkit.Charting.Tests
             return XElement.Parse((string)Generator.Generate(chart, new RenderOptions() { MimeType = "image/svg+xml" }, context).Value);
         }
 
+        // A house-shaped outline whose base (z) lies 60 above its top (y).
+        private static readonly object[][] HOUSE = { new object[] { 100, 360, 300 }, new object[] { 340, 360, 300 }, new object[] { 340, 180, 120 }, new object[] { 220, 90, 30 }, new object[] { 100, 180, 120 } };
+
         private static DataTable Shapes(Type type, params object[][] points)
         {
             var inner = new DataTable();
@@ -46,8 +49,7 @@ namespace Toolkit.Charting.Tests
         [Fact]
         public void J20_J8_ShapeChartTriangulatesAnOutlineSetOnAnInstanceValueProvider()
         {
-            // A house-shaped outline whose base (z) lies 60 above its top (y).
-            XElement svg = Render(Shapes(typeof(double), new object[] { 100, 360, 300 }, new object[] { 340, 360, 300 }, new object[] { 340, 180, 120 }, new object[] { 220, 90, 30 }, new object[] { 100, 180, 120 }));
+            XElement svg = Render(Shapes(typeof(double), HOUSE));
 
             Assert.Equal("Floor plan", svg.Element(SVG + "g").Value);
             XElement iso = svg.Elements(SVG + "g").Single(g => (string)g.Attribute("id") == "viewport").Element(SVG + "g");
@@ -78,6 +80,21 @@ namespace Toolkit.Charting.Tests
                 new object[] { 360, 260, 200 }, new object[] { 280, 260, 200 }, new object[] { 280, 340, 280 }, new object[] { 200, 340, 280 },
                 new object[] { 200, 260, 200 }, new object[] { 120, 260, 200 }, new object[] { 120, 180, 120 }, new object[] { 200, 180, 120 }));
             Assert.Equal(10, svg.Descendants(SVG + "path").Count(p => (string)p.Attribute("class") == "room"));
+        }
+
+        [Fact]
+        public void ShapeChartWithoutAGridDistanceDrawsNoGridSegments()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants().Single(o => (string)o.Attribute("name") == "grid.distance").Remove();
+            Chart chart = Parsing.Parse(definition, new Context());
+            ((InstanceValueProvider)chart.DataProvider).Value = Shapes(typeof(double), HOUSE);
+            XElement svg = GeneratorTests.RenderSvg(chart);
+
+            XElement[] groups = svg.Elements(SVG + "g").Single(g => (string)g.Attribute("id") == "viewport").Element(SVG + "g").Elements(SVG + "g").ToArray();
+            Assert.Empty(groups[0].Elements());
+            Assert.Equal(5, groups[1].Elements(SVG + "path").Count());
+            Assert.Equal(3, groups[2].Elements(SVG + "path").Count(r => (string)r.Attribute("class") == "room"));
         }
 
         [Fact]

@@ -283,6 +283,10 @@ namespace Toolkit.Charting.Providers.Render
                     min = lValue;
             }
 
+            //With no values the axis starts at zero
+            if (VList.Count == 0)
+                max = min = 0;
+
             //Draw the Guides
             Draw_Guides(doc, max, min, options, context, holder);
 
@@ -320,6 +324,9 @@ namespace Toolkit.Charting.Providers.Render
                 if (AxisMin % 10 != 0) AxisMin--;
                 if (AxisMax % 10 != 0) AxisMax++;
             } while (AxisMin % 10 != 0 || AxisMax % 10 != 0);
+
+            if (AxisMax == AxisMin)
+                AxisMax += 10;
 
             float YSpace = (float)(holder.Y + holder.Height * 0.1f);
 

@@ -342,6 +342,9 @@ namespace Toolkit.Charting.Providers.Render
                 if (GuidesAt.Value > 0 && YLine != 0)
                     Draw_Guides(g1, PathX.PathData.Last.End.X - 5, PathY.PathData.Last.End.X, YPosition);
 
+                //with no range there is no step to the next label
+                if (distance <= 0)
+                    break;
                 YLine += GuidesAt.Value;
                 YPosition -= distance;
             }

@@ -422,7 +422,7 @@ namespace Toolkit.Charting.Providers.Render
 
                 int previousSegmentPoint = -1;
 
-                for (float PX1 = 0; PX1 < holder.Width; PX1 += gridDistance)
+                for (float PX1 = 0; gridDistance > 0 && PX1 < holder.Width; PX1 += gridDistance)
                 {
                     Func<Vertex, bool> Px1 = null;
 
@@ -444,7 +444,7 @@ namespace Toolkit.Charting.Providers.Render
                     previousSegmentPoint = -1;
                 }
 
-                for (float PY1 = 0; PY1 < holder.Height; PY1 += gridDistance)
+                for (float PY1 = 0; gridDistance > 0 && PY1 < holder.Height; PY1 += gridDistance)
                 {
 
                     Func<Vertex, bool> Py1 = null;
@@ -500,7 +500,7 @@ namespace Toolkit.Charting.Providers.Render
 
                 previousSegmentPoint = -1;
 
-                for (float PX1 = 0; PX1 < holder.Width; PX1 += gridDistance)
+                for (float PX1 = 0; gridDistance > 0 && PX1 < holder.Width; PX1 += gridDistance)
                 {
                     Func<Vertex, bool> Px1 = null;
 
@@ -522,7 +522,7 @@ namespace Toolkit.Charting.Providers.Render
                     previousSegmentPoint = -1;
                 }
 
-                for (float PY1 = 0; PY1 < holder.Height; PY1 += gridDistance)
+                for (float PY1 = 0; gridDistance > 0 && PY1 < holder.Height; PY1 += gridDistance)
                 {
 
                     Func<Vertex, bool> Py1 = null;

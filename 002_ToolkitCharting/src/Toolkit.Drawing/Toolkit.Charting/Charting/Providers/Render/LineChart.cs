@@ -175,7 +175,7 @@ namespace Toolkit.Charting.Providers.Render
 
                     List<string> LList = new List<string>();
                     List<string> AList = new List<string>();
-                    List<double>[] VList = new List<double>[dt.Columns.Count - 1];
+                    List<double>[] VList = Enumerable.Range(0, dt.Columns.Count - 1).Select(c => new List<double>()).ToArray();
 
                     foreach (DataColumn dc in dt.Columns)
                     {
@@ -262,6 +262,9 @@ namespace Toolkit.Charting.Providers.Render
                 }
             }
 
+            if (AList.Count == 0)
+                MaxValue = MinValue = 0;
+
             Draw_Guides(document, MaxValue, MinValue, AList, options, context, holder);
             Draw_Lines(document, options, context, VList, AList, CList);
         }
@@ -285,6 +288,9 @@ namespace Toolkit.Charting.Providers.Render
                 if (min % 10 == 0 && max % 10 == 0)
                     break;
             }
+
+            if (max == min)
+                max += 10;
 
             float curY = holder.Y + holder.Height * 0.1f;
             float plusY = (holder.Height - holder.Height * 0.2f) / 10;
