@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Toolkit.Charting.Engines;
 using Toolkit.Charting.Model;
@@ -28,6 +29,16 @@ namespace Toolkit.Charting.Tests
             Assert.Equal(new[] { 1000.0, 400, 250, 150, 100 }, d.Select(s => Math.Round((s[1] - s[5]) / (d[4][1] - d[4][5]) * 100)));
             Assert.Equal(new[] { "Visitors", "Leads", "Prospects", "Offers", "Customers" },
                 Enumerable.Range(0, 5).Select(i => svg.Descendants().Single(e => (string)e.Attribute("id") == "a." + i + ".text-legend").Value));
+        }
+
+        [Fact]
+        public void FunnelChartsDrawnTogetherKeepTheirOwnSlope()
+        {
+            Func<int, string> render = width => (string)GeneratorTests.Render(DEFINITION, "image/svg+xml", o => o.Width = width).Value;
+            string[] alone = { render(640), render(1280) };
+            string[] together = new string[400];
+            Parallel.For(0, together.Length, new ParallelOptions { MaxDegreeOfParallelism = 4 }, i => together[i] = render(i % 2 == 0 ? 640 : 1280));
+            Assert.All(Enumerable.Range(0, together.Length), i => Assert.Equal(alone[i % 2], together[i]));
         }
 
         [Fact]

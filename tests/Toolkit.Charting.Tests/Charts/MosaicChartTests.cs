@@ -27,6 +27,8 @@ namespace Toolkit.Charting.Tests
 
             Assert.Equal(new[] { "Q1", "Q2", "Q3" }, columns.Select(c => (string)c.Attribute("id")));
             Assert.Equal(new[] { "Q1", "Q2", "Q3" }, columns.Select(c => c.Element(GeneratorTests.SVG + "text").Value));
+            // The axis ticks are a tenth of the height apart and read in percent.
+            Assert.Equal(new[] { "0", "10", "20", "30", "40", "50", "60", "70", "80", "90" }, svg.Descendants(GeneratorTests.SVG + "text").Where(t => (string)t.Attribute("text-anchor") == "end").Select(t => t.Value));
             Assert.Equal(new[] { "40", "35", "15", "10" }, columns[0].Elements(GeneratorTests.SVG + "path").Select(p => (string)p.Attribute("title")));
             Assert.All(columns, c => Assert.Equal(new[] { "#e4572e", "#29335c", "#f3a712", "#669bbc" }, c.Elements(GeneratorTests.SVG + "path").Select(p => (string)p.Attribute("fill"))));
             // Each column is a third of the chart area (480 px), ends inside the 640 px canvas, and its segments stack to the same top.
@@ -40,13 +42,13 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
-        public void MosaicChartDrawsItsLegendRightOfTheLastColumn()
+        public void MosaicChartDrawsItsLegendRightOfTheLastColumnOnTheCanvas()
         {
             XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
             float lastRight = Numbers(svg.Descendants(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == "Q3").Elements(GeneratorTests.SVG + "path").First())[4];
 
             Assert.All(svg.Elements(GeneratorTests.SVG + "g").Single(g => g.Elements(GeneratorTests.SVG + "rect").Any()).Elements(GeneratorTests.SVG + "rect"),
-                mark => Assert.True((float)mark.Attribute("x") > lastRight));
+                mark => Assert.True((float)mark.Attribute("x") > lastRight && (float)mark.Attribute("y") + (float)mark.Attribute("height") <= 480));
         }
 
         [Fact]

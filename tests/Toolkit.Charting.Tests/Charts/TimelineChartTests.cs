@@ -34,6 +34,27 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void TimelineChartDrawsEventsOfOneDateAndBreaksAWordWiderThanItsBox()
+        {
+            var context = new Context();
+            Chart chart = Parsing.Parse(DEFINITION, context);
+            var list = new VList();
+            foreach (string text in new[] { "Kickoff", "Internationalisation-readiness review" })
+            {
+                var item = new VObject();
+                item.Value.Add("data", new VDate(new DateTime(2024, 1, 15)));
+                item.Value.Add("text", AValue.String(text));
+                list.Value.Add(item);
+            }
+            ((AValueProvider)chart.DataProvider).Value = list;
+            XElement svg = XElement.Parse((string)Generator.Generate(chart, new RenderOptions() { MimeType = "image/svg+xml" }, context).Value);
+
+            string[][] lines = svg.Descendants(SVG + "g").Where(g => (string)g.Attribute("class") == "group").Select(e => e.Descendants(SVG + "text").Last().DescendantNodes().OfType<XText>().Select(t => t.Value).ToArray()).ToArray();
+            Assert.Equal(new[] { "Kickoff" }, lines[0]);
+            Assert.Equal(new[] { "Internationalisation-readines", "s review" }, lines[1]);
+        }
+
+        [Fact]
         public void TimelineChartNeedsAListOfObjectsWithDataAndText()
         {
             Func<AValue, object> render = value =>

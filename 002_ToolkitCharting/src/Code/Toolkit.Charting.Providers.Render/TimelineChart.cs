@@ -190,14 +190,14 @@ namespace Toolkit.Charting.Providers.Render
                     {
                         ID = "viewport"
                     };
-                    Dictionary<DateTime, string> Dic = new Dictionary<DateTime, string>();
+                    List<KeyValuePair<DateTime, string>> Dic = new List<KeyValuePair<DateTime, string>>();
                     
                     if(Order=="CO")
                     {
                     foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => ((VObject)v).Value.GetRequired("data", null).Date()))
                     {
                         VObject O = item as VObject;
-                        Dic.Add(O.Value.GetRequired("data", null).Date(), O.Value.GetRequired("text", null).String());
+                        Dic.Add(new KeyValuePair<DateTime, string>(O.Value.GetRequired("data", null).Date(), O.Value.GetRequired("text", null).String()));
                     }
                     }
                 else
@@ -205,7 +205,7 @@ namespace Toolkit.Charting.Providers.Render
                     foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => ((VObject)v).Value.GetRequired("data", null).Date()).Reverse())
                         {
                         VObject O = item as VObject;
-                        Dic.Add(O.Value.GetRequired("data", null).Date(), O.Value.GetRequired("text", null).String());
+                        Dic.Add(new KeyValuePair<DateTime, string>(O.Value.GetRequired("data", null).Date(), O.Value.GetRequired("text", null).String()));
                         }
                 }
                     Style(doc);
@@ -237,6 +237,7 @@ namespace Toolkit.Charting.Providers.Render
         ///  Style               //
         ///////////////////////////
 
+        [ThreadStatic]
         static bool isTextWrapped = false;
 
         private static void Style(SvgDocument doc) {
@@ -316,7 +317,7 @@ namespace Toolkit.Charting.Providers.Render
 
         }
 
-        private static void Draw_Chart(SvgGroup g, OptionSet options, Context context, Dictionary<DateTime, string> Dic, RectangleF holder)
+        private static void Draw_Chart(SvgGroup g, OptionSet options, Context context, List<KeyValuePair<DateTime, string>> Dic, RectangleF holder)
         {
 
             string timeLineDisplay = options.GetOptionalValue(OPTION_TIMELINE_DISPLAY, DEFAULT_OPTION_TIMELINE_DISPLAY);
@@ -469,6 +470,8 @@ namespace Toolkit.Charting.Providers.Render
                 {
 
                     int y = (message.Substring(0, Convert.ToInt32(width / calcCharSize)).LastIndexOf(' '));
+                    if (y < 0)
+                        y = Convert.ToInt32(width / calcCharSize);
                     M.Text = message.Substring(0, y);
                     M.Y = (float)(M.Y + posY);
                     message = message.ChopStart(y);

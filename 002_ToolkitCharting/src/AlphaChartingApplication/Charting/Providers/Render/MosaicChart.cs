@@ -355,7 +355,7 @@ namespace Toolkit.Charting.Providers.Render
             }
             stratX += 2 * legendFontSize;
             SVG.DOM.Document_Structure.SvgGroup LegendGroup = new SVG.DOM.Document_Structure.SvgGroup();
-            Draw_Legend(LegendGroup, options, context, RowsLabels, RowsColors, stratX, holderL.Y + holderL.Height);
+            Draw_Legend(LegendGroup, options, context, RowsLabels, RowsColors, stratX, holderL.Y + holderL.Height - 2 * legendFontSize);
 
             doc.Children.Add(AxisGroup);
             doc.Children.Add(LegendGroup);
@@ -425,7 +425,7 @@ namespace Toolkit.Charting.Providers.Render
                 g.Children.Add(subAxis);
                 g.Children.Add(myLabelHeight);
 
-                numRange += Convert.ToInt32(sLine);
+                numRange += 10;
             }
 
             g.Children.Add(grid);

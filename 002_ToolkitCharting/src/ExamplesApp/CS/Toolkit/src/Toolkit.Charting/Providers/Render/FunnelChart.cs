@@ -381,7 +381,7 @@ namespace Toolkit.Charting.Providers.Render
             g.Children.Add(rect);
             g.Children.Add(fText);
         }
-        static double Tang = 1;
+        double Tang = 1;
 
         #region SERVERS
 
