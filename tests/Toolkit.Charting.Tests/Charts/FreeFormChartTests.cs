@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -28,6 +29,57 @@ namespace Toolkit.Charting.Tests
             // A legend box in each polyline's stroke colour, named after the table's columns.
             Assert.Equal(new[] { "Q1", "Q2", "Q3", "Q4" }, svg.Elements(SVG + "text").Select(t => t.Value));
             Assert.Equal(new[] { "#ff0000", "#008000", "#0000ff", "#ffa500" }, svg.Elements(SVG + "rect").Select(r => (string)r.Attribute("fill")));
+        }
+
+        // The definition with other shapes, drawn from rows of numbers (columns A, B, …).
+        private static XElement Render(string shapes, params double[][] rows)
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            XElement script = definition.Descendants().Single(e => e.Name.LocalName == "script");
+            script.ReplaceNodes(rows[0].Select((v, c) => new XElement(script.Name.Namespace + "column", new XAttribute("name", (char)('A' + c)), new XAttribute("type", "double"))),
+                rows.Select(r => new XElement(script.Name.Namespace + "row", r.Select(v => new XElement(script.Name.Namespace + "cell", v)))));
+            definition.Descendants(FREEFORM + "shapes").Single().ReplaceNodes(XElement.Parse("<shapes xmlns='" + FREEFORM + "'>" + shapes + "</shapes>").Elements());
+            return GeneratorTests.RenderSvg(Parsing.Parse(definition, new Context()));
+        }
+
+        [Fact]
+        public void FreeFormChartKeepsEachShapeOnItsPlaceOverSeveralRows()
+        {
+            // Every row sets the rectangles' heights above their y (400) and the circle's value above its cy (400): the last row stays.
+            XElement svg = Render("<axis x1='60' y1='400' x2='600' y2='400'/><rectangle x='100' y='400' width='40' height='0' fill='Red'/>" +
+                "<rectangle x='200' y='400' width='40' height='0' fill='Blue'/><axis x1='60' y1='60' x2='60' y2='400'/><circle cx='400' cy='400' radius='10' fill='Green'/>",
+                new double[] { 120, 200, 100 }, new double[] { 150, 80, 50 });
+
+            XElement[] bars = svg.Elements(SVG + "g").Elements(SVG + "rect").ToArray();
+            Assert.Equal(new[] { "150", "80" }, bars.Select(r => (string)r.Attribute("height")));
+            Assert.Equal(new[] { "250", "320" }, bars.Select(r => (string)r.Attribute("y")));
+            Assert.Equal("350", (string)svg.Descendants(SVG + "circle").Single().Attribute("cy"));
+        }
+
+        [Fact]
+        public void FreeFormChartReadsDecimalPointsInAnyCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                XElement svg = Render("<axis x1='60' y1='400' x2='600' y2='400'/><polyline points='120.5,0  260.25,0' stroke='Red'/><polygon points='300.5,100.25  350,150.75 400.5,100' fill='Green'/>",
+                    new double[] { 100, 200 });
+                Assert.Equal("120.5 300 260.25 200 260.25 400", (string)svg.Descendants(SVG + "polyline").Single().Attribute("points"));
+                Assert.Equal("300.5 100.25 350 150.75 400.5 100", (string)svg.Descendants(SVG + "polygon").Single().Attribute("points"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void FreeFormChartSlicesShowTheirShareOfTheCircle()
+        {
+            XElement svg = Render("<slice cx='320' cy='240' radius='100' startangle='0' endangle='0' fill='Red'/><slice cx='320' cy='240' radius='100' startangle='0' endangle='360' fill='Blue'/>",
+                new double[] { 25, 75 });
+            Assert.Equal(new[] { "25%", "75%" }, svg.Descendants(SVG + "path").Select(p => (string)p.Attribute("title")));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Toolkit.Charting.Model;
@@ -146,7 +147,7 @@ namespace Toolkit.Charting.Providers.Render
 						break;
 					case "rectangle" :
 						if (count == 0)
-							lastY = Shapes.SkipWhile(v => !(v is Rectangle)).Select(v => (v as Rectangle).GetY()).Sum()/Shapes.SkipWhile(v => !(v is Rectangle)).Count();
+							lastY = Shapes.Where(v => v is Rectangle).Select(v => (v as Rectangle).GetY()).Sum()/Shapes.Where(v => v is Rectangle).Count();
 						if ((sp as Rectangle).GetY()==lastY)
 							(sp as Rectangle).SetHeight(Convert.ToDouble(values[count]));
 						else
@@ -356,6 +357,7 @@ namespace Toolkit.Charting.Providers.Render
 		private double _CX;
 		private double _CY;
 		private string _ID;
+		private double _Lift;
 				
 		public new void ParseFromXml(XElement elm)
 		{
@@ -383,7 +385,7 @@ namespace Toolkit.Charting.Providers.Render
 		{
 			_Height = h;
 			_ID = h.ToString();
-			_Y -= _Height;
+			_Lift = _Height;
 		}
 		
 		public void SetWidth(double w)
@@ -401,7 +403,7 @@ namespace Toolkit.Charting.Providers.Render
 			rect.Height = (float)_Height;
 			rect.Title = _ID;
 			rect.X = (float)_X;
-			rect.Y = (float)_Y;
+			rect.Y = (float)(_Y - _Lift);
 			rect.CornerRadiusX = (float)_CX;
 			rect.CornerRadiusY = (float)_CY;
 			
@@ -433,6 +435,7 @@ namespace Toolkit.Charting.Providers.Render
 		protected double _CY;
 		protected double _R;
 		private string _ID;
+		private double _Lift;
 			
 		public new void ParseFromXml(XElement elm)
 		{
@@ -449,7 +452,7 @@ namespace Toolkit.Charting.Providers.Render
 			var result = new SvgGroup();
 			pie.Title = _ID;
 			pie.CenterX = (float)_CX;
-			pie.CenterY = (float)_CY;
+			pie.CenterY = (float)(_CY - _Lift);
 			pie.Radius = (float)_R;
 
 			
@@ -462,7 +465,7 @@ namespace Toolkit.Charting.Providers.Render
 		
 		public void SetCenterY(double y)
 		{
-			_CY -= y;
+			_Lift = y;
 			_ID = y.ToString();
 		}
 		
@@ -487,11 +490,11 @@ namespace Toolkit.Charting.Providers.Render
 		public new void ParseFromXml(XElement elm)
 		{
 			var points = elm.ParseRequiredAttribute_String(null,"points");
-			foreach(var line in points.Split(' '))
+			foreach(var line in points.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 			{	
 				foreach(var pts in line.Split(','))
 				{
-					_POINTS.Add(Convert.ToDouble(pts));
+					_POINTS.Add(Convert.ToDouble(pts, CultureInfo.InvariantCulture));
 				}
 			}
 			base.ParseFromXml(elm);
@@ -525,7 +528,7 @@ namespace Toolkit.Charting.Providers.Render
 
 			for (int c = 0; c < _POINTS.Count; c++)
 			{
-				final += _POINTS[c];
+				final += _POINTS[c].ToString(CultureInfo.InvariantCulture);
 
 				if ((c%2) == 0)
 				{

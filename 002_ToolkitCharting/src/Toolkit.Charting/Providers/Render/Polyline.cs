@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Toolkit.Core.Extensions;
@@ -19,9 +20,9 @@ namespace Toolkit.Charting.Providers.Render
         public void ParseFromXml(XElement elm)
         {
             string points = elm.ParseRequiredAttribute_String(null, "points");
-            foreach (var pair in points.Split(' '))
+            foreach (var pair in points.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                 foreach (var value in pair.Split(','))
-                    _POINTS.Add(Convert.ToDouble(value));
+                    _POINTS.Add(Convert.ToDouble(value, CultureInfo.InvariantCulture));
 
             base.ParseFromXml(elm);
         }
@@ -81,7 +82,7 @@ namespace Toolkit.Charting.Providers.Render
 
             for (int i = 0; i < _POINTS.Count; i++)
             {
-                points += _POINTS[i];
+                points += _POINTS[i].ToString(CultureInfo.InvariantCulture);
 
                 if (i % 2 == 0)
                     points += ",";

@@ -48,7 +48,7 @@ namespace Toolkit.Charting.Providers.Render
             double startY = _CY + _R * Math.Sin(-_StartAngle * degree2radian);
             double endY = _CY + _R * Math.Sin(-_EndAngle * degree2radian);
 
-            Path.Title =  Math.Round(_EndAngle - _StartAngle,1) + "%";
+            Path.Title =  Math.Round((_EndAngle - _StartAngle) * 100 / 360,1) + "%";
             Path.Class = "tooltip";
 
             Path.PathData.Add(new SvgMoveToSegment(new PointF((float)_CX, (float)_CY)));
