@@ -49,17 +49,17 @@ namespace Toolkit.Charting.Providers
             if (data is VTable)
             {
                 var containerId = "google";
-                var divId       = $"{containerId}_chart";
+                var divId       = $"{containerId}_chart_{Guid.NewGuid():N}";
                 var div         = $"<div id=\"{divId}\"style=\"width:{width}px; height:{height}px;\"></div>";
                 var type        = Type; // e.g. ColumnChart
                 var package     = Package; // e.g. corechart
-                var options     = chart.Options.Values.UnparseToString($"{{", $"}}", ", ", o => $"{o.Name}:{(o.Value.StartsWith("{") ? o.Value : $"'{o.Value}'")}");
+                var options     = chart.Options.Values.UnparseToString($"{{", $"}}", ", ", o => $"{o.Name}:{(o.Value.StartsWith("{") ? o.Value : new VString(o.Value).ToString())}");
                 var literal     = __ConvertTableToGoogleDataString((data as VTable));
                 var neol        = Environment.NewLine;
                 var js          =
                     $"google.load('visualization', '1', {{packages:['{package}']}});{neol}" +
-                    $"google.setOnLoadCallback(drawChart);{neol}" +
-                    $"function drawChart() {{{neol}" +
+                    $"google.setOnLoadCallback(drawChart_{divId});{neol}" +
+                    $"function drawChart_{divId}() {{{neol}" +
                     $"   var options = {options};{neol}" +
                     $"   var data = new google.visualization.arrayToDataTable({literal});{neol}" +
                     $"   var chart = new google.visualization.{type}(document.getElementById('{divId}'));{neol}" +
@@ -81,7 +81,7 @@ namespace Toolkit.Charting.Providers
         protected String __ConvertTableToGoogleDataString(VTable table)
         {
             var str = "[";
-            str += table.Header.UnparseToString("[", "],", ", ", col => $"'{col.Label}'");
+            str += table.Header.UnparseToString("[", "],", ", ", col => new VString(col.Label).ToString());
             for (var r = 0; r < table.Rows.Count; ++r)
             {
                 var row = table.Rows[r];

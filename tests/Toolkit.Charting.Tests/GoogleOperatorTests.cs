@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Toolkit.Charting.Operators;
 using Toolkit.Core.CodeGen;
@@ -12,15 +14,15 @@ namespace Toolkit.Charting.Tests
     {
         #region Helpers
 
-        private static GoogleColumnChart ParseColumnChart()
+        private static T ParseChart<T>() where T : AGoogleChart, new()
         {
-            GoogleColumnChart chart = new GoogleColumnChart();
+            T chart = new T();
             chart.ParseFromXml(XElement.Parse(
                 "<GoogleColumnChart xmlns=\"http://www.vendor.example/toolkit/charting/operators\">" +
                 "  <Width>500</Width>" +
                 "  <Height>300</Height>" +
                 "  <Options>" +
-                "    <Option name=\"title\" value=\"Sales\"/>" +
+                "    <Option name=\"title\" value=\"Children's sales\"/>" +
                 "    <Option name=\"legend\" value=\"{position: 'bottom'}\"/>" +
                 "  </Options>" +
                 "</GoogleColumnChart>"));
@@ -35,14 +37,23 @@ namespace Toolkit.Charting.Tests
         {
             Table table = new Table();
             table.Header.Add(new TableColumn("Month"));
-            table.Header.Add(new TableColumn("Sales"));
-            table.Rows.Add(new TableRow { "Jan", 120 });
-            table.Rows.Add(new TableRow { "Feb", 95 });
+            table.Header.Add(new TableColumn("Sales '24"));
+            table.Rows.Add(new TableRow { "Jan", 120.5 });
+            table.Rows.Add(new TableRow { "O'Neil\\Feb", 95 });
             table.Rows.Add(new TableRow { "Mar", 140 });
 
-            GoogleColumnChart chart = ParseColumnChart();
+            GoogleColumnChart chart = ParseChart<GoogleColumnChart>();
             chart.Input.Add(table);
-            chart.Execute();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                chart.Execute();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             WebFragment frag = Assert.IsType<WebFragment>(Assert.Single(chart.Output));
             Assert.Equal("text/html", frag.MimeType);
@@ -56,15 +67,39 @@ namespace Toolkit.Charting.Tests
             WebResource code = frag.Resources[1];
             Assert.Equal(SourceType.INLINE, code.Source);
             Assert.Contains("packages:['corechart']", code.Value);
-            Assert.Contains("var options = {title:'Sales', legend:{position: 'bottom'}};", code.Value);
-            Assert.Contains("arrayToDataTable([['Month', 'Sales'],['Jan', 120], ['Feb', 95], ['Mar', 140]])", code.Value);
-            Assert.Contains("new google.visualization.ColumnChart(", code.Value);
+            Assert.Contains("var options = {title:'Children\\'s sales', legend:{position: 'bottom'}};", code.Value);
+            Assert.Contains("arrayToDataTable([['Month', 'Sales \\'24'],['Jan', 120.5], ['O\\'Neil\\\\Feb', 95], ['Mar', 140]])", code.Value);
+
+            // Each chart has its own element and drawing function, so that several can share a page.
+            string id = Regex.Match((string)frag.Value, "^<div id=\"(google_chart_[0-9a-f]{32})\"").Groups[1].Value;
+            Assert.Contains($"google.setOnLoadCallback(drawChart_{id});", code.Value);
+            Assert.Contains($"function drawChart_{id}() {{", code.Value);
+            Assert.Contains($"new google.visualization.ColumnChart(document.getElementById('{id}'));", code.Value);
+            chart.Execute();
+            Assert.DoesNotContain(id, (string)((WebFragment)chart.Output[1]).Value);
+        }
+
+        [Fact]
+        public void TableAndTreeMapChartsLoadTheirOwnPackageAndClass()
+        {
+            Func<AGoogleChart, string> code = chart =>
+            {
+                Table table = new Table();
+                table.Header.Add(new TableColumn("Region"));
+                chart.Input.Add(table);
+                chart.Execute();
+                return ((WebFragment)chart.Output[0]).Resources[1].Value;
+            };
+            Assert.Contains("packages:['table']", code(ParseChart<GoogleTableChart>()));
+            Assert.Contains("new google.visualization.Table(", code(ParseChart<GoogleTableChart>()));
+            Assert.Contains("packages:['treemap']", code(ParseChart<GoogleTreeMapChart>()));
+            Assert.Contains("new google.visualization.TreeMap(", code(ParseChart<GoogleTreeMapChart>()));
         }
 
         [Fact]
         public void InputThatIsNotATableIsAnError()
         {
-            GoogleColumnChart chart = ParseColumnChart();
+            GoogleColumnChart chart = ParseChart<GoogleColumnChart>();
             chart.Input.Add("Jan,120");
 
             Exception e = Assert.Throws<Exception>(() => chart.Execute());

@@ -1,10 +1,12 @@
 using System;
 using Toolkit.Core.CodeGen;
 using System.Collections.Generic;
+using System.Globalization;
 using Toolkit.Core.Extensions;
 using Toolkit.DAL.Sets;
 using System.Linq;
 using Toolkit.Resources;
+using Toolkit.Runtime.Values;
 using System.Web.UI.WebControls;
 using Table = Toolkit.DAL.Sets.Table;
 using TableRow = Toolkit.DAL.Sets.TableRow;
@@ -64,19 +66,19 @@ namespace Toolkit.Charting.Operators
             if ( data is Table )
             {
                 string googleType = "google";
-                string googleTarget = googleType + "_chart";
+                string googleTarget = googleType + "_chart_" + Guid.NewGuid().ToString("N");
                 string googleGraph = "<div id=\"" + googleTarget + "\"" + "style=\"width:" + width + "px; height:" + height + "px;\"></div>";
 
                 string type = Type;
                 string package = Package;
-                string gOptions = options.UnparseToString( "{", "}", ", ", o => o.Name + ":" + ( o.Value.StartsWith( "{" ) ? o.Value : "'" + o.Value + "'" ) );
+                string gOptions = options.UnparseToString( "{", "}", ", ", o => o.Name + ":" + ( o.Value.StartsWith( "{" ) ? o.Value : new VString( o.Value ).ToString() ) );
                 string gData = __ConvertTableToGoogleDataString( data as Table );
 
                 string NL = Environment.NewLine;
                 string code =
                     "google.load('visualization', '1', {packages:['" + package + "']});" + NL +
-                    "google.setOnLoadCallback(drawChart);" + NL +
-                    "function drawChart() {" + NL +
+                    "google.setOnLoadCallback(drawChart_" + googleTarget + ");" + NL +
+                    "function drawChart_" + googleTarget + "() {" + NL +
                     "   var options = " + gOptions + ";" + NL +
                     "   var data = new google.visualization.arrayToDataTable(" + gData + ");" + NL +
                     "   var chart = new google.visualization." + type + "(document.getElementById('" + googleTarget + "'));" + NL +
@@ -116,7 +118,7 @@ namespace Toolkit.Charting.Operators
 
             //Add Header
             data += table.Header.UnparseToString( "[", "],", ", ",
-                                       col => "'" + col.Label + "'" );
+                                       col => new VString( col.Label ).ToString() );
             for ( int i = 0; i < table.Rows.Count; i++ )
             {
                 TableRow row = table.Rows[i];
@@ -125,7 +127,7 @@ namespace Toolkit.Charting.Operators
                 {
                     object element = row[j];
 
-                    string elementText = element is string ? "'" + element + "'" : element.ToString();
+                    string elementText = element is string ? new VString( (string)element ).ToString() : Convert.ToString( element, CultureInfo.InvariantCulture );
 
                     //Poor man's reconstruction
                     rowString += elementText;

@@ -7,7 +7,12 @@ namespace Toolkit.Charting.Operators
   {
     protected override string Package
     {
-      get { return "treemap"; }
+      get { return "table"; }
+    }
+
+    protected override string Type
+    {
+      get { return "Table"; }
     }
 
     #region Options

@@ -12,7 +12,12 @@ namespace Toolkit.Charting.Operators
   {
     protected override string Package
     {
-      get { return "gauge"; }
+      get { return "treemap"; }
+    }
+
+    protected override string Type
+    {
+      get { return "TreeMap"; }
     }
 
     #region Options

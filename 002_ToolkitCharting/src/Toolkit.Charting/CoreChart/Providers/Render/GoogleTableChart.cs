@@ -13,7 +13,15 @@ namespace Toolkit.Charting.Providers.Render {
 		/// </summary>
 		protected override string Package {
 			get {
-				return "treemap";
+				return "table";
+			}
+		}
+		/// <summary>
+		/// Name of the google visualization class
+		/// </summary>
+		protected override string Type {
+			get {
+				return "Table";
 			}
 		}
 		#endregion Properties

@@ -13,7 +13,15 @@ namespace Toolkit.Charting.Providers.Render {
 		/// </summary>
 		protected override string Package {
 			get {
-				return "gauge";
+				return "treemap";
+			}
+		}
+		/// <summary>
+		/// Name of the google visualization class
+		/// </summary>
+		protected override string Type {
+			get {
+				return "TreeMap";
 			}
 		}
 		#endregion Properties
