@@ -147,7 +147,7 @@ namespace Toolkit.Drawing.SVG.DOM
         {
             RectangleF bounds = Bounds;
             SvgTransformCollection transforms = Get<SvgTransformCollection>("transform");
-            if (transforms == null || transforms.Count == 0 || bounds.IsEmpty)
+            if (transforms == null || transforms.Count == 0 || bounds == RectangleF.Empty)
             {
                 return bounds;
             }
@@ -179,9 +179,9 @@ namespace Toolkit.Drawing.SVG.DOM
             {
                 SvgVisualElement visual = child as SvgVisualElement;
                 RectangleF bounds = visual == null ? RectangleF.Empty : visual.TransformedBounds();
-                if (!bounds.IsEmpty)
+                if (bounds != RectangleF.Empty)
                 {
-                    result = result.IsEmpty ? bounds : RectangleF.Union(result, bounds);
+                    result = result == RectangleF.Empty ? bounds : RectangleF.Union(result, bounds);
                 }
             }
             return result;
