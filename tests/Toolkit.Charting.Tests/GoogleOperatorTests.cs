@@ -90,10 +90,13 @@ namespace Toolkit.Charting.Tests
                 chart.Execute();
                 return ((WebFragment)chart.Output[0]).Resources[1].Value;
             };
-            Assert.Contains("packages:['table']", code(ParseChart<GoogleTableChart>()));
-            Assert.Contains("new google.visualization.Table(", code(ParseChart<GoogleTableChart>()));
-            Assert.Contains("packages:['treemap']", code(ParseChart<GoogleTreeMapChart>()));
-            Assert.Contains("new google.visualization.TreeMap(", code(ParseChart<GoogleTreeMapChart>()));
+            string table = code(ParseChart<GoogleTableChart>());
+            Assert.Contains("packages:['table']", table);
+            Assert.Contains("new google.visualization.Table(", table);
+
+            string treeMap = code(ParseChart<GoogleTreeMapChart>());
+            Assert.Contains("packages:['treemap']", treeMap);
+            Assert.Contains("new google.visualization.TreeMap(", treeMap);
         }
 
         [Fact]
