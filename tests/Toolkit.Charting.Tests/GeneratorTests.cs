@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -43,6 +44,21 @@ namespace Toolkit.Charting.Tests
             Chart chart = Parsing.Parse(definition, new Context());
             chart.DataProvider = new InstanceValueProvider(table);
             return RenderSvg(chart);
+        }
+
+        // Runs a step under another current culture, then puts the former one back.
+        internal static void InCulture(string name, Action step)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                step();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         // The chart drawn as SVG; a hang fails the test.

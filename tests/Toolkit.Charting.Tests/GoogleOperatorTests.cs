@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Toolkit.Charting.Operators;
@@ -44,16 +43,7 @@ namespace Toolkit.Charting.Tests
 
             GoogleColumnChart chart = ParseChart<GoogleColumnChart>();
             chart.Input.Add(table);
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                chart.Execute();
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
+            GeneratorTests.InCulture("de-DE", chart.Execute);
 
             WebFragment frag = Assert.IsType<WebFragment>(Assert.Single(chart.Output));
             Assert.Equal("text/html", frag.MimeType);

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -59,19 +58,11 @@ namespace Toolkit.Charting.Tests
         [Fact]
         public void FreeFormChartReadsDecimalPointsInAnyCulture()
         {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                XElement svg = Render("<axis x1='60' y1='400' x2='600' y2='400'/><polyline points='120.5,0  260.25,0' stroke='Red'/><polygon points='300.5,100.25  350,150.75 400.5,100' fill='Green'/>",
-                    new double[] { 100, 200 });
-                Assert.Equal("120.5 300 260.25 200 260.25 400", (string)svg.Descendants(SVG + "polyline").Single().Attribute("points"));
-                Assert.Equal("300.5 100.25 350 150.75 400.5 100", (string)svg.Descendants(SVG + "polygon").Single().Attribute("points"));
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
+            XElement svg = null;
+            GeneratorTests.InCulture("de-DE", () => svg = Render("<axis x1='60' y1='400' x2='600' y2='400'/><polyline points='120.5,0  260.25,0' stroke='Red'/><polygon points='300.5,100.25  350,150.75 400.5,100' fill='Green'/>",
+                new double[] { 100, 200 }));
+            Assert.Equal("120.5 300 260.25 200 260.25 400", (string)svg.Descendants(SVG + "polyline").Single().Attribute("points"));
+            Assert.Equal("300.5 100.25 350 150.75 400.5 100", (string)svg.Descendants(SVG + "polygon").Single().Attribute("points"));
         }
 
         [Fact]
