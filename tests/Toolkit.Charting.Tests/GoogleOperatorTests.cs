@@ -30,7 +30,6 @@ namespace Toolkit.Charting.Tests
 
         #endregion
 
-        // J25
         [Fact]
         public void ColumnChartTurnsItsInputTableIntoAFragment()
         {

@@ -36,7 +36,6 @@ namespace Toolkit.Charting.Tests
 
         #endregion
 
-        // J24
         [Fact]
         public void ColumnChartDefinitionGeneratesTheGoogleChartHtml()
         {

@@ -14,7 +14,6 @@ using Xunit;
 
 namespace Toolkit.Charting.Tests
 {
-    // No render provider is in the build yet; the definitions name this one.
     public class RuntimeDataProviderTests : IDisposable
     {
         private const string VALUES_NS = "http://www.vendor.example/toolkit/runtime/values";
@@ -55,7 +54,7 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
-        public void J5_ValueProviderReadsATableAndAListOfObjectsAndRoundTrips()
+        public void ValueProviderReadsATableAndAListOfObjectsAndRoundTrips()
         {
             var table = ParseDataProvider("AValueProvider",
                 $"<table xmlns='{VALUES_NS}'>" +
@@ -106,7 +105,7 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
-        public void J6_DataSourceProviderMapsAnXmlListToATable()
+        public void DataSourceProviderMapsAnXmlListToATable()
         {
             string data = Write("sales.xml",
                 "<s:sales xmlns:s='urn:example:sales'>" +
@@ -131,7 +130,7 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
-        public void J7_XScriptProviderReturnsTheProgramsValue()
+        public void XScriptProviderReturnsTheProgramsValue()
         {
             var provider = ParseDataProvider("XScriptProvider",
                 $"<program><list xmlns='{VALUES_NS}'><int>1</int><string>a</string><undef/></list></program>");

@@ -17,7 +17,7 @@ namespace Toolkit.Charting.Tests
         private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "activity-chart.xml");
 
         [Fact]
-        public void J22_ActivityChartDrawsTheListOfActivitiesAndFlows()
+        public void ActivityChartDrawsTheListOfActivitiesAndFlows()
         {
             XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
 

@@ -16,7 +16,7 @@ namespace Toolkit.Charting.Tests
         private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "freeform-chart.xml");
 
         [Fact]
-        public void J23_FreeFormChartBindsEachRowToItsPolylineAboveTheAxis()
+        public void FreeFormChartBindsEachRowToItsPolylineAboveTheAxis()
         {
             XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
 

@@ -47,7 +47,7 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
-        public void J20_J8_ShapeChartTriangulatesAnOutlineSetOnAnInstanceValueProvider()
+        public void ShapeChartTriangulatesAnOutlineSetOnAnInstanceValueProvider()
         {
             XElement svg = Render(Shapes(typeof(double), HOUSE));
 

@@ -18,7 +18,7 @@ namespace Toolkit.Charting.Tests
         private static readonly string DEFINITION = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "timeline-chart.xml");
 
         [Fact]
-        public void J21_TimelineChartDrawsOneBoxPerEventInDateOrderAlongTheLine()
+        public void TimelineChartDrawsOneBoxPerEventInDateOrderAlongTheLine()
         {
             XElement svg = XElement.Parse((string)GeneratorTests.Render(DEFINITION, "image/svg+xml").Value);
 
