@@ -257,7 +257,7 @@ namespace Toolkit.Charting.Providers.Render
                     {
                         if (string.IsNullOrEmpty(optLegendTemplate))
                         {
-                            labels.Add(item.ItemArray[0].ToString().Replace("\"", "").ToString());
+                            labels.Add(item.ItemArray[0].ToString().Replace("\"", ""));
                         }
                         else
                         {
@@ -571,7 +571,7 @@ namespace Toolkit.Charting.Providers.Render
 
         private static void Get_Image(SvgGroup g, float w, float h, float x, float y, Uri refer)
         {
-            SvgImage image = new SvgImage() { Width = (float)(w), Height = (float)(h), X = (float)(x), ReferencedElement = (Uri)(refer), Y = (float)(y) };
+            SvgImage image = new SvgImage() { Width = w, Height = h, X = x, ReferencedElement = refer, Y = y };
 
             g.Children.Add(image);
         }//method
@@ -586,8 +586,8 @@ namespace Toolkit.Charting.Providers.Render
                 FontSize = size,
                 FontFamily = f,
                 TextAnchor = ta,
-                X = (float)(x),
-                Y = (float)(y)
+                X = x,
+                Y = y
             };
             if (HasAnimation)
             {

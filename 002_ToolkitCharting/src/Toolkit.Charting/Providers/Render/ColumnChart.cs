@@ -328,9 +328,9 @@ namespace Toolkit.Charting.Providers.Render
             if (AxisMax == AxisMin)
                 AxisMax += 10;
 
-            float YSpace = (float)(holder.Y + holder.Height * 0.1f);
+            float YSpace = holder.Y + holder.Height * 0.1f;
 
-            float SpaceBetweenGuides = (float)((holder.Height - (holder.Height * 0.2f)) / 10);
+            float SpaceBetweenGuides = (holder.Height - (holder.Height * 0.2f)) / 10;
 
             //Draw the axis label on the left
             Draw_AxisLabelY(document, options, YSpace, (AxisMax - AxisMin) / 10, SpaceBetweenGuides, AxisMax, AxisMin);
@@ -372,7 +372,7 @@ namespace Toolkit.Charting.Providers.Render
             for (int x = 0; x < AList.Count; x++)
             {
                 //Calculates the Middle Spot of the Bar
-                float midBar = (((SvgGroup)gCols).Children[x] as SvgVisualElement).Bounds.Left + (((SvgGroup)gCols).Children[x] as SvgVisualElement).Bounds.Width / 2f;
+                float midBar = (gCols.Children[x] as SvgVisualElement).Bounds.Left + (gCols.Children[x] as SvgVisualElement).Bounds.Width / 2f;
 
                 SvgText oAxisLabel = new SvgText();
                 oAxisLabel.Text = AList[x];
