@@ -270,10 +270,8 @@ namespace Toolkit.Charting.Providers.Render
         {
             double max = double.MinValue;
             double min = double.MaxValue;
-            foreach (double ulVal in VList)
+            foreach (double lValue in VList)
             {
-                Double lValue = (Double)ulVal;
-
                 //Obtains the max value in the list
                 if (max < lValue)
                     max = lValue;
