@@ -264,11 +264,11 @@ namespace Toolkit.Charting.Providers.Render
                             FastStringReplace templateParser = new FastStringReplace("{@", "}", true);
                             templateParser.Append(optLegendTemplate);
 
-                            foreach (DataColumn item2 in results.Columns)
+                            foreach (DataColumn column in results.Columns)
                             {
-                                if (templateParser.Contains("{@" + item2.ColumnName + "}"))
+                                if (templateParser.Contains("{@" + column.ColumnName + "}"))
                                 {
-                                    templateParser.Replace("{@" + item2.ColumnName + "}", item[item2].ToString());
+                                    templateParser.Replace("{@" + column.ColumnName + "}", item[column].ToString());
                                 }
                             }
 
@@ -370,7 +370,7 @@ namespace Toolkit.Charting.Providers.Render
             int id = 0;
 
             //Create the text within its parent
-            foreach (string item3 in fLabelList)
+            foreach (string label in fLabelList)
             {
                 //Sets the value for the text to be created
                 SvgText text = new SvgText
@@ -381,7 +381,7 @@ namespace Toolkit.Charting.Providers.Render
                     TextAnchor = SvgTextAnchor.Start,
                     X = start_X,
                     Y = start_Y,
-                    Text = item3,
+                    Text = label,
                     ID = "a." + id + ".text-legend",
                     Class = "showInOut"
                 };
@@ -478,7 +478,7 @@ namespace Toolkit.Charting.Providers.Render
 
         private static void Draw_Chart(SvgDocument doc, OptionSet options, List<double> ValueList, List<string> fLabelList, Context context, RectangleF holder)
         {
-            Random color = new Random();
+            Random random = new Random();
             List<SvgColourServer> barColorList = new List<SvgColourServer>();
 
             bool areImageActive = (options.GetOptionalValue(OPTION_IMAGES_VISIBLE, DEFAULT_OPTION_IMAGES_VISIBLE)).ToBool();
@@ -493,17 +493,17 @@ namespace Toolkit.Charting.Providers.Render
 
 
             string barOpacityConfig = options.GetOptionalValue(OPTION_BAR_FILL_OPACITY, string.Empty);
-            float barFilopacity = (float)barOpacityConfig.ParseOptionalValue_Double(DEFAULT_OPTION_BAR_FILL_OPACITY, context.Lang.Culture);
+            float barFillOpacity = (float)barOpacityConfig.ParseOptionalValue_Double(DEFAULT_OPTION_BAR_FILL_OPACITY, context.Lang.Culture);
 
             SvgColourServer strokeBar = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_BAR_STROKE_FILL, DEFAULT_OPTION_BAR_STROKE_FILL)));
             string barStrokeWidthConfig = options.GetOptionalValue(OPTION_BAR_STROKE_WIDTH, string.Empty);
-            float barStLine = (float)barStrokeWidthConfig.ParseOptionalValue_Double(DEFAULT_OPTION_BAR_STROKE_WIDTH, context.Lang.Culture);
+            float barStrokeWidth = (float)barStrokeWidthConfig.ParseOptionalValue_Double(DEFAULT_OPTION_BAR_STROKE_WIDTH, context.Lang.Culture);
             string barStrokeOpacityConfig = options.GetOptionalValue(OPTION_BAR_STROKE_OPACITY, string.Empty);
-            float barStLineOpa = (float)barStrokeOpacityConfig.ParseOptionalValue_Double(DEFAULT_OPTION_BAR_STROKE_OPACITY, context.Lang.Culture);
+            float barStrokeOpacity = (float)barStrokeOpacityConfig.ParseOptionalValue_Double(DEFAULT_OPTION_BAR_STROKE_OPACITY, context.Lang.Culture);
 
             for (int i = 0; i < ValueList.Count; i++)
             {
-                Color newColor = (Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_BAR_FILL + i, "#" + Color.FromArgb(color.Next(0, 255), color.Next(0, 255), color.Next(0, 255)).Name));
+                Color newColor = (Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_BAR_FILL + i, "#" + Color.FromArgb(random.Next(0, 255), random.Next(0, 255), random.Next(0, 255)).Name));
                 barColorList.Add(new SvgColourServer(newColor));
             }
 
@@ -529,7 +529,7 @@ namespace Toolkit.Charting.Providers.Render
             for (int i = 0; i < ValueList.Count; i++)
             {
                 float w_Bar = (float)(ValueList[i] * (holder.Width - legends) / total);
-                Draw_Bars(gRoot, barColorList[i], barFilopacity, strokeBar, barStLine, barStLineOpa, legends, start_Y, w_Bar, dimensionBar, hasAnimation);
+                Draw_Bars(gRoot, barColorList[i], barFillOpacity, strokeBar, barStrokeWidth, barStrokeOpacity, legends, start_Y, w_Bar, dimensionBar, hasAnimation);
 
                 (gRoot.Children.Last() as SvgVisualElement).Title = fLabelList[i] + ": " + ValueList[i];
                 (gRoot.Children.Last() as SvgVisualElement).ID = "a." + i + ".graph";

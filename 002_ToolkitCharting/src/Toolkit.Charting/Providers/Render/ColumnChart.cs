@@ -244,7 +244,7 @@ namespace Toolkit.Charting.Providers.Render
             String dTitle = options.GetOptionalValue(OPTION_TITLE_TEXT, DEFAULT_OPTION_TITLE_TEXT);
             String dTitlePosX = options.GetOptionalValue(OPTION_TITLE_POSITION_X, DEFAULT_OPTION_TITLE_POSITION_X);
             Single dTitleFontSize = StringExtensions.ToFloat(options.GetOptionalValue(OPTION_TITLE_FONT_SIZE, DEFAULT_OPTION_TITLE_FONT_SIZE));
-            SvgColourServer dTitleStroke = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_TITLE_FILL, DEFAULT_OPTION_TITLE_FILL)));
+            SvgColourServer dTitleFill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_TITLE_FILL, DEFAULT_OPTION_TITLE_FILL)));
             Font dTitleFont = new Font(options.GetOptionalValue(OPTION_TITLE_FONT, DEFAULT_OPTION_TITLE_FONT), dTitleFontSize);
 
             if (!String.IsNullOrEmpty(dTitle))
@@ -258,7 +258,7 @@ namespace Toolkit.Charting.Providers.Render
                 oTitle.X = dTitlePosX == "center" ? holder.Width / 2f : dTitlePosX == "left" ? 0f : holder.Width;
                 oTitle.TextAnchor = dTitlePosX == "center" ? SvgTextAnchor.Middle : dTitlePosX == "left" ? SvgTextAnchor.Start : SvgTextAnchor.End;
                 oTitle.Y = holder.Y + holder.Height / 2;
-                oTitle.Fill = dTitleStroke;
+                oTitle.Fill = dTitleFill;
                 oTitle.FontFamily = dTitleFont;
 
                 gTitle.Children.Add(oTitle);
