@@ -244,7 +244,7 @@ namespace Toolkit.Charting.Providers.Render
             String dTitle = options.GetOptionalValue(OPTION_TITLE_TEXT, DEFAULT_OPTION_TITLE_TEXT);
             String dTitlePosX = options.GetOptionalValue(OPTION_TITLE_POSITION_X, DEFAULT_OPTION_TITLE_POSITION_X);
             Single dTitleFontSize = StringExtensions.ToFloat(options.GetOptionalValue(OPTION_TITLE_FONT_SIZE, DEFAULT_OPTION_TITLE_FONT_SIZE));
-            SvgColourServer dTitleStroke = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_TITLE_FILL, DEFAULT_OPTION_TITLE_FILL)));
+            SvgColourServer dTitleFill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_TITLE_FILL, DEFAULT_OPTION_TITLE_FILL)));
             Font dTitleFont = new Font(options.GetOptionalValue(OPTION_TITLE_FONT, DEFAULT_OPTION_TITLE_FONT), dTitleFontSize);
 
             if (!String.IsNullOrEmpty(dTitle))
@@ -258,7 +258,7 @@ namespace Toolkit.Charting.Providers.Render
                 oTitle.X = dTitlePosX == "center" ? holder.Width / 2f : dTitlePosX == "left" ? 0f : holder.Width;
                 oTitle.TextAnchor = dTitlePosX == "center" ? SvgTextAnchor.Middle : dTitlePosX == "left" ? SvgTextAnchor.Start : SvgTextAnchor.End;
                 oTitle.Y = holder.Y + holder.Height / 2;
-                oTitle.Fill = dTitleStroke;
+                oTitle.Fill = dTitleFill;
                 oTitle.FontFamily = dTitleFont;
 
                 gTitle.Children.Add(oTitle);
@@ -270,10 +270,8 @@ namespace Toolkit.Charting.Providers.Render
         {
             double max = double.MinValue;
             double min = double.MaxValue;
-            foreach (double ulVal in VList)
+            foreach (double lValue in VList)
             {
-                Double lValue = (Double)ulVal;
-
                 //Obtains the max value in the list
                 if (max < lValue)
                     max = lValue;
@@ -328,9 +326,9 @@ namespace Toolkit.Charting.Providers.Render
             if (AxisMax == AxisMin)
                 AxisMax += 10;
 
-            float YSpace = (float)(holder.Y + holder.Height * 0.1f);
+            float YSpace = holder.Y + holder.Height * 0.1f;
 
-            float SpaceBetweenGuides = (float)((holder.Height - (holder.Height * 0.2f)) / 10);
+            float SpaceBetweenGuides = (holder.Height - (holder.Height * 0.2f)) / 10;
 
             //Draw the axis label on the left
             Draw_AxisLabelY(document, options, YSpace, (AxisMax - AxisMin) / 10, SpaceBetweenGuides, AxisMax, AxisMin);
@@ -372,7 +370,7 @@ namespace Toolkit.Charting.Providers.Render
             for (int x = 0; x < AList.Count; x++)
             {
                 //Calculates the Middle Spot of the Bar
-                float midBar = (((SvgGroup)gCols).Children[x] as SvgVisualElement).Bounds.Left + (((SvgGroup)gCols).Children[x] as SvgVisualElement).Bounds.Width / 2f;
+                float midBar = (gCols.Children[x] as SvgVisualElement).Bounds.Left + (gCols.Children[x] as SvgVisualElement).Bounds.Width / 2f;
 
                 SvgText oAxisLabel = new SvgText();
                 oAxisLabel.Text = AList[x];
