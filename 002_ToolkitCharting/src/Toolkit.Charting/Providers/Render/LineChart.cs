@@ -137,10 +137,8 @@ namespace Toolkit.Charting.Providers.Render
                 }
                 if (true)
                 {
-                    SvgDocument document = new SvgDocument();
-                    document.ElementName = "svg";
-
-                    doc = document;
+                    doc = new SvgDocument();
+                    doc.ElementName = "svg";
                     doc.Height = height;
                     doc.Width = width;
                     doc.ViewBox = new SvgViewBox(0, 0, width, height);
@@ -251,10 +249,8 @@ namespace Toolkit.Charting.Providers.Render
 
             foreach (List<double> list in VList)
             {
-                foreach (double val in list)
+                foreach (double curVal in list)
                 {
-                    double curVal = (double)val;
-
                     if (MaxValue < curVal)
                         MaxValue = curVal;
                     if (MinValue > curVal)
@@ -305,7 +301,7 @@ namespace Toolkit.Charting.Providers.Render
                 SvgLine line = new SvgLine();
                 line.Stroke = usedGuidesFill;
                 line.StrokeOpacity = usedGuidesFillOpacity;
-                line.StartX = (float)startX;
+                line.StartX = startX;
                 line.StartY = curY - usedAxisFontSize / 2;
                 line.EndX = holder.Width;
                 line.EndY = curY - usedAxisFontSize / 2;
@@ -420,9 +416,7 @@ namespace Toolkit.Charting.Providers.Render
                 CurLabel.FontSize = usedLabelAxisFontSize;
                 CurLabel.FontFamily = usedLabelAxisFont;
                 CurLabel.Fill = usedLabelAxisFill;
-                SvgText svgText = CurLabel;
-                float x = AxisGroup.HasChildren() ? (AxisGroup.Children.Last() as SvgText).X.Value : CurLabel.Bounds.Width + usedLabelAxisFontSize / 2;
-                svgText.X = x;
+                CurLabel.X = AxisGroup.HasChildren() ? (AxisGroup.Children.Last() as SvgText).X.Value : CurLabel.Bounds.Width + usedLabelAxisFontSize / 2;
                 CurLabel.TextAnchor = SvgTextAnchor.End;
 
                 AxisGroup.Children.Add(CurLabel);
