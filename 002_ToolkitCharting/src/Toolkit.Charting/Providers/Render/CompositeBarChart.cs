@@ -151,8 +151,7 @@ namespace Toolkit.Charting.Providers.Render
                 Percentage plLegendsWidth = options.GetOptionalValue(CompositeBarChart.OPTION_LAYOUT_LEGENDS_WIDTH, DEFAULT_OPTION_LAYOUT_LEGENDS_WIDTH).ParseRequiredValue_Percentage();
 
                 bool debug = options.GetOptionalValue(CompositeBarChart.OPTION_LAYOUT_PLACEHOLDERS, DEFAULT_OPTION_LAYOUT_PLACEHOLDERS).ParseRequiredValue_Bool();
-                string LabelColumnName = string.Empty;
-                LabelColumnName = options.GetOptionalValue(CompositeBarChart.OPTION_LABEL_COLUMN_NAME, table.Columns[0].ColumnName);
+                string LabelColumnName = options.GetOptionalValue(CompositeBarChart.OPTION_LABEL_COLUMN_NAME, table.Columns[0].ColumnName);
                 int s = 0;
                 foreach (System.Data.DataColumn at in table.Columns)
                 {
@@ -169,9 +168,9 @@ namespace Toolkit.Charting.Providers.Render
                 doc = new SvgDocument()
                 {
                     ElementName = "svg",
-                    Height = (float)height,
-                    Width = (float)width,
-                    ViewBox = new SvgViewBox(0, 0, (float)width, (float)height)
+                    Height = height,
+                    Width = width,
+                    ViewBox = new SvgViewBox(0, 0, width, height)
                 };
                 #endregion
                 #region BarChartDimensions
@@ -401,12 +400,12 @@ namespace Toolkit.Charting.Providers.Render
                         };
                     }
 
-                    double height = (TableColumn[i])[j] * Scale;
+                    double height = TableColumn[i][j] * Scale;
 
                     SvgRectangle rect = new SvgRectangle()
                     {
                         Class = "tooltip",
-                        Title = (TableColumn[i])[j].ToString(),
+                        Title = TableColumn[i][j].ToString(),
                         Fill = RowsColors[j],
                         FillOpacity = Opacity,                      
                         X = position,
