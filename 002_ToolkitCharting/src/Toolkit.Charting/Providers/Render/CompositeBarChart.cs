@@ -153,9 +153,9 @@ namespace Toolkit.Charting.Providers.Render
                 bool debug = options.GetOptionalValue(CompositeBarChart.OPTION_LAYOUT_PLACEHOLDERS, DEFAULT_OPTION_LAYOUT_PLACEHOLDERS).ParseRequiredValue_Bool();
                 string LabelColumnName = options.GetOptionalValue(CompositeBarChart.OPTION_LABEL_COLUMN_NAME, table.Columns[0].ColumnName);
                 int s = 0;
-                foreach (System.Data.DataColumn at in table.Columns)
+                foreach (System.Data.DataColumn column in table.Columns)
                 {
-                    if (at.ColumnName.Equals(LabelColumnName)) continue;
+                    if (column.ColumnName.Equals(LabelColumnName)) continue;
                     
                     System.Drawing.Color c = (System.Drawing.Color)ColourConvert.ConvertFrom(
                         options.GetOptionalValue(OPTION_BAR_FILL+s++,
@@ -220,16 +220,16 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     TableColumn[row] = new List<double>();
                     double total = 0;
-                    foreach (System.Data.DataColumn colomn in table.Columns)
+                    foreach (System.Data.DataColumn column in table.Columns)
                     {
-                        if (colomn.ColumnName.Equals(LabelColumnName))
+                        if (column.ColumnName.Equals(LabelColumnName))
                         {
                             insert = item[LabelColumnName].ToString().Replace(@"""", "");
                             RowsLabels.Add(insert);
                         }
                         else
                         {
-                            insert = item[colomn.ColumnName].ToString().Replace(@"""", "");
+                            insert = item[column.ColumnName].ToString().Replace(@"""", "");
                             TableColumn[row].Add(double.Parse(insert));
                             total += double.Parse(insert);
                         }
@@ -298,8 +298,8 @@ namespace Toolkit.Charting.Providers.Render
             double Scale = ScaleString.ParseOptionalValue_Double(DEFAULT_OPTION_AXISY_SCALE, context.Lang.Culture);
 
             Percentage GuidesAt = options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_GUIDES_RANGE, DEFAULT_OPTION_AXISY_GUIDES_RANGE).ParseRequiredValue_Percentage();
-            float XAxisPosets = holder.Y + holder.Height - 2 * XFontSize;
-            float distance = (float)(GuidesAt.Value * (XAxisPosets - (holder.Y + holder.Height * 0.05f)));
+            float XAxisPosition = holder.Y + holder.Height - 2 * XFontSize;
+            float distance = (float)(GuidesAt.Value * (XAxisPosition - (holder.Y + holder.Height * 0.05f)));
             float YFontSize = options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT_SIZE, DEFAULT_OPTION_AXISY_LEGEND_FONT_SIZE).ToFloat();            
             System.Drawing.Font YFont = new System.Drawing.Font(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT, DEFAULT_OPTION_AXISY_LEGEND_FONT), XFontSize);
             SvgColourServer YFill = new SvgColourServer((System.Drawing.Color)ColourConvert.ConvertFrom(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FILL, DEFAULT_OPTION_AXISY_LEGEND_FILL)));
@@ -307,7 +307,7 @@ namespace Toolkit.Charting.Providers.Render
             SvgPath PathY = new SvgPath();
             SvgPath PathX = new SvgPath();
             PathY.Stroke = new SvgColourServer(System.Drawing.Color.Black);
-            PathY.PathData.Add(new SvgMoveToSegment(new PointF(holder.X + holder.Width * 0.05f, XAxisPosets)));
+            PathY.PathData.Add(new SvgMoveToSegment(new PointF(holder.X + holder.Width * 0.05f, XAxisPosition)));
 
             PathY.PathData.Add(new SvgLineSegment(PathY.PathData.Last.End,
                     new PointF(holder.Width * 0.95f, PathY.PathData.Last.End.Y)));
@@ -316,13 +316,13 @@ namespace Toolkit.Charting.Providers.Render
             PathX.PathData.Add(new SvgMoveToSegment(new PointF(holder.X + holder.Width * 0.05f, holder.Y)));
 
             PathX.PathData.Add(new SvgLineSegment(PathX.PathData.Last.End,
-                new PointF( PathX.PathData.Last.End.X, XAxisPosets)));
+                new PointF( PathX.PathData.Last.End.X, XAxisPosition)));
                         
             g.Children.Add(PathX);
             g.Children.Add(PathY);
             SvgGroup g1 = new SvgGroup();
             double YLine = 0.0;
-            float YPosition = XAxisPosets;
+            float YPosition = XAxisPosition;
             while (YPosition > PathX.PathData[0].End.Y)            
             {
                 //text                
@@ -376,8 +376,8 @@ namespace Toolkit.Charting.Providers.Render
             //Animation
             bool Animation = options.GetOptionalValue(CompositeBarChart.OPTION_ANIMATION_ENABLED, DEFAULT_OPTION_ANIMATION_ENABLED).ParseRequiredValue_Bool();
             //HorizontalLine
-            float XAxisPosets = holder.Y + holder.Height - 2 * FontSize;
-            float MaxHeight = XAxisPosets - (holder.Y + holder.Height * 0.05f);
+            float XAxisPosition = holder.Y + holder.Height - 2 * FontSize;
+            float MaxHeight = XAxisPosition - (holder.Y + holder.Height * 0.05f);
             double Scale = 1;
             if (total > MaxHeight)Scale = MaxHeight/total;
 
@@ -389,7 +389,7 @@ namespace Toolkit.Charting.Providers.Render
             for (int i = 0; i < TableColumn.Count(); i++)
             {
                 position += DistanceBetweenColumns;
-                XAxis = XAxisPosets - 1;
+                XAxis = XAxisPosition - 1;
                 for (int j = 0; j < TableColumn[i].Count(); j++)
                 {
                     if (i == 0)
@@ -459,7 +459,7 @@ namespace Toolkit.Charting.Providers.Render
                     XAxis -= (float)height;
                 }
                 //Column Label                
-                Draw_LabelAxisX(gBar1, options, RowsLabels[i], position + ColumnWidth / 2, XAxisPosets - 1);
+                Draw_LabelAxisX(gBar1, options, RowsLabels[i], position + ColumnWidth / 2, XAxisPosition - 1);
                 position += ColumnWidth;
             }
             foreach (SvgGroup i in g2)
