@@ -274,7 +274,7 @@ namespace Toolkit.Charting.Providers.Render
             if (!string.IsNullOrEmpty(Title))
             {
                 SvgGroup g = new SvgGroup() { ID = "Title" };
-                SvgText text2 = new SvgText()
+                SvgText text = new SvgText()
                 {
                     FontSize = Size,
                     Text = Title,
@@ -284,7 +284,7 @@ namespace Toolkit.Charting.Providers.Render
                     Fill = Fill,
                     FontFamily = TitleFont
                 };
-                g.Children.Add(text2);
+                g.Children.Add(text);
                 doc.Children.Add(g);
             }
         }
@@ -381,10 +381,10 @@ namespace Toolkit.Charting.Providers.Render
             double Scale = 1;
             if (total > MaxHeight)Scale = MaxHeight/total;
 
-            SvgGroup gBar1 = new SvgGroup() { ID = "Bars" };
+            SvgGroup gBars = new SvgGroup() { ID = "Bars" };
             float position = holder.X + holder.Width * 5 / 100;
             float XAxis = 0;
-            SvgGroup[] g2 = new SvgGroup[TableColumn[0].Count];
+            SvgGroup[] gSeries = new SvgGroup[TableColumn[0].Count];
 
             for (int i = 0; i < TableColumn.Count(); i++)
             {
@@ -394,7 +394,7 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     if (i == 0)
                     {
-                        g2[j] = new SvgGroup()
+                        gSeries[j] = new SvgGroup()
                         {
                             ID = "a." + j + ".graph"
                         };
@@ -455,18 +455,18 @@ namespace Toolkit.Charting.Providers.Render
                         rect.Children.Add(height1);
                         #endregion                                        
                     }
-                    g2[j].Children.Add(rect);
+                    gSeries[j].Children.Add(rect);
                     XAxis -= (float)height;
                 }
                 //Column Label                
-                Draw_LabelAxisX(gBar1, options, RowsLabels[i], position + ColumnWidth / 2, XAxisPosition - 1);
+                Draw_LabelAxisX(gBars, options, RowsLabels[i], position + ColumnWidth / 2, XAxisPosition - 1);
                 position += ColumnWidth;
             }
-            foreach (SvgGroup i in g2)
+            foreach (SvgGroup series in gSeries)
             {
-                gBar1.Children.Add(i);
+                gBars.Children.Add(series);
             }
-            g.Children.Add(gBar1);
+            g.Children.Add(gBars);
         }
         #endregion
         #region Labels
