@@ -206,8 +206,8 @@ namespace Toolkit.Charting.Providers.Render
                 #region RenderProcedure
                 List<string> RowsLabels = new List<string>();
                 List<string> ColumnsLabels = new List<string>();
-                List<double>[] TableColumn = new List<double>[table.Rows.Count];
-                string insert = string.Empty;
+                List<double>[] TableRows = new List<double>[table.Rows.Count];
+                string cellText = string.Empty;
                 for (int k = 0; k < table.Columns.Count; k++)
                 {
                     if (table.Columns[k].ColumnName.Equals(LabelColumnName) == false)                    
@@ -218,20 +218,20 @@ namespace Toolkit.Charting.Providers.Render
                 double max = 0;
                 foreach (System.Data.DataRow item in table.Rows)
                 {
-                    TableColumn[row] = new List<double>();
+                    TableRows[row] = new List<double>();
                     double total = 0;
                     foreach (System.Data.DataColumn column in table.Columns)
                     {
                         if (column.ColumnName.Equals(LabelColumnName))
                         {
-                            insert = item[LabelColumnName].ToString().Replace(@"""", "");
-                            RowsLabels.Add(insert);
+                            cellText = item[LabelColumnName].ToString().Replace(@"""", "");
+                            RowsLabels.Add(cellText);
                         }
                         else
                         {
-                            insert = item[column.ColumnName].ToString().Replace(@"""", "");
-                            TableColumn[row].Add(double.Parse(insert));
-                            total += double.Parse(insert);
+                            cellText = item[column.ColumnName].ToString().Replace(@"""", "");
+                            TableRows[row].Add(double.Parse(cellText));
+                            total += double.Parse(cellText);
                         }
                     }
                     if (total > max) max = total;
@@ -250,7 +250,7 @@ namespace Toolkit.Charting.Providers.Render
                     {
                         SvgGroup gChart = new SvgGroup();
                         Draw_Axis(gChart, options, context,holderChart);               
-                        Draw_Bars(gChart, options, context, TableColumn, RowsColors, RowsLabels, holderChart,max);
+                        Draw_Bars(gChart, options, context, TableRows, RowsColors, RowsLabels, holderChart,max);
                         doc.Children.Add(gChart);
                     }
                 }                
@@ -359,7 +359,7 @@ namespace Toolkit.Charting.Providers.Render
         }
         #endregion
         #region Bars
-        public static void Draw_Bars(SvgGroup g, OptionSet options, Context context, List<double>[] TableColumn, List<SvgColourServer> RowsColors, List<string> RowsLabels, System.Drawing.RectangleF holder,double total)  
+        public static void Draw_Bars(SvgGroup g, OptionSet options, Context context, List<double>[] TableRows, List<SvgColourServer> RowsColors, List<string> RowsLabels, System.Drawing.RectangleF holder,double total)  
         {
             string OpacityString = options.GetOptionalValue(CompositeBarChart.OPTION_BAR_FILL_OPACITY, string.Empty);            
             float Opacity = (float)OpacityString.ParseOptionalValue_Double(DEFAULT_OPTION_BAR_FILL_OPACITY, context.Lang.Culture);
@@ -369,7 +369,7 @@ namespace Toolkit.Charting.Providers.Render
             if (Distance.Value > 0) { DistanceBetweenColumns = (float)(holder.Width * 90 / 100 * Distance.Value); }
             //BarWidth
             Percentage Width = options.GetOptionalValue(CompositeBarChart.OPTION_BAR_WIDTH, DEFAULT_OPTION_BAR_WIDTH).ParseRequiredValue_Percentage(context.Lang.Culture);
-            float ColumnWidth = (holder.Width * 90 / 100) / (TableColumn.Length + 1) - DistanceBetweenColumns;
+            float ColumnWidth = (holder.Width * 90 / 100) / (TableRows.Length + 1) - DistanceBetweenColumns;
             if (Width.Value > 0) { ColumnWidth = (float)(holder.Width * 90 / 100 * Width.Value); }
             //Labels
             float FontSize = options.GetOptionalValue(CompositeBarChart.OPTION_AXISX_LEGEND_FONT_SIZE, DEFAULT_OPTION_AXISX_LEGEND_FONT_SIZE).ToFloat();
@@ -384,13 +384,13 @@ namespace Toolkit.Charting.Providers.Render
             SvgGroup gBars = new SvgGroup() { ID = "Bars" };
             float position = holder.X + holder.Width * 5 / 100;
             float XAxis = 0;
-            SvgGroup[] gSeries = new SvgGroup[TableColumn[0].Count];
+            SvgGroup[] gSeries = new SvgGroup[TableRows[0].Count];
 
-            for (int i = 0; i < TableColumn.Count(); i++)
+            for (int i = 0; i < TableRows.Count(); i++)
             {
                 position += DistanceBetweenColumns;
                 XAxis = XAxisPosition - 1;
-                for (int j = 0; j < TableColumn[i].Count(); j++)
+                for (int j = 0; j < TableRows[i].Count(); j++)
                 {
                     if (i == 0)
                     {
@@ -400,12 +400,12 @@ namespace Toolkit.Charting.Providers.Render
                         };
                     }
 
-                    double height = TableColumn[i][j] * Scale;
+                    double height = TableRows[i][j] * Scale;
 
                     SvgRectangle rect = new SvgRectangle()
                     {
                         Class = "tooltip",
-                        Title = TableColumn[i][j].ToString(),
+                        Title = TableRows[i][j].ToString(),
                         Fill = RowsColors[j],
                         FillOpacity = Opacity,                      
                         X = position,
