@@ -151,12 +151,11 @@ namespace Toolkit.Charting.Providers.Render
                 Percentage plLegendsWidth = options.GetOptionalValue(CompositeBarChart.OPTION_LAYOUT_LEGENDS_WIDTH, DEFAULT_OPTION_LAYOUT_LEGENDS_WIDTH).ParseRequiredValue_Percentage();
 
                 bool debug = options.GetOptionalValue(CompositeBarChart.OPTION_LAYOUT_PLACEHOLDERS, DEFAULT_OPTION_LAYOUT_PLACEHOLDERS).ParseRequiredValue_Bool();
-                string LabelColumnName = string.Empty;
-                LabelColumnName = options.GetOptionalValue(CompositeBarChart.OPTION_LABEL_COLUMN_NAME, table.Columns[0].ColumnName);
+                string LabelColumnName = options.GetOptionalValue(CompositeBarChart.OPTION_LABEL_COLUMN_NAME, table.Columns[0].ColumnName);
                 int s = 0;
-                foreach (System.Data.DataColumn at in table.Columns)
+                foreach (System.Data.DataColumn column in table.Columns)
                 {
-                    if (at.ColumnName.Equals(LabelColumnName)) continue;
+                    if (column.ColumnName.Equals(LabelColumnName)) continue;
                     
                     System.Drawing.Color c = (System.Drawing.Color)ColourConvert.ConvertFrom(
                         options.GetOptionalValue(OPTION_BAR_FILL+s++,
@@ -169,9 +168,9 @@ namespace Toolkit.Charting.Providers.Render
                 doc = new SvgDocument()
                 {
                     ElementName = "svg",
-                    Height = (float)height,
-                    Width = (float)width,
-                    ViewBox = new SvgViewBox(0, 0, (float)width, (float)height)
+                    Height = height,
+                    Width = width,
+                    ViewBox = new SvgViewBox(0, 0, width, height)
                 };
                 #endregion
                 #region BarChartDimensions
@@ -207,8 +206,8 @@ namespace Toolkit.Charting.Providers.Render
                 #region RenderProcedure
                 List<string> RowsLabels = new List<string>();
                 List<string> ColumnsLabels = new List<string>();
-                List<double>[] TableColumn = new List<double>[table.Rows.Count];
-                string insert = string.Empty;
+                List<double>[] TableRows = new List<double>[table.Rows.Count];
+                string cellText = string.Empty;
                 for (int k = 0; k < table.Columns.Count; k++)
                 {
                     if (table.Columns[k].ColumnName.Equals(LabelColumnName) == false)                    
@@ -219,20 +218,20 @@ namespace Toolkit.Charting.Providers.Render
                 double max = 0;
                 foreach (System.Data.DataRow item in table.Rows)
                 {
-                    TableColumn[row] = new List<double>();
+                    TableRows[row] = new List<double>();
                     double total = 0;
-                    foreach (System.Data.DataColumn colomn in table.Columns)
+                    foreach (System.Data.DataColumn column in table.Columns)
                     {
-                        if (colomn.ColumnName.Equals(LabelColumnName))
+                        if (column.ColumnName.Equals(LabelColumnName))
                         {
-                            insert = item[LabelColumnName].ToString().Replace(@"""", "");
-                            RowsLabels.Add(insert);
+                            cellText = item[LabelColumnName].ToString().Replace(@"""", "");
+                            RowsLabels.Add(cellText);
                         }
                         else
                         {
-                            insert = item[colomn.ColumnName].ToString().Replace(@"""", "");
-                            TableColumn[row].Add(double.Parse(insert));
-                            total += double.Parse(insert);
+                            cellText = item[column.ColumnName].ToString().Replace(@"""", "");
+                            TableRows[row].Add(double.Parse(cellText));
+                            total += double.Parse(cellText);
                         }
                     }
                     if (total > max) max = total;
@@ -251,7 +250,7 @@ namespace Toolkit.Charting.Providers.Render
                     {
                         SvgGroup gChart = new SvgGroup();
                         Draw_Axis(gChart, options, context,holderChart);               
-                        Draw_Bars(gChart, options, context, TableColumn, RowsColors, RowsLabels, holderChart,max);
+                        Draw_Bars(gChart, options, context, TableRows, RowsColors, RowsLabels, holderChart,max);
                         doc.Children.Add(gChart);
                     }
                 }                
@@ -275,7 +274,7 @@ namespace Toolkit.Charting.Providers.Render
             if (!string.IsNullOrEmpty(Title))
             {
                 SvgGroup g = new SvgGroup() { ID = "Title" };
-                SvgText text2 = new SvgText()
+                SvgText text = new SvgText()
                 {
                     FontSize = Size,
                     Text = Title,
@@ -285,7 +284,7 @@ namespace Toolkit.Charting.Providers.Render
                     Fill = Fill,
                     FontFamily = TitleFont
                 };
-                g.Children.Add(text2);
+                g.Children.Add(text);
                 doc.Children.Add(g);
             }
         }
@@ -299,8 +298,8 @@ namespace Toolkit.Charting.Providers.Render
             double Scale = ScaleString.ParseOptionalValue_Double(DEFAULT_OPTION_AXISY_SCALE, context.Lang.Culture);
 
             Percentage GuidesAt = options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_GUIDES_RANGE, DEFAULT_OPTION_AXISY_GUIDES_RANGE).ParseRequiredValue_Percentage();
-            float XAxisPosets = holder.Y + holder.Height - 2 * XFontSize;
-            float distance = (float)(GuidesAt.Value * (XAxisPosets - (holder.Y + holder.Height * 0.05f)));
+            float XAxisPosition = holder.Y + holder.Height - 2 * XFontSize;
+            float distance = (float)(GuidesAt.Value * (XAxisPosition - (holder.Y + holder.Height * 0.05f)));
             float YFontSize = options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT_SIZE, DEFAULT_OPTION_AXISY_LEGEND_FONT_SIZE).ToFloat();            
             System.Drawing.Font YFont = new System.Drawing.Font(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT, DEFAULT_OPTION_AXISY_LEGEND_FONT), XFontSize);
             SvgColourServer YFill = new SvgColourServer((System.Drawing.Color)ColourConvert.ConvertFrom(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FILL, DEFAULT_OPTION_AXISY_LEGEND_FILL)));
@@ -308,7 +307,7 @@ namespace Toolkit.Charting.Providers.Render
             SvgPath PathY = new SvgPath();
             SvgPath PathX = new SvgPath();
             PathY.Stroke = new SvgColourServer(System.Drawing.Color.Black);
-            PathY.PathData.Add(new SvgMoveToSegment(new PointF(holder.X + holder.Width * 0.05f, XAxisPosets)));
+            PathY.PathData.Add(new SvgMoveToSegment(new PointF(holder.X + holder.Width * 0.05f, XAxisPosition)));
 
             PathY.PathData.Add(new SvgLineSegment(PathY.PathData.Last.End,
                     new PointF(holder.Width * 0.95f, PathY.PathData.Last.End.Y)));
@@ -317,13 +316,13 @@ namespace Toolkit.Charting.Providers.Render
             PathX.PathData.Add(new SvgMoveToSegment(new PointF(holder.X + holder.Width * 0.05f, holder.Y)));
 
             PathX.PathData.Add(new SvgLineSegment(PathX.PathData.Last.End,
-                new PointF( PathX.PathData.Last.End.X, XAxisPosets)));
+                new PointF( PathX.PathData.Last.End.X, XAxisPosition)));
                         
             g.Children.Add(PathX);
             g.Children.Add(PathY);
             SvgGroup g1 = new SvgGroup();
             double YLine = 0.0;
-            float YPosition = XAxisPosets;
+            float YPosition = XAxisPosition;
             while (YPosition > PathX.PathData[0].End.Y)            
             {
                 //text                
@@ -360,7 +359,7 @@ namespace Toolkit.Charting.Providers.Render
         }
         #endregion
         #region Bars
-        public static void Draw_Bars(SvgGroup g, OptionSet options, Context context, List<double>[] TableColumn, List<SvgColourServer> RowsColors, List<string> RowsLabels, System.Drawing.RectangleF holder,double total)  
+        public static void Draw_Bars(SvgGroup g, OptionSet options, Context context, List<double>[] TableRows, List<SvgColourServer> RowsColors, List<string> RowsLabels, System.Drawing.RectangleF holder,double total)  
         {
             string OpacityString = options.GetOptionalValue(CompositeBarChart.OPTION_BAR_FILL_OPACITY, string.Empty);            
             float Opacity = (float)OpacityString.ParseOptionalValue_Double(DEFAULT_OPTION_BAR_FILL_OPACITY, context.Lang.Culture);
@@ -370,43 +369,43 @@ namespace Toolkit.Charting.Providers.Render
             if (Distance.Value > 0) { DistanceBetweenColumns = (float)(holder.Width * 90 / 100 * Distance.Value); }
             //BarWidth
             Percentage Width = options.GetOptionalValue(CompositeBarChart.OPTION_BAR_WIDTH, DEFAULT_OPTION_BAR_WIDTH).ParseRequiredValue_Percentage(context.Lang.Culture);
-            float ColumnWidth = (holder.Width * 90 / 100) / (TableColumn.Length + 1) - DistanceBetweenColumns;
+            float ColumnWidth = (holder.Width * 90 / 100) / (TableRows.Length + 1) - DistanceBetweenColumns;
             if (Width.Value > 0) { ColumnWidth = (float)(holder.Width * 90 / 100 * Width.Value); }
             //Labels
             float FontSize = options.GetOptionalValue(CompositeBarChart.OPTION_AXISX_LEGEND_FONT_SIZE, DEFAULT_OPTION_AXISX_LEGEND_FONT_SIZE).ToFloat();
             //Animation
             bool Animation = options.GetOptionalValue(CompositeBarChart.OPTION_ANIMATION_ENABLED, DEFAULT_OPTION_ANIMATION_ENABLED).ParseRequiredValue_Bool();
             //HorizontalLine
-            float XAxisPosets = holder.Y + holder.Height - 2 * FontSize;
-            float MaxHeight = XAxisPosets - (holder.Y + holder.Height * 0.05f);
+            float XAxisPosition = holder.Y + holder.Height - 2 * FontSize;
+            float MaxHeight = XAxisPosition - (holder.Y + holder.Height * 0.05f);
             double Scale = 1;
             if (total > MaxHeight)Scale = MaxHeight/total;
 
-            SvgGroup gBar1 = new SvgGroup() { ID = "Bars" };
+            SvgGroup gBars = new SvgGroup() { ID = "Bars" };
             float position = holder.X + holder.Width * 5 / 100;
             float XAxis = 0;
-            SvgGroup[] g2 = new SvgGroup[TableColumn[0].Count];
+            SvgGroup[] gSeries = new SvgGroup[TableRows[0].Count];
 
-            for (int i = 0; i < TableColumn.Count(); i++)
+            for (int i = 0; i < TableRows.Count(); i++)
             {
                 position += DistanceBetweenColumns;
-                XAxis = XAxisPosets - 1;
-                for (int j = 0; j < TableColumn[i].Count(); j++)
+                XAxis = XAxisPosition - 1;
+                for (int j = 0; j < TableRows[i].Count(); j++)
                 {
                     if (i == 0)
                     {
-                        g2[j] = new SvgGroup()
+                        gSeries[j] = new SvgGroup()
                         {
                             ID = "a." + j + ".graph"
                         };
                     }
 
-                    double height = (TableColumn[i])[j] * Scale;
+                    double height = TableRows[i][j] * Scale;
 
                     SvgRectangle rect = new SvgRectangle()
                     {
                         Class = "tooltip",
-                        Title = (TableColumn[i])[j].ToString(),
+                        Title = TableRows[i][j].ToString(),
                         Fill = RowsColors[j],
                         FillOpacity = Opacity,                      
                         X = position,
@@ -456,18 +455,18 @@ namespace Toolkit.Charting.Providers.Render
                         rect.Children.Add(height1);
                         #endregion                                        
                     }
-                    g2[j].Children.Add(rect);
+                    gSeries[j].Children.Add(rect);
                     XAxis -= (float)height;
                 }
                 //Column Label                
-                Draw_LabelAxisX(gBar1, options, RowsLabels[i], position + ColumnWidth / 2, XAxisPosets - 1);
+                Draw_LabelAxisX(gBars, options, RowsLabels[i], position + ColumnWidth / 2, XAxisPosition - 1);
                 position += ColumnWidth;
             }
-            foreach (SvgGroup i in g2)
+            foreach (SvgGroup series in gSeries)
             {
-                gBar1.Children.Add(i);
+                gBars.Children.Add(series);
             }
-            g.Children.Add(gBar1);
+            g.Children.Add(gBars);
         }
         #endregion
         #region Labels
