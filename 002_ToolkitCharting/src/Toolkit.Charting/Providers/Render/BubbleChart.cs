@@ -376,17 +376,17 @@ namespace Toolkit.Charting.Providers.Render
 
         private static void Draw_AxisLabelX(SvgDocument doc, OptionSet options, List<Double> AXList, float y, float x, RectangleF holder)
         {
-            float p_AxisY_Font_Size = options.GetOptionalValue(OPTION_LABEL_AXIS_FONT_SIZE, DEFAULT_OPTION_LABEL_AXIS_FONT_SIZE).ToFloat();
+            float p_AxisX_Font_Size = options.GetOptionalValue(OPTION_LABEL_AXIS_FONT_SIZE, DEFAULT_OPTION_LABEL_AXIS_FONT_SIZE).ToFloat();
 
-            Font p_AxisY_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_FONT, DEFAULT_OPTION_LABEL_AXIS_FONT), p_AxisY_Font_Size);
+            Font p_AxisX_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_FONT, DEFAULT_OPTION_LABEL_AXIS_FONT), p_AxisX_Font_Size);
 
-            SvgColourServer p_AxisY_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_AXIS_FILL, DEFAULT_OPTION_LABEL_AXIS_FILL)));
+            SvgColourServer p_AxisX_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_AXIS_FILL, DEFAULT_OPTION_LABEL_AXIS_FILL)));
 
-            float p_AxisY_Leg_Font_Size = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT_SIZE, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT_SIZE).ToFloat();
+            float p_AxisX_Leg_Font_Size = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT_SIZE, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT_SIZE).ToFloat();
 
-            Font p_AxisY_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisY_Font_Size);
+            Font p_AxisX_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisX_Font_Size);
 
-            SvgColourServer p_AxisY_Leg_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FILL, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FILL)));
+            SvgColourServer p_AxisX_Leg_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FILL, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FILL)));
 
             string p_AxisX_Leg_Text = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_X_TEXT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_X_TEXT);
 
@@ -399,9 +399,9 @@ namespace Toolkit.Charting.Providers.Render
                 SvgText legend = new SvgText();
 
                 legend.Text = p_AxisX_Leg_Text;
-                legend.FontSize = p_AxisY_Leg_Font_Size;
-                legend.FontFamily = p_AxisY_Leg_Font;
-                legend.Fill = p_AxisY_Leg_Fill;
+                legend.FontSize = p_AxisX_Leg_Font_Size;
+                legend.FontFamily = p_AxisX_Leg_Font;
+                legend.Fill = p_AxisX_Leg_Fill;
                 legend.TextAnchor = SvgTextAnchor.Middle;
 
                 legend.X = holder.Width / 2;
@@ -431,16 +431,16 @@ namespace Toolkit.Charting.Providers.Render
             }
 
             float IncX = (holder.Width - x - holder.Width * 0.1f) / 10.0f;
-            x += p_AxisY_Font_Size;
+            x += p_AxisX_Font_Size;
             for (double u = min; u <= max; u += (max - min) / 10)
             {
 
                 SvgText label = new SvgText();
                 label.Text = u.ToString();
-                label.Y = y + p_AxisY_Font_Size + p_AxisY_Font_Size / 2;
-                label.FontSize = p_AxisY_Font_Size;
-                label.FontFamily = p_AxisY_Font;
-                label.Fill = p_AxisY_Fill;
+                label.Y = y + p_AxisX_Font_Size + p_AxisX_Font_Size / 2;
+                label.FontSize = p_AxisX_Font_Size;
+                label.FontFamily = p_AxisX_Font;
+                label.Fill = p_AxisX_Fill;
                 label.X = x;
                 label.TextAnchor = SvgTextAnchor.Start;
                 x += IncX;
@@ -525,7 +525,7 @@ namespace Toolkit.Charting.Providers.Render
             SvgGroup bubbles = new SvgGroup();
             bubbles.ID = "Bubbles";
 
-            double sumvalue = VList.Average();
+            double average = VList.Average();
 
             Draw_AxisLabelX(doc, options, AXList, BottomGuide, StartX, holder);
             SvgGroup xaxis = new SvgGroup();
@@ -559,7 +559,7 @@ namespace Toolkit.Charting.Providers.Render
                 bubble.StrokeOpacity = p_Bubble_Stroke_Fill_Opacity;
                 bubble.StrokeWidth = p_Bubble_Stroke_Width;
                 bubble.Title = tlt;
-                bubble.Radius = (float)(RelY / 2 * (VList[i] / sumvalue));
+                bubble.Radius = (float)(RelY / 2 * (VList[i] / average));
 
 
                 bubble.ID = "a." + i + ".graph";
