@@ -125,10 +125,10 @@ namespace Toolkit.Charting.Providers.Render
             {
                 DataTable dtb = (data as DataTable); /*BUSINESS LOGIC*/
 
-                Percentage dataPercentage = options.GetOptionalValue(OPTION_LAYOUT_TITLE, DEFAULT_OPTION_LAYOUT_TITLE).ParseRequiredValue_Percentage();
+                Percentage titlePercentage = options.GetOptionalValue(OPTION_LAYOUT_TITLE, DEFAULT_OPTION_LAYOUT_TITLE).ParseRequiredValue_Percentage();
                 Percentage chartPercentage = options.GetOptionalValue(OPTION_LAYOUT_CHART, DEFAULT_OPTION_LAYOUT_CHART).ParseRequiredValue_Percentage();
-                Percentage chartPercentage2 = options.GetOptionalValue(OPTION_LAYOUT_CHART_WIDTH, DEFAULT_OPTION_LAYOUT_CHART_WIDTH).ParseRequiredValue_Percentage();
-                Percentage layoutPercentage = options.GetOptionalValue(OPTION_LAYOUT_LEGENDS_WIDTH, DEFAULT_OPTION_LAYOUT_LEGENDS_WIDTH).ParseRequiredValue_Percentage();
+                Percentage chartWidthPercentage = options.GetOptionalValue(OPTION_LAYOUT_CHART_WIDTH, DEFAULT_OPTION_LAYOUT_CHART_WIDTH).ParseRequiredValue_Percentage();
+                Percentage legendsWidthPercentage = options.GetOptionalValue(OPTION_LAYOUT_LEGENDS_WIDTH, DEFAULT_OPTION_LAYOUT_LEGENDS_WIDTH).ParseRequiredValue_Percentage();
                 Boolean placeholderPositioning = options.GetOptionalValue(OPTION_LAYOUT_PLACEHOLDERS, DEFAULT_OPTION_LAYOUT_PLACEHOLDERS).ParseRequiredValue_Bool();
 
                 doc = new SvgDocument() { ElementName = "svg" }; /*MARK-UP*/
@@ -137,24 +137,24 @@ namespace Toolkit.Charting.Providers.Render
                 doc.ViewBox = new SvgViewBox(0, 0, width, height);
 
                 //Definition of the positions for the data values and the chart.
-                RectangleF dataHolder = new RectangleF(0, 0, width, 0);
+                RectangleF titleHolder = new RectangleF(0, 0, width, 0);
                 RectangleF chartHolder = new RectangleF();
                 RectangleF legendHolder = new RectangleF();
 
                 float positionSolver = 0;
 
-                if (dataPercentage.Value > 0)
+                if (titlePercentage.Value > 0)
                 {
-                    dataHolder.Height = (float)(height * dataPercentage.Value);
-                    dataHolder.Y = positionSolver;
-                    positionSolver += dataHolder.Height;
+                    titleHolder.Height = (float)(height * titlePercentage.Value);
+                    titleHolder.Y = positionSolver;
+                    positionSolver += titleHolder.Height;
                 }
                 if (chartPercentage.Value > 0)
                 {
                     chartHolder.Height = (float)(height * chartPercentage.Value);
                     legendHolder.Height = chartHolder.Height;
-                    chartHolder.Width = (float)(width * chartPercentage2.Value);
-                    legendHolder.Width = (float)(width * layoutPercentage.Value);
+                    chartHolder.Width = (float)(width * chartWidthPercentage.Value);
+                    legendHolder.Width = (float)(width * legendsWidthPercentage.Value);
                     chartHolder.Y = positionSolver;
                     legendHolder.Y = positionSolver;
                     chartHolder.X = 0;
@@ -164,7 +164,7 @@ namespace Toolkit.Charting.Providers.Render
                 //add placeholders before data
                 if (placeholderPositioning)
                 {
-                    Primitives.AddPlaceHolder(doc, dataHolder);
+                    Primitives.AddPlaceHolder(doc, titleHolder);
                     Primitives.AddPlaceHolder(doc, chartHolder);
                     Primitives.AddPlaceHolder(doc, legendHolder);
                 }
@@ -172,28 +172,28 @@ namespace Toolkit.Charting.Providers.Render
                 //Calculate the Funnel data
 
                 //Labels will be the first column of the Data Table
-                List<string> colorsetL = new List<string>();
-                List<double> colorsetI = new List<double>();
+                List<string> labels = new List<string>();
+                List<double> values = new List<double>();
 
                 foreach (DataRow row in dtb.Rows)
                 {
-                    string l = row[dtb.Columns[0].ColumnName].ToString().Replace("\"", "");
-                    double i = Double.Parse(row[dtb.Columns[1].ColumnName].ToString().Replace("\"", ""));
+                    string label = row[dtb.Columns[0].ColumnName].ToString().Replace("\"", "");
+                    double value = Double.Parse(row[dtb.Columns[1].ColumnName].ToString().Replace("\"", ""));
 
-                    colorsetL.Add(l);
-                    colorsetI.Add(i);
+                    labels.Add(label);
+                    values.Add(value);
                 }
 
-                if (dataPercentage.Value > 0)
+                if (titlePercentage.Value > 0)
                 {
-                    //Data
-                    FunnelChart.Draw_Title(doc, options, dataHolder);
+                    //Title
+                    FunnelChart.Draw_Title(doc, options, titleHolder);
                 }
                 if (chartPercentage.Value > 0)
                 {
 
                     //Chart
-                    Draw_Chart(doc, options, context, colorsetL,colorsetI, chartHolder,legendHolder);
+                    Draw_Chart(doc, options, context, labels,values, chartHolder,legendHolder);
                 }
 
                 
