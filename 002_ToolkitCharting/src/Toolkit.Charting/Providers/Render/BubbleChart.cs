@@ -410,8 +410,8 @@ namespace Toolkit.Charting.Providers.Render
                 ax.Children.Add(legend);
             }
 
-            double max = Math.Ceiling(AXList.Max(v => Convert.ToDouble(v)));
-            double min = Math.Floor(AXList.Min(v => Convert.ToDouble(v)));
+            double max = Math.Ceiling(AXList.Max());
+            double min = Math.Floor(AXList.Min());
 
             do
             {

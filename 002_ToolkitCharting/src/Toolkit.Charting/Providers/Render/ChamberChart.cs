@@ -438,7 +438,7 @@ namespace Toolkit.Charting.Providers.Render
                 FontFamily = OptionLabelLegendFont,
                 Text = text,
                 X = x,
-                Y = (y + (float)OptionLabelLegendFontSize) 
+                Y = (y + OptionLabelLegendFontSize) 
             };
 
             doc.Children.Add(label);

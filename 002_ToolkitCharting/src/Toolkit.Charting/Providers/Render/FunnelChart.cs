@@ -275,7 +275,7 @@ namespace Toolkit.Charting.Providers.Render
             Font lFont = new Font(options.GetOptionalValue(OPTION_LABEL_LEGEND_FONT, DEFAULT_OPTION_LABEL_LEGEND_FONT), lSize);
 
             //Funnel data
-            double y0 = holderC.Y + holderC.Height;
+            float y0 = holderC.Y + holderC.Height;
             double sum = ValueList.Sum();
 
             //Definition of vector graphs and legends
@@ -287,10 +287,10 @@ namespace Toolkit.Charting.Providers.Render
             
 
             Tang= chartHeight / ((chartWidth - chartWidthB) / 2); 
-            float yPoint = (float)y0 - lSize;
+            float yPoint = y0 - lSize;
             for (int i = 0; i < ValueList.Count; ++i)
             {
-                g.Children.Add(Draw_Funnel(g.HasChildren() ? 2 * ((g.Children.Last() as SvgPath).PathData[2].End.X) : chartWidthB, g.HasChildren() ? (g.Children.Last() as SvgPath).PathData[2].End.Y : (float)y0, (float)(chartHeight * ValueList[i] / sum)));
+                g.Children.Add(Draw_Funnel(g.HasChildren() ? 2 * ((g.Children.Last() as SvgPath).PathData[2].End.X) : chartWidthB, g.HasChildren() ? (g.Children.Last() as SvgPath).PathData[2].End.Y : y0, (float)(chartHeight * ValueList[i] / sum)));
                 (g.Children.Last() as SvgPath).Fill = funColor[i];
                 (g.Children.Last() as SvgPath).FillOpacity = funFillOpacity;
                 (g.Children.Last() as SvgPath).Stroke = fStroke;
@@ -370,7 +370,7 @@ namespace Toolkit.Charting.Providers.Render
             {
                 FontSize = (SvgUnit)lSize,
                 X = (SvgUnit)(x + (float)rect.Width + lSize),
-                Y = (SvgUnit)(y + (float)+lSize),
+                Y = (SvgUnit)(y + lSize),
                 TextAnchor = SvgTextAnchor.Start,
                 Text = text,
                 Fill = lFill,
