@@ -31,9 +31,9 @@ namespace Toolkit.Charting.Providers.Render
         private static string DEFAULT_OPTION_LAYOUT_CHAMBER = "0%";
         private static string DEFAULT_OPTION_LAYOUT_TOTAL = "0%";
         private static string DEFAULT_OPTION_LAYOUT_LEGENDS = "0%";
-        private static string DEFAULT_OPTION_CHAMBER_INTERNAL_RADIOUS = "0%";
+        private static string DEFAULT_OPTION_CHAMBER_INTERNAL_RADIUS = "0%";
         private static string DEFAULT_OPTION_CHAMBER_FILL = "Black";
-        private static string DEFAULT_OPTION_CHAMBER_SPACE_BEETWEEN = "0%";
+        private static string DEFAULT_OPTION_CHAMBER_SPACE_BETWEEN = "0%";
         private static string DEFAULT_OPTION_CHAMBER_FIRST_ROW = "8";
         private static string DEFAULT_OPTION_TITLE_TEXT = String.Empty;
         private static string DEFAULT_OPTION_TITLE_POSITION_X = "center";
@@ -49,9 +49,9 @@ namespace Toolkit.Charting.Providers.Render
         private static string OPTION_LAYOUT_CHAMBER = "layout.chamber";                          // percent, "0% , 100%"
         private static string OPTION_LAYOUT_TOTAL = "layout.total";
         private static string OPTION_LAYOUT_LEGENDS = "layout.legends";
-        private static string OPTION_CHAMBER_INTERNAL_RADIOUS = "chamber.rin";    // percent
+        private static string OPTION_CHAMBER_INTERNAL_RADIUS = "chamber.rin";    // percent
         private static string OPTION_CHAMBER_FILL = "chamber.fill.data";                        // color
-        private static string OPTION_CHAMBER_SPACE_BEETWEEN = "chambers.space";
+        private static string OPTION_CHAMBER_SPACE_BETWEEN = "chambers.space";
         private static string OPTION_CHAMBER_FIRST_ROW = "chamber.first.row";
         private static string OPTION_TITLE_TEXT = "title.text";                                  // text
         private static string OPTION_TITLE_POSITION_X = "title.position.x";                     // left, right, center
@@ -79,7 +79,7 @@ namespace Toolkit.Charting.Providers.Render
             options.Add(new Option(OPTION_LAYOUT_TOTAL));
 
             //Chamber
-            options.Add(new Option(OPTION_CHAMBER_INTERNAL_RADIOUS));
+            options.Add(new Option(OPTION_CHAMBER_INTERNAL_RADIUS));
             //Title
             options.Add(new Option(OPTION_TITLE_TEXT));
             options.Add(new Option(OPTION_TITLE_FONT_SIZE));
@@ -244,14 +244,14 @@ namespace Toolkit.Charting.Providers.Render
             List<SvgColourServer> ColorList = new List<SvgColourServer>();
 
 
-            Percentage OptionChamberInternalRadious = options.GetOptionalValue(OPTION_CHAMBER_INTERNAL_RADIOUS, DEFAULT_OPTION_CHAMBER_INTERNAL_RADIOUS).ParseRequiredValue_Percentage(context.Lang.Culture);
-            float outtenRadious = (holder.Width / 2);
-            double inttenRadious = outtenRadious * OptionChamberInternalRadious.Value;
+            Percentage OptionChamberInternalRadius = options.GetOptionalValue(OPTION_CHAMBER_INTERNAL_RADIUS, DEFAULT_OPTION_CHAMBER_INTERNAL_RADIUS).ParseRequiredValue_Percentage(context.Lang.Culture);
+            float outerRadius = (holder.Width / 2);
+            double innerRadius = outerRadius * OptionChamberInternalRadius.Value;
 
-            int onerow = options.GetOptionalValue(OPTION_CHAMBER_FIRST_ROW, DEFAULT_OPTION_CHAMBER_FIRST_ROW).ToInt();
+            int firstRowLength = options.GetOptionalValue(OPTION_CHAMBER_FIRST_ROW, DEFAULT_OPTION_CHAMBER_FIRST_ROW).ToInt();
 
-            Percentage OptionChamberSpaceRowBeetwen = options.GetOptionalValue(OPTION_CHAMBER_SPACE_BEETWEEN, DEFAULT_OPTION_CHAMBER_SPACE_BEETWEEN).ParseRequiredValue_Percentage(context.Lang.Culture);
-            float SizeRowBeetween = (float)(outtenRadious * OptionChamberSpaceRowBeetwen.Value);
+            Percentage OptionChamberSpaceRowBetween = options.GetOptionalValue(OPTION_CHAMBER_SPACE_BETWEEN, DEFAULT_OPTION_CHAMBER_SPACE_BETWEEN).ParseRequiredValue_Percentage(context.Lang.Culture);
+            float SizeRowBetween = (float)(outerRadius * OptionChamberSpaceRowBetween.Value);
 
 
             //Tamaño de la fuente de las etiquetas de las leyendas
@@ -275,36 +275,36 @@ namespace Toolkit.Charting.Providers.Render
             int onetemprow = 0;
             do
             {
-                TrueLengthRow -= onetemprow > 6 ? onerow + 3 * onetemprow + 2 : onerow + 3 * onetemprow;
+                TrueLengthRow -= onetemprow > 6 ? firstRowLength + 3 * onetemprow + 2 : firstRowLength + 3 * onetemprow;
                 onetemprow++;
             } while (TrueLengthRow > 0);
             int numRow = onetemprow;
 
-            int velocity2 = 1;
+            int positionInRow = 1;
             SvgGroup group = new SvgGroup();
             SvgGroup[] grouprow = new SvgGroup[numRow];
             grouprow[numRow - 1] = new SvgGroup();
             for(int i = 0; i < (ValueTotal - TrueLengthRow); i++) {
 
-                        int LengthRow = onerow + 3 * (numRow - 1);
+                        int LengthRow = firstRowLength + 3 * (numRow - 1);
                         if (numRow - 1 > 6)
                         {
                             LengthRow = LengthRow + 2;
                         }
 
-                        double relacion = (180.0 / (LengthRow + 1))* velocity2;
+                        double relacion = (180.0 / (LengthRow + 1))* positionInRow;
 
-                        double radioinnerDistance = inttenRadious + (numRow - 1) * SizeRowBeetween;
+                        double radioinnerDistance = innerRadius + (numRow - 1) * SizeRowBetween;
 
-                        double XPos = outtenRadious + radioinnerDistance * Math.Cos((-relacion) * DegreesToRadians);
+                        double XPos = outerRadius + radioinnerDistance * Math.Cos((-relacion) * DegreesToRadians);
                         double ChamberY = YPos + radioinnerDistance * Math.Sin((-relacion) * DegreesToRadians);
 
-                        grouprow[numRow - 1].Children.Add(ChamberMan(180 / onerow, 180 / onerow / 2, (float)XPos, (float)ChamberY));
-                        velocity2++;
-                        if (velocity2 > LengthRow)
+                        grouprow[numRow - 1].Children.Add(ChamberMan(180 / firstRowLength, 180 / firstRowLength / 2, (float)XPos, (float)ChamberY));
+                        positionInRow++;
+                        if (positionInRow > LengthRow)
                         {
                             numRow--;
-                            velocity2 = 1;
+                            positionInRow = 1;
 
                             if ((i + 1) < (ValueTotal - TrueLengthRow))
                             {
@@ -315,7 +315,7 @@ namespace Toolkit.Charting.Providers.Render
 
             int recorridor = 0;
             int contador = grouprow.Length - 1;
-            int rowfirst = onerow / 3;
+            int rowfirst = firstRowLength / 3;
             int[] iterator = new int[grouprow.Length];
             bool AutoIncrement = true;
 
@@ -352,7 +352,7 @@ namespace Toolkit.Charting.Providers.Render
                         if (iterator[0] >= rowfirst)
                         {
                             if (iterator[0] == rowfirst && AutoIncrement != false || iterator[0] == grouprow[0].Children.Count / 2 && AutoIncrement != false ||
-                                iterator[0] == onerow - rowfirst && AutoIncrement != false)
+                                iterator[0] == firstRowLength - rowfirst && AutoIncrement != false)
                             {
                                 if (b + contador < ValueList[i])
                                 {
@@ -361,13 +361,13 @@ namespace Toolkit.Charting.Providers.Render
                                 }
 
 
-                                if (iterator[0] == rowfirst || iterator[0] == onerow - rowfirst)
+                                if (iterator[0] == rowfirst || iterator[0] == firstRowLength - rowfirst)
                                 {
                                     if (contador > 6) count = count + 1;
                                 }
                             }
 
-                            if (iterator[0] > rowfirst && iterator[0] < grouprow[0].Children.Count / 2 || iterator[0] > grouprow[0].Children.Count / 2 && iterator[0] < onerow - rowfirst)
+                            if (iterator[0] > rowfirst && iterator[0] < grouprow[0].Children.Count / 2 || iterator[0] > grouprow[0].Children.Count / 2 && iterator[0] < firstRowLength - rowfirst)
                             {
                                 AutoIncrement = true;
                             }
