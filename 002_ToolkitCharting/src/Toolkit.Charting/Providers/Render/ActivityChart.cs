@@ -170,9 +170,9 @@ namespace Toolkit.Charting.Providers.Render {
                 Color colorW=(Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_ACTIVITY_FILL+i,DEFAULT_OPTION_ACTIVITY_FILL));
                 colorList.Add(new SvgColourServer(colorW));
             }
-            SvgColourServer White=new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_TEXT_ACTIVITY_FILL,DEFAULT_OPTION_TEXT_ACTIVITY_FILL)));
+            SvgColourServer txtFill=new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_TEXT_ACTIVITY_FILL,DEFAULT_OPTION_TEXT_ACTIVITY_FILL)));
             float txtSize=options.GetOptionalValue(OPTION_TEXT_ACTIVITY_FONT_SIZE,DEFAULT_OPTION_TEXT_ACTIVITY_FONT_SIZE).ToInt();
-            Font txtSz12=new Font(options.GetOptionalValue(OPTION_TEXT_ACTIVITY_FONT,DEFAULT_OPTION_TEXT_ACTIVITY_FONT),txtSize);
+            Font txtFont=new Font(options.GetOptionalValue(OPTION_TEXT_ACTIVITY_FONT,DEFAULT_OPTION_TEXT_ACTIVITY_FONT),txtSize);
 
             var YesTxt=AValue.String(options.GetOptionalValue(OPTION_DECISION_YES_TEXT,DEFAULT_OPTION_DECISION_YES_TEXT));
             var NoTxt=AValue.String(options.GetOptionalValue(OPTION_DECISION_NO_TEXT,DEFAULT_OPTION_DECISION_NO_TEXT));
@@ -211,23 +211,23 @@ namespace Toolkit.Charting.Providers.Render {
                     case "activity": viewport.Children.Add(DrawActivity(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float()-(v.Value.GetOptional("height",null).Int()/2),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int()));
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).Fill=colorList[j];
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).FillOpacity=fillOpacityValue;
-                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=White; //Letter Color
+                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=txtFill; //Letter Color
                         (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
-                        (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtSz12; //Letter Size height
+                        (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtFont; //Letter Size height
                         break;
                     case "macroactivity": viewport.Children.Add(DrawMacroActivity(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float()-(v.Value.GetOptional("height",null).Int()/2),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int()));
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).Fill=colorList[j];
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).FillOpacity=fillOpacityValue;
-                        (((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=White; //Letter Color
+                        (((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=txtFill; //Letter Color
                         ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
-                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtSz12; //Letter Size height
+                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtFont; //Letter Size height
                         break;
                     case "decision": viewport.Children.Add(DrawDecison(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("no-connect",null).String(),v.Value.GetOptional("yes-connect",null).String(),v.Value.GetOptional("YesText",YesTxt).String(),v.Value.GetOptional("NoText",NoTxt).String(),v.Value.GetOptional("YesColor",YesColor).String(),v.Value.GetOptional("NoColor",NoColor).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float(),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int(),v.Value.GetOptional("no",null).String(),v.Value.GetOptional("yes",null).String(),dataList));
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath) as SvgVisualElement).Fill=colorList[j];
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath) as SvgVisualElement).FillOpacity=fillOpacityValue;
-                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=White; //Letter Color
+                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=txtFill; //Letter Color
                         (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
-                        (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtSz12; //Letter Size height
+                        (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtFont; //Letter Size height
                         break;
                     case "flow": viewport.Children.Add(DrawFlow(dataList,v.Value.GetOptional("fromid",null).String(),v.Value.GetOptional("toid",null).String(),v.Value.GetOptional("connect",null).String()));
                         break;
