@@ -39,7 +39,7 @@ namespace Toolkit.Charting.Providers.Render {
         private static string DEFAULT_OPTION_DECISION_YES_TEXT="True";
         private static string DEFAULT_OPTION_DECISION_NO_TEXT="False";
         private static string DEFAULT_OPTION_DECISION_YES_COLOR="Black";
-        private static string DEFAULT_OPTION_DECISON_NO_COLOR="Black";
+        private static string DEFAULT_OPTION_DECISION_NO_COLOR="Black";
 
         private static string OPTION_LAYOUT_PLACEHOLDERS="layout.placeholders";
         private static string OPTION_LAYOUT_TITLE="layout.title";
@@ -57,7 +57,7 @@ namespace Toolkit.Charting.Providers.Render {
         private static string OPTION_DECISION_YES_TEXT="decision.yes";
         private static string OPTION_DECISION_NO_TEXT="decision.no";
         private static string OPTION_DECISION_YES_COLOR="decision.yes.color";
-        private static string OPTION_DECISON_NO_COLOR="decision.no.color";
+        private static string OPTION_DECISION_NO_COLOR="decision.no.color";
 
         private static SvgColourConverter ColourConvert=new SvgColourConverter();
 
@@ -177,7 +177,7 @@ namespace Toolkit.Charting.Providers.Render {
             var YesTxt=AValue.String(options.GetOptionalValue(OPTION_DECISION_YES_TEXT,DEFAULT_OPTION_DECISION_YES_TEXT));
             var NoTxt=AValue.String(options.GetOptionalValue(OPTION_DECISION_NO_TEXT,DEFAULT_OPTION_DECISION_NO_TEXT));
             var YesColor=AValue.String(options.GetOptionalValue(OPTION_DECISION_YES_COLOR,DEFAULT_OPTION_DECISION_YES_COLOR));
-            var NoColor=AValue.String(options.GetOptionalValue(OPTION_DECISON_NO_COLOR,DEFAULT_OPTION_DECISON_NO_COLOR));
+            var NoColor=AValue.String(options.GetOptionalValue(OPTION_DECISION_NO_COLOR,DEFAULT_OPTION_DECISION_NO_COLOR));
 
             // Size for start and finish nodes activities
             int spRad=(dataList.Value[0] as VObject).Value["y"].Int();
@@ -222,7 +222,7 @@ namespace Toolkit.Charting.Providers.Render {
                         ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
                         ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtFont; //Letter Size height
                         break;
-                    case "decision": viewport.Children.Add(DrawDecison(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("no-connect",null).String(),v.Value.GetOptional("yes-connect",null).String(),v.Value.GetOptional("YesText",YesTxt).String(),v.Value.GetOptional("NoText",NoTxt).String(),v.Value.GetOptional("YesColor",YesColor).String(),v.Value.GetOptional("NoColor",NoColor).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float(),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int(),v.Value.GetOptional("no",null).String(),v.Value.GetOptional("yes",null).String(),dataList));
+                    case "decision": viewport.Children.Add(DrawDecision(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("no-connect",null).String(),v.Value.GetOptional("yes-connect",null).String(),v.Value.GetOptional("YesText",YesTxt).String(),v.Value.GetOptional("NoText",NoTxt).String(),v.Value.GetOptional("YesColor",YesColor).String(),v.Value.GetOptional("NoColor",NoColor).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float(),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int(),v.Value.GetOptional("no",null).String(),v.Value.GetOptional("yes",null).String(),dataList));
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath) as SvgVisualElement).Fill=colorList[j];
                         (((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath) as SvgVisualElement).FillOpacity=fillOpacityValue;
                         ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=txtFill; //Letter Color
@@ -255,7 +255,7 @@ namespace Toolkit.Charting.Providers.Render {
             (group as SvgGroup).Children.Add(InstructionText(text,x+(w/2),y+(h/2),SvgTextAnchor.Middle));
             return group;
         }
-        private static SvgElement DrawDecison(string text,string cnn1,string cnn2,string yesText,string noText,string yesColor,string noColor,double x,double y,int w,int h,string NoId,string YesId,VList data) {
+        private static SvgElement DrawDecision(string text,string cnn1,string cnn2,string yesText,string noText,string yesColor,string noColor,double x,double y,int w,int h,string NoId,string YesId,VList data) {
             SvgElement group=new SvgGroup(); // Group for digram to show
             SvgPath shape=new SvgPath();//Decision diagram
             shape.PathData.Add(new SvgMoveToSegment(new PointF((float)x,(float)y)));
