@@ -243,7 +243,7 @@ namespace Toolkit.Charting.Providers.Render {
             doc.Children.Add(viewport);
         }
         private static SvgElement DrawActivity(string text,double x,double y,int w,int h) {
-            SvgElement group=new SvgGroup();//Group with rect and text
+            SvgGroup group=new SvgGroup();//Group with rect and text
             SvgRectangle rect=new SvgRectangle();// Activity Rect
             rect.X=(float)x;
             rect.Y=(float)y;
@@ -251,12 +251,12 @@ namespace Toolkit.Charting.Providers.Render {
             rect.Height=h;
             rect.Stroke=new SvgColourServer((Color)ColourConvert.ConvertFrom("Black"));
             rect.Class="activity";
-            (group as SvgGroup).Children.Add(rect);
-            (group as SvgGroup).Children.Add(InstructionText(text,x+(w/2),y+(h/2),SvgTextAnchor.Middle));
+            group.Children.Add(rect);
+            group.Children.Add(InstructionText(text,x+(w/2),y+(h/2),SvgTextAnchor.Middle));
             return group;
         }
         private static SvgElement DrawDecision(string text,string cnn1,string cnn2,string yesText,string noText,string yesColor,string noColor,double x,double y,int w,int h,string NoId,string YesId,VList data) {
-            SvgElement group=new SvgGroup(); // Group for digram to show
+            SvgGroup group=new SvgGroup(); // Group for digram to show
             SvgPath shape=new SvgPath();//Decision diagram
             shape.PathData.Add(new SvgMoveToSegment(new PointF((float)x,(float)y)));
             shape.PathData.Add(new SvgLineSegment(shape.PathData[0].End,new PointF((float)x+(w/2),(float)y-(h/2))));
@@ -265,15 +265,15 @@ namespace Toolkit.Charting.Providers.Render {
             shape.PathData.Add(new SvgClosePathSegment());
             shape.Stroke=new SvgColourServer((Color)ColourConvert.ConvertFrom("Black"));
             shape.Class="activity";
-            (group as SvgGroup).Children.Add(shape);
-            (group as SvgGroup).Children.Add(DrawDecisionFlows(shape,yesText,yesColor,YesId,cnn2,data));
-            (group as SvgGroup).Children.Add(DrawDecisionFlows(shape,noText,noColor,NoId,cnn1,data));
-            (group as SvgGroup).Children.Add(InstructionText(text,x+(w/2),y,SvgTextAnchor.Middle));
+            group.Children.Add(shape);
+            group.Children.Add(DrawDecisionFlows(shape,yesText,yesColor,YesId,cnn2,data));
+            group.Children.Add(DrawDecisionFlows(shape,noText,noColor,NoId,cnn1,data));
+            group.Children.Add(InstructionText(text,x+(w/2),y,SvgTextAnchor.Middle));
             return group;
         }
         private static SvgElement DrawMacroActivity(string text,double x,double y,int w,int h) {
             // MacroActivity Diagram
-            SvgElement group=new SvgGroup();
+            SvgGroup group=new SvgGroup();
             SvgRectangle rect=new SvgRectangle();
             rect.X=(float)x;
             rect.Y=(float)y;
@@ -281,10 +281,10 @@ namespace Toolkit.Charting.Providers.Render {
             rect.Height=h;
             rect.Stroke=new SvgColourServer((Color)ColourConvert.ConvertFrom("Black"));
             rect.Class="activity";
-            (group as SvgGroup).Children.Add(rect);
-            (group as SvgGroup).Children.Add(DrawActivity(text,x+10,y,w-20,h));
-            ((((group as SvgGroup).Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgRectangle).Fill=new SvgColourServer(Color.Transparent);
-            ((((group as SvgGroup).Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgRectangle).Class=null;
+            group.Children.Add(rect);
+            group.Children.Add(DrawActivity(text,x+10,y,w-20,h));
+            (((group.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgRectangle).Fill=new SvgColourServer(Color.Transparent);
+            (((group.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgRectangle).Class=null;
             return group;
         }
         private static SvgElement DrawStart(double x,double y,int radius) {
@@ -297,15 +297,15 @@ namespace Toolkit.Charting.Providers.Render {
             return start;
         }
         private static SvgElement DrawFinish(double x,double y,int radius) {
-            SvgElement group=new SvgGroup();// Group for finish diagram
+            SvgGroup group=new SvgGroup();// Group for finish diagram
             SvgCircle finish=new SvgCircle();// Second circle, inside of a circle of  start
             finish.CenterX=(float)x;
             finish.CenterY=(float)y;
             finish.Radius=radius/2;
             finish.Stroke=new SvgColourServer((Color)ColourConvert.ConvertFrom("Black"));
             finish.Class="activity";
-            (group as SvgGroup).Children.Add(DrawStart(x,y,radius)); // START DIAGRAM DRAW INSIDE OF GROUP
-            (group as SvgGroup).Children.Add(finish);
+            group.Children.Add(DrawStart(x,y,radius)); // START DIAGRAM DRAW INSIDE OF GROUP
+            group.Children.Add(finish);
             return group;
         }
         private static SvgElement DrawFlow(VList data,string fromID,string toID,string connect) {
@@ -351,21 +351,21 @@ namespace Toolkit.Charting.Providers.Render {
             SvgPoint p1=GetPoint(decisionActivity,cnn.Split('-')[1]);
             string pos=cnn.Split('-')[0];
             SvgPoint flow=GetFlowConnect(pos,(int)decision.PathData[0].End.X,(int)decision.PathData[1].End.Y,(int)(decision.PathData[2].End.X-decision.PathData[0].End.X),(int)(decision.PathData[3].End.Y-decision.PathData[1].End.Y));
-            SvgElement group=new SvgGroup();
+            SvgGroup group=new SvgGroup();
             if(flow.X==p1.X || flow.Y==p1.Y) {
-                (group as SvgGroup).Children.Add(DrawFlow(flow.X,flow.Y,p1.X,p1.Y));
-                (group as SvgGroup).Children.Add(InstructionText(text,flow.X==p1.X ? (p1.X+flow.X)/2+2 : (p1.X+flow.X)/2,flow.Y==p1.Y ? (int)(p1.Y+flow.Y)/2+2 : (int)(p1.Y+flow.Y)/2,SvgTextAnchor.Start));
-                (((group as SvgGroup).Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
+                group.Children.Add(DrawFlow(flow.X,flow.Y,p1.X,p1.Y));
+                group.Children.Add(InstructionText(text,flow.X==p1.X ? (p1.X+flow.X)/2+2 : (p1.X+flow.X)/2,flow.Y==p1.Y ? (int)(p1.Y+flow.Y)/2+2 : (int)(p1.Y+flow.Y)/2,SvgTextAnchor.Start));
+                ((group.Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
             } else {
-                (group as SvgGroup).Children.Add(DrawRectFlow(flow.X,flow.Y,p1.X,p1.Y,cnn.Split('-')[0]));
+                group.Children.Add(DrawRectFlow(flow.X,flow.Y,p1.X,p1.Y,cnn.Split('-')[0]));
                 if(cnn.Split('-')[0].Contains("Y")) {
-                    (group as SvgGroup).Children.Add(InstructionText(text,flow.X+2,(flow.Y+p1.Y)/2,SvgTextAnchor.Start));
-                    (((group as SvgGroup).Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
-                    (group as SvgGroup).Children.Add(DrawFlow(flow.X,p1.Y,p1.X,p1.Y));
+                    group.Children.Add(InstructionText(text,flow.X+2,(flow.Y+p1.Y)/2,SvgTextAnchor.Start));
+                    ((group.Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
+                    group.Children.Add(DrawFlow(flow.X,p1.Y,p1.X,p1.Y));
                 } else {
-                    (group as SvgGroup).Children.Add(InstructionText(text,(flow.X+p1.X)/2,flow.Y+2,SvgTextAnchor.Start));
-                    (((group as SvgGroup).Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
-                    (group as SvgGroup).Children.Add(DrawFlow(p1.X,flow.Y,p1.X,p1.Y));
+                    group.Children.Add(InstructionText(text,(flow.X+p1.X)/2,flow.Y+2,SvgTextAnchor.Start));
+                    ((group.Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
+                    group.Children.Add(DrawFlow(p1.X,flow.Y,p1.X,p1.Y));
                 }
             }
             return group;
