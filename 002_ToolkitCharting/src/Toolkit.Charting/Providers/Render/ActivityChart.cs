@@ -209,23 +209,23 @@ namespace Toolkit.Charting.Providers.Render {
                         (viewport.Children.Last() as SvgVisualElement).FillOpacity=fillOpacityValue;
                         break;
                     case "activity": viewport.Children.Add(DrawActivity(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float()-(v.Value.GetOptional("height",null).Int()/2),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int()));
-                        (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).Fill=colorList[j];
-                        (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).FillOpacity=fillOpacityValue;
-                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=txtFill; //Letter Color
+                        ((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle).Fill=colorList[j];
+                        ((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle).FillOpacity=fillOpacityValue;
+                        (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).Fill=txtFill; //Letter Color
                         (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
                         (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtFont; //Letter Size height
                         break;
                     case "macroactivity": viewport.Children.Add(DrawMacroActivity(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float()-(v.Value.GetOptional("height",null).Int()/2),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int()));
-                        (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).Fill=colorList[j];
-                        (((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgVisualElement).FillOpacity=fillOpacityValue;
-                        (((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=txtFill; //Letter Color
+                        ((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle).Fill=colorList[j];
+                        ((viewport.Children.Last() as SvgGroup).Children.First() as SvgRectangle).FillOpacity=fillOpacityValue;
+                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).Fill=txtFill; //Letter Color
                         ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
                         ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtFont; //Letter Size height
                         break;
                     case "decision": viewport.Children.Add(DrawDecision(v.Value.GetOptional("text",null).String(),v.Value.GetOptional("no-connect",null).String(),v.Value.GetOptional("yes-connect",null).String(),v.Value.GetOptional("YesText",YesTxt).String(),v.Value.GetOptional("NoText",NoTxt).String(),v.Value.GetOptional("YesColor",YesColor).String(),v.Value.GetOptional("NoColor",NoColor).String(),v.Value.GetOptional("x",null).Float()-(v.Value.GetOptional("width",null).Int()/2),v.Value.GetOptional("y",null).Float(),v.Value.GetOptional("width",null).Int(),v.Value.GetOptional("height",null).Int(),v.Value.GetOptional("no",null).String(),v.Value.GetOptional("yes",null).String(),dataList));
-                        (((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath) as SvgVisualElement).Fill=colorList[j];
-                        (((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath) as SvgVisualElement).FillOpacity=fillOpacityValue;
-                        ((((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText) as SvgVisualElement)).Fill=txtFill; //Letter Color
+                        ((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath).Fill=colorList[j];
+                        ((viewport.Children.Last() as SvgGroup).Children.First() as SvgPath).FillOpacity=fillOpacityValue;
+                        (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).Fill=txtFill; //Letter Color
                         (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontSize=txtSize; //Letter Font size
                         (((viewport.Children.Last() as SvgGroup).Children.Last() as SvgText)).FontFamily=txtFont; //Letter Size height
                         break;
@@ -283,8 +283,8 @@ namespace Toolkit.Charting.Providers.Render {
             rect.Class="activity";
             group.Children.Add(rect);
             group.Children.Add(DrawActivity(text,x+10,y,w-20,h));
-            (((group.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgRectangle).Fill=new SvgColourServer(Color.Transparent);
-            (((group.Children.Last() as SvgGroup).Children.First() as SvgRectangle) as SvgRectangle).Class=null;
+            ((group.Children.Last() as SvgGroup).Children.First() as SvgRectangle).Fill=new SvgColourServer(Color.Transparent);
+            ((group.Children.Last() as SvgGroup).Children.First() as SvgRectangle).Class=null;
             return group;
         }
         private static SvgElement DrawStart(double x,double y,int radius) {
@@ -355,16 +355,16 @@ namespace Toolkit.Charting.Providers.Render {
             if(flow.X==p1.X || flow.Y==p1.Y) {
                 group.Children.Add(DrawFlow(flow.X,flow.Y,p1.X,p1.Y));
                 group.Children.Add(InstructionText(text,flow.X==p1.X ? (p1.X+flow.X)/2+2 : (p1.X+flow.X)/2,flow.Y==p1.Y ? (int)(p1.Y+flow.Y)/2+2 : (int)(p1.Y+flow.Y)/2,SvgTextAnchor.Start));
-                ((group.Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
+                (group.Children.Last() as SvgText).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
             } else {
                 group.Children.Add(DrawRectFlow(flow.X,flow.Y,p1.X,p1.Y,cnn.Split('-')[0]));
                 if(cnn.Split('-')[0].Contains("Y")) {
                     group.Children.Add(InstructionText(text,flow.X+2,(flow.Y+p1.Y)/2,SvgTextAnchor.Start));
-                    ((group.Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
+                    (group.Children.Last() as SvgText).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
                     group.Children.Add(DrawFlow(flow.X,p1.Y,p1.X,p1.Y));
                 } else {
                     group.Children.Add(InstructionText(text,(flow.X+p1.X)/2,flow.Y+2,SvgTextAnchor.Start));
-                    ((group.Children.Last() as SvgText) as SvgVisualElement).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
+                    (group.Children.Last() as SvgText).Fill=new SvgColourServer((Color)ColourConvert.ConvertFrom(color));
                     group.Children.Add(DrawFlow(p1.X,flow.Y,p1.X,p1.Y));
                 }
             }
