@@ -300,13 +300,13 @@ namespace Toolkit.Charting.Providers.Render
             Boolean interlinesVisible = options.GetOptionalValue(OPTION_INTERLINES_VISIBLE, DEFAULT_OPTION_INTERLINES_VISIBLE).ParseRequiredValue_Bool();
 
             SvgColourServer shapeStrokeColor = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SHAPE_STROKE_FILL, DEFAULT_OPTION_SHAPE_STROKE_FILL)));
-            String Sw = options.GetOptionalValue(OPTION_SHAPE_STROKE_WIDTH, String.Empty);
-            float SAw = (float)Sw.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_STROKE_WIDTH, context.Lang.Culture);
-            String So = options.GetOptionalValue(OPTION_SHAPE_STROKE_OPACITY, String.Empty);
-            float Sao = (float)So.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_STROKE_OPACITY, context.Lang.Culture);
+            String strokeWidth = options.GetOptionalValue(OPTION_SHAPE_STROKE_WIDTH, String.Empty);
+            float strokeWidthValue = (float)strokeWidth.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_STROKE_WIDTH, context.Lang.Culture);
+            String strokeOpacity = options.GetOptionalValue(OPTION_SHAPE_STROKE_OPACITY, String.Empty);
+            float strokeOpacityValue = (float)strokeOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_STROKE_OPACITY, context.Lang.Culture);
 
-            String Fo = options.GetOptionalValue(OPTION_SHAPE_FILL_OPACITY, String.Empty);
-            float Fao = (float)Fo.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_FILL_OPACITY, context.Lang.Culture);
+            String fillOpacity = options.GetOptionalValue(OPTION_SHAPE_FILL_OPACITY, String.Empty);
+            float fillOpacityValue = (float)fillOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_FILL_OPACITY, context.Lang.Culture);
 
             /*
              *  Build Shapes & Forger Color Namin & Color Collection
@@ -485,8 +485,8 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     if(interlinesVisible) {
                         (trianglehostintA.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;
-                        (trianglehostintA.Children[fi] as SvgPath).StrokeWidth  = SAw;
-                        (trianglehostintA.Children[fi] as SvgPath).StrokeOpacity = Sao;
+                        (trianglehostintA.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                        (trianglehostintA.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                     }
                 }
 
@@ -555,10 +555,10 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     (trianglehost.Children[fi] as SvgPath).Class = "room";
                     (trianglehost.Children[fi] as SvgPath).Fill = dataColors[fi];
-                    (trianglehost.Children[fi] as SvgPath).FillOpacity = Fao;
+                    (trianglehost.Children[fi] as SvgPath).FillOpacity = fillOpacityValue;
                     (trianglehost.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;                        
-                    (trianglehost.Children[fi] as SvgPath).StrokeWidth  = SAw;
-                    (trianglehost.Children[fi] as SvgPath).StrokeOpacity = Sao;
+                    (trianglehost.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                    (trianglehost.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                 }
 
                 /*
@@ -570,8 +570,8 @@ namespace Toolkit.Charting.Providers.Render
                 for(int fi = 0; fi < rimhost.Children.Count; fi++)
                 {
                     (rimhost.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;                        
-                    (rimhost.Children[fi] as SvgPath).StrokeWidth  = SAw;
-                    (rimhost.Children[fi] as SvgPath).StrokeOpacity = Sao;
+                    (rimhost.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                    (rimhost.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                 }
 
                 /*
@@ -599,8 +599,8 @@ namespace Toolkit.Charting.Providers.Render
                  for(int fi = 0; fi < Volume.Children.Count; fi++)
                  {
                     (Volume.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;                        
-                    (Volume.Children[fi] as SvgPath).StrokeWidth  = SAw;
-                    (Volume.Children[fi] as SvgPath).StrokeOpacity = Sao;
+                    (Volume.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                    (Volume.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                  }
                  
 
