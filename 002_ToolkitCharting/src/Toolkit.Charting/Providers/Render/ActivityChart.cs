@@ -255,7 +255,7 @@ namespace Toolkit.Charting.Providers.Render {
             group.Children.Add(InstructionText(text,x+(w/2),y+(h/2),SvgTextAnchor.Middle));
             return group;
         }
-        private static SvgElement DrawDecision(string text,string cnn1,string cnn2,string yesText,string noText,string yesColor,string noColor,double x,double y,int w,int h,string NoId,string YesId,VList data) {
+        private static SvgElement DrawDecision(string text,string noCnn,string yesCnn,string yesText,string noText,string yesColor,string noColor,double x,double y,int w,int h,string NoId,string YesId,VList data) {
             SvgGroup group=new SvgGroup(); // Group for digram to show
             SvgPath shape=new SvgPath();//Decision diagram
             shape.PathData.Add(new SvgMoveToSegment(new PointF((float)x,(float)y)));
@@ -266,8 +266,8 @@ namespace Toolkit.Charting.Providers.Render {
             shape.Stroke=new SvgColourServer((Color)ColourConvert.ConvertFrom("Black"));
             shape.Class="activity";
             group.Children.Add(shape);
-            group.Children.Add(DrawDecisionFlows(shape,yesText,yesColor,YesId,cnn2,data));
-            group.Children.Add(DrawDecisionFlows(shape,noText,noColor,NoId,cnn1,data));
+            group.Children.Add(DrawDecisionFlows(shape,yesText,yesColor,YesId,yesCnn,data));
+            group.Children.Add(DrawDecisionFlows(shape,noText,noColor,NoId,noCnn,data));
             group.Children.Add(InstructionText(text,x+(w/2),y,SvgTextAnchor.Middle));
             return group;
         }
@@ -346,9 +346,9 @@ namespace Toolkit.Charting.Providers.Render {
                 FontSize=12
             };
         }
-        private static SvgElement DrawDecisionFlows(SvgPath decision,string text,string color,string decisionFlowCnn,string cnn,VList data) {
-            VObject decisionActivity=SearchActivity(data,decisionFlowCnn);
-            SvgPoint p1=GetPoint(decisionActivity,cnn.Split('-')[1]);
+        private static SvgElement DrawDecisionFlows(SvgPath decision,string text,string color,string toID,string cnn,VList data) {
+            VObject toAct=SearchActivity(data,toID);
+            SvgPoint p1=GetPoint(toAct,cnn.Split('-')[1]);
             string pos=cnn.Split('-')[0];
             SvgPoint flow=GetFlowConnect(pos,(int)decision.PathData[0].End.X,(int)decision.PathData[1].End.Y,(int)(decision.PathData[2].End.X-decision.PathData[0].End.X),(int)(decision.PathData[3].End.Y-decision.PathData[1].End.Y));
             SvgGroup group=new SvgGroup();
