@@ -479,18 +479,18 @@ namespace Toolkit.Charting.Providers.Render
                  * Exterior Area
                  */
                 /* Forward */
-                SvgGroup trianglehostintA = tri.DrawSegments(mesh);
+                SvgGroup exteriorhost = tri.DrawSegments(mesh);
 
-                for(int fi = 0; fi < trianglehostintA.Children.Count; fi++)
+                for(int fi = 0; fi < exteriorhost.Children.Count; fi++)
                 {
                     if(interlinesVisible) {
-                        (trianglehostintA.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;
-                        (trianglehostintA.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
-                        (trianglehostintA.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
+                        (exteriorhost.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;
+                        (exteriorhost.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                        (exteriorhost.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                     }
                 }
 
-                Isometric.Children.Add(trianglehostintA);
+                Isometric.Children.Add(exteriorhost);
 
                 /*
                  * Interior Area
