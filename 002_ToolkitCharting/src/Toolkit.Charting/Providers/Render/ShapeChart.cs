@@ -388,15 +388,15 @@ namespace Toolkit.Charting.Providers.Render
 
                                     if ((k + 1) == dr.ItemArray.Count())
                                     {
-                                        double MeshRatio = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
+                                        double meshX = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
                                         ? vScaleX + lastMeshScale
                                         : vScaleX + (Math.Abs(vScaleY - vZ));
-                                        MeshVertex.AddPoint(MeshRatio, vScaleY);
+                                        MeshVertex.AddPoint(meshX, vScaleY);
 
-                                        MeshRatio = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
+                                        meshX = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
                                         ? vScaleX - (Math.Abs(vScaleY - vZ) - lastMeshScale)
                                         : vScaleX;
-                                        MeshVolume.AddPoint(MeshRatio, vZ);
+                                        MeshVolume.AddPoint(meshX, vZ);
 
                                         lastMeshScale = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
                                             ? lastMeshScale
