@@ -300,13 +300,13 @@ namespace Toolkit.Charting.Providers.Render
             Boolean interlinesVisible = options.GetOptionalValue(OPTION_INTERLINES_VISIBLE, DEFAULT_OPTION_INTERLINES_VISIBLE).ParseRequiredValue_Bool();
 
             SvgColourServer shapeStrokeColor = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SHAPE_STROKE_FILL, DEFAULT_OPTION_SHAPE_STROKE_FILL)));
-            String Sw = options.GetOptionalValue(OPTION_SHAPE_STROKE_WIDTH, String.Empty);
-            float SAw = (float)Sw.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_STROKE_WIDTH, context.Lang.Culture);
-            String So = options.GetOptionalValue(OPTION_SHAPE_STROKE_OPACITY, String.Empty);
-            float Sao = (float)So.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_STROKE_OPACITY, context.Lang.Culture);
+            String strokeWidth = options.GetOptionalValue(OPTION_SHAPE_STROKE_WIDTH, String.Empty);
+            float strokeWidthValue = (float)strokeWidth.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_STROKE_WIDTH, context.Lang.Culture);
+            String strokeOpacity = options.GetOptionalValue(OPTION_SHAPE_STROKE_OPACITY, String.Empty);
+            float strokeOpacityValue = (float)strokeOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_STROKE_OPACITY, context.Lang.Culture);
 
-            String Fo = options.GetOptionalValue(OPTION_SHAPE_FILL_OPACITY, String.Empty);
-            float Fao = (float)Fo.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_FILL_OPACITY, context.Lang.Culture);
+            String fillOpacity = options.GetOptionalValue(OPTION_SHAPE_FILL_OPACITY, String.Empty);
+            float fillOpacityValue = (float)fillOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_SHAPE_FILL_OPACITY, context.Lang.Culture);
 
             /*
              *  Build Shapes & Forger Color Namin & Color Collection
@@ -388,15 +388,15 @@ namespace Toolkit.Charting.Providers.Render
 
                                     if ((k + 1) == dr.ItemArray.Count())
                                     {
-                                        double MeshRatio = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
+                                        double meshX = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
                                         ? vScaleX + lastMeshScale
                                         : vScaleX + (Math.Abs(vScaleY - vZ));
-                                        MeshVertex.AddPoint(MeshRatio, vScaleY);
+                                        MeshVertex.AddPoint(meshX, vScaleY);
 
-                                        MeshRatio = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
+                                        meshX = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
                                         ? vScaleX - (Math.Abs(vScaleY - vZ) - lastMeshScale)
                                         : vScaleX;
-                                        MeshVolume.AddPoint(MeshRatio, vZ);
+                                        MeshVolume.AddPoint(meshX, vZ);
 
                                         lastMeshScale = lastMeshScale != -1 && lastMeshScale != Math.Abs(vScaleY - vZ)
                                             ? lastMeshScale
@@ -479,18 +479,18 @@ namespace Toolkit.Charting.Providers.Render
                  * Exterior Area
                  */
                 /* Forward */
-                SvgGroup trianglehostintA = tri.DrawSegments(mesh);
+                SvgGroup exteriorhost = tri.DrawSegments(mesh);
 
-                for(int fi = 0; fi < trianglehostintA.Children.Count; fi++)
+                for(int fi = 0; fi < exteriorhost.Children.Count; fi++)
                 {
                     if(interlinesVisible) {
-                        (trianglehostintA.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;
-                        (trianglehostintA.Children[fi] as SvgPath).StrokeWidth  = SAw;
-                        (trianglehostintA.Children[fi] as SvgPath).StrokeOpacity = Sao;
+                        (exteriorhost.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;
+                        (exteriorhost.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                        (exteriorhost.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                     }
                 }
 
-                Isometric.Children.Add(trianglehostintA);
+                Isometric.Children.Add(exteriorhost);
 
                 /*
                  * Interior Area
@@ -555,10 +555,10 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     (trianglehost.Children[fi] as SvgPath).Class = "room";
                     (trianglehost.Children[fi] as SvgPath).Fill = dataColors[fi];
-                    (trianglehost.Children[fi] as SvgPath).FillOpacity = Fao;
+                    (trianglehost.Children[fi] as SvgPath).FillOpacity = fillOpacityValue;
                     (trianglehost.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;                        
-                    (trianglehost.Children[fi] as SvgPath).StrokeWidth  = SAw;
-                    (trianglehost.Children[fi] as SvgPath).StrokeOpacity = Sao;
+                    (trianglehost.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                    (trianglehost.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                 }
 
                 /*
@@ -570,8 +570,8 @@ namespace Toolkit.Charting.Providers.Render
                 for(int fi = 0; fi < rimhost.Children.Count; fi++)
                 {
                     (rimhost.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;                        
-                    (rimhost.Children[fi] as SvgPath).StrokeWidth  = SAw;
-                    (rimhost.Children[fi] as SvgPath).StrokeOpacity = Sao;
+                    (rimhost.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                    (rimhost.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                 }
 
                 /*
@@ -599,8 +599,8 @@ namespace Toolkit.Charting.Providers.Render
                  for(int fi = 0; fi < Volume.Children.Count; fi++)
                  {
                     (Volume.Children[fi] as SvgPath).Stroke   = shapeStrokeColor;                        
-                    (Volume.Children[fi] as SvgPath).StrokeWidth  = SAw;
-                    (Volume.Children[fi] as SvgPath).StrokeOpacity = Sao;
+                    (Volume.Children[fi] as SvgPath).StrokeWidth  = strokeWidthValue;
+                    (Volume.Children[fi] as SvgPath).StrokeOpacity = strokeOpacityValue;
                  }
                  
 
