@@ -407,7 +407,7 @@ namespace Toolkit.Charting.Providers.Render
             SvgColourServer _Color = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_VALUES_MAX_FILL, DEFAULT_OPTION_LABEL_VALUES_MAX_FILL)));
             Font _font = new Font(options.GetOptionalValue(OPTION_LABEL_VALUES_MAX_FONT, DEFAULT_OPTION_LABEL_VALUES_MAX_FONT), _Size);
 
-            SvgText _textTitle = new SvgText()
+            SvgText _textLabel = new SvgText()
             {
                 Text = text,
                 TextAnchor = SvgTextAnchor.Middle,
@@ -418,7 +418,7 @@ namespace Toolkit.Charting.Providers.Render
                 FontFamily = _font
             };
 
-            g.Children.Add(_textTitle);
+            g.Children.Add(_textLabel);
         }
 
         private static void Draw_Radar(SvgGroup g, OptionSet options, Context context, float r, float rx, float ry, List<double>[] ValuesList)
@@ -538,7 +538,7 @@ namespace Toolkit.Charting.Providers.Render
 
         private static void Draw_ValueLabels(SvgGroup g, string text, float x, float y, float size, SvgColourServer color, Font font)
         {
-            SvgText _textTitle = new SvgText()
+            SvgText _textLabel = new SvgText()
             {
                 Text = text,
                 TextAnchor = SvgTextAnchor.Middle,
@@ -549,7 +549,7 @@ namespace Toolkit.Charting.Providers.Render
                 FontFamily = font
             };
 
-            g.Children.Add(_textTitle);
+            g.Children.Add(_textLabel);
         }
 
     }
