@@ -226,7 +226,7 @@ namespace Toolkit.Charting.Providers.Render
                         }
                         else
                         {
-                            TableColumn[iRow - 1].Add((double)double.Parse(dataTable.Rows[iRaw].ItemArray[iRow].ToString()));
+                            TableColumn[iRow - 1].Add(double.Parse(dataTable.Rows[iRaw].ItemArray[iRow].ToString()));
                         }                       
                     }
                 }

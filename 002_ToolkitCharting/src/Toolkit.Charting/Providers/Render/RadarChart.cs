@@ -217,8 +217,8 @@ namespace Toolkit.Charting.Providers.Render
                 List<double>[] ValuesList = new List<double>[dataTable.Columns.Count - 1];
 
                 // Center & Distance
-                float Xcentro = (float)(rectChart.Width * 0.95f / 2);
-                float Ycentro = (float)(rectChart.Height * 0.95f / 2);
+                float Xcentro = rectChart.Width * 0.95f / 2;
+                float Ycentro = rectChart.Height * 0.95f / 2;
                 float Distancia = Xcentro < Ycentro ? Xcentro : Ycentro;
 
                 // Extract columns and data
@@ -411,9 +411,9 @@ namespace Toolkit.Charting.Providers.Render
             {
                 Text = text,
                 TextAnchor = SvgTextAnchor.Middle,
-                X = (SvgUnit)x,
-                Y = (SvgUnit)y,
-                FontSize = (SvgUnit)_Size,
+                X = x,
+                Y = y,
+                FontSize = _Size,
                 Fill = _Color,
                 FontFamily = _font
             };
@@ -542,9 +542,9 @@ namespace Toolkit.Charting.Providers.Render
             {
                 Text = text,
                 TextAnchor = SvgTextAnchor.Middle,
-                X = (SvgUnit)x,
-                Y = (SvgUnit)y,
-                FontSize = (SvgUnit)size,
+                X = x,
+                Y = y,
+                FontSize = size,
                 Fill = color,
                 FontFamily = font
             };
