@@ -236,8 +236,7 @@ namespace Toolkit.Charting.Providers.Render
 
                         if (Columna.ColumnName.Equals(labelColumnName))
                         {
-                            string temp = dataTable.Rows[i][Columna.ColumnName].ToString().Replace("\"", "");
-                            Labels.Add(temp);
+                            Labels.Add(dataTable.Rows[i][Columna.ColumnName].ToString().Replace("\"", ""));
                         }
                         else
                         {
