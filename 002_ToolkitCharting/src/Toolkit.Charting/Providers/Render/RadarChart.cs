@@ -209,8 +209,8 @@ namespace Toolkit.Charting.Providers.Render
                 }
 
                 // Grouping all elements
-                SvgGroup doc = new SvgGroup();
-                doc.ID = "viewport";
+                SvgGroup viewport = new SvgGroup();
+                viewport.ID = "viewport";
 
                 // convert our data into our list
                 List<string> Labels = new List<string>();
@@ -261,17 +261,17 @@ namespace Toolkit.Charting.Providers.Render
                 {
 
                     // Draw Guides
-                    Draw_Guides(doc, options, context, Distancia, Xcentro, Ycentro, Labels);
+                    Draw_Guides(viewport, options, context, Distancia, Xcentro, Ycentro, Labels);
 
                     // Draw Polys
-                    Draw_Radar(doc, options, context, Distancia, Xcentro, Ycentro, ValuesList);
+                    Draw_Radar(viewport, options, context, Distancia, Xcentro, Ycentro, ValuesList);
 
-                    doc.Transforms = new SvgTransformCollection();
-                    doc.Transforms.Add(new SvgTranslate(0, rectChart.Y));
+                    viewport.Transforms = new SvgTransformCollection();
+                    viewport.Transforms.Add(new SvgTranslate(0, rectChart.Y));
                 }
 
                 // Insert our graph
-                svgChartOutput.Children.Add(doc);
+                svgChartOutput.Children.Add(viewport);
             }
             else
             {
@@ -343,7 +343,7 @@ namespace Toolkit.Charting.Providers.Render
             float anguloCompletoEnGrados = 360f / Labels.Count;
             float anguloRangoUnidad = anguloCompletoEnGrados;
             float anguloRangoUnidadSuma = 0;
-            float draw_gradiante = (float)(System.Math.PI / 180);
+            float degreesToRadians = (float)(System.Math.PI / 180);
 
 
             for (float range = r; range > r_space; range -= r_space)
@@ -354,10 +354,10 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     anguloRangoUnidadSuma = anguloCompletoEnGrados + anguloRangoUnidad;
 
-                    float x = (float)(rx + (range * System.Math.Cos(-anguloRangoUnidad * draw_gradiante)));
-                    float x2 = (float)(rx + (range * System.Math.Cos(-anguloRangoUnidadSuma * draw_gradiante)));
-                    float y = (float)(ry + (range * System.Math.Sin(-anguloRangoUnidad * draw_gradiante)));
-                    float y2 = (float)(ry + (range * System.Math.Sin(-anguloRangoUnidadSuma * draw_gradiante)));
+                    float x = (float)(rx + (range * System.Math.Cos(-anguloRangoUnidad * degreesToRadians)));
+                    float x2 = (float)(rx + (range * System.Math.Cos(-anguloRangoUnidadSuma * degreesToRadians)));
+                    float y = (float)(ry + (range * System.Math.Sin(-anguloRangoUnidad * degreesToRadians)));
+                    float y2 = (float)(ry + (range * System.Math.Sin(-anguloRangoUnidadSuma * degreesToRadians)));
 
                     if (i == 0)
                     {
@@ -432,8 +432,8 @@ namespace Toolkit.Charting.Providers.Render
             float _strokeOpacityV = (float)_strokeOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_RADAR_STROKE_OPACITY, context.Lang.Culture);
 
             // Fill
-            string __fillOpacity = options.GetOptionalValue(OPTION_RADAR_FILL_OPACITY, string.Empty);
-            float __fillOpacityV = (float)__fillOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_RADAR_FILL_OPACITY, context.Lang.Culture);
+            string _fillOpacity = options.GetOptionalValue(OPTION_RADAR_FILL_OPACITY, string.Empty);
+            float _fillOpacityV = (float)_fillOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_RADAR_FILL_OPACITY, context.Lang.Culture);
 
             // Colors
             for (int i = 0; i < ValuesList.Length; i++)
@@ -451,7 +451,7 @@ namespace Toolkit.Charting.Providers.Render
             float anguloCompletoEnGrados = 360f / ValuesList[0].Count;
             float anguloRangoUnidad = anguloCompletoEnGrados;
             float anguloRangoUnidadSuma = 0;
-            float draw_gradiante = (float)(System.Math.PI / 180);
+            float degreesToRadians = (float)(System.Math.PI / 180);
 
             double maxV = 0;
             foreach (var item in ValuesList)
@@ -490,14 +490,14 @@ namespace Toolkit.Charting.Providers.Render
                     // Line by line
                     if (j == 0)
                     {
-                        x = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidadSuma * draw_gradiante)));
-                        y = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidadSuma * draw_gradiante)));
+                        x = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidadSuma * degreesToRadians)));
+                        y = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidadSuma * degreesToRadians)));
 
                         value = (ValuesList[i][ValuesList[i].Count - 1] * r_group) / maxV;
                         value = value < 0 ? rx : value;
 
-                        x2 = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidad * draw_gradiante)));
-                        y2 = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidad * draw_gradiante)));
+                        x2 = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidad * degreesToRadians)));
+                        y2 = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidad * degreesToRadians)));
 
                         path.PathData.Add(new SvgMoveToSegment(new PointF(x2, y2)));
                     }
@@ -506,8 +506,8 @@ namespace Toolkit.Charting.Providers.Render
                         x2 = x;
                         y2 = y;
 
-                        x = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidadSuma * draw_gradiante)));
-                        y = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidadSuma * draw_gradiante)));
+                        x = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidadSuma * degreesToRadians)));
+                        y = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidadSuma * degreesToRadians)));
 
                     }
 
@@ -526,7 +526,7 @@ namespace Toolkit.Charting.Providers.Render
                 path.StrokeWidth = _strokeWidthV;
                 path.StrokeOpacity = _strokeOpacityV;
                 path.Fill = _fill[i];
-                path.FillOpacity = __fillOpacityV;
+                path.FillOpacity = _fillOpacityV;
                 path.Class = "radar";
 
                 path.PathData.Add(new SvgClosePathSegment());
