@@ -216,17 +216,17 @@ namespace Toolkit.Charting.Providers.Render
                     TableColumn[iColumn - 1] = new List<double>();
                 }
 
-                for (int iRaw = 0; iRaw < dataTable.Rows.Count; iRaw++)
+                for (int iRow = 0; iRow < dataTable.Rows.Count; iRow++)
                 {
-                    for (int iRow = 0; iRow < dataTable.Rows[iRaw].ItemArray.Count(); iRow++)
+                    for (int iColumn = 0; iColumn < dataTable.Rows[iRow].ItemArray.Count(); iColumn++)
                     {
-                        if (iRow == 0)
+                        if (iColumn == 0)
                         {
-                            RowsLabels.Add(dataTable.Rows[iRaw].ItemArray[iRow].ToString().Replace("\"", ""));
+                            RowsLabels.Add(dataTable.Rows[iRow].ItemArray[iColumn].ToString().Replace("\"", ""));
                         }
                         else
                         {
-                            TableColumn[iRow - 1].Add(double.Parse(dataTable.Rows[iRaw].ItemArray[iRow].ToString()));
+                            TableColumn[iColumn - 1].Add(double.Parse(dataTable.Rows[iRow].ItemArray[iColumn].ToString()));
                         }                       
                     }
                 }
@@ -343,19 +343,19 @@ namespace Toolkit.Charting.Providers.Render
             Draw_Axis(AxisGroup, axisX, VLine, hLine, mosaicWidth, options, context);
 
             //Draw Mosaics and Labels
-            float stratX = axisX;
+            float startX = axisX;
             SVG.DOM.Document_Structure.SvgGroup MosaicsGroup = new SVG.DOM.Document_Structure.SvgGroup() { ID = "mosaics" };
             for (int iColumns = 0; iColumns < TableColumn.Count(); iColumns++)
             {
                 SVG.DOM.Document_Structure.SvgGroup MosaicGroup = new SVG.DOM.Document_Structure.SvgGroup() { ID = ColumnLabels[iColumns] };
-                Draw_Mosaic(MosaicGroup, options, context, TableColumn[iColumns], RowsColors, VLine, stratX, mosaicWidth);
-                Draw_Axis_Legend(MosaicGroup, ColumnLabels[iColumns], labelsFontSize, labelsColor, labelsFont, stratX + (mosaicWidth / 2), VLine + labelsFontSize);
+                Draw_Mosaic(MosaicGroup, options, context, TableColumn[iColumns], RowsColors, VLine, startX, mosaicWidth);
+                Draw_Axis_Legend(MosaicGroup, ColumnLabels[iColumns], labelsFontSize, labelsColor, labelsFont, startX + (mosaicWidth / 2), VLine + labelsFontSize);
                 MosaicsGroup.Children.Add(MosaicGroup);
-                stratX += mosaicWidth;
+                startX += mosaicWidth;
             }
-            stratX += 2 * legendFontSize;
+            startX += 2 * legendFontSize;
             SVG.DOM.Document_Structure.SvgGroup LegendGroup = new SVG.DOM.Document_Structure.SvgGroup();
-            Draw_Legend(LegendGroup, options, context, RowsLabels, RowsColors, stratX, holderL.Y + holderL.Height - 2 * legendFontSize);
+            Draw_Legend(LegendGroup, options, context, RowsLabels, RowsColors, startX, holderL.Y + holderL.Height - 2 * legendFontSize);
 
             doc.Children.Add(AxisGroup);
             doc.Children.Add(LegendGroup);
@@ -501,12 +501,12 @@ namespace Toolkit.Charting.Providers.Render
             double TableColumnTotal = TableColumn.Sum();
 
             float heightPath = VLine - 1;
-            for (int iColumn = 0; iColumn < TableColumn.Count(); iColumn++)
+            for (int iRow = 0; iRow < TableColumn.Count(); iRow++)
             {
                 SVG.DOM.Paths.SvgPath Mosaic = new SVG.DOM.Paths.SvgPath();
                 Mosaic.Class = "tooltip";
-                Mosaic.Title = TableColumn[iColumn].ToString();
-                Mosaic.Fill = RowsColors[iColumn];
+                Mosaic.Title = TableColumn[iRow].ToString();
+                Mosaic.Fill = RowsColors[iRow];
                 Mosaic.FillOpacity = real_mosaicFillOpacity;
                 Mosaic.Stroke = real_mosaicStroke;
                 Mosaic.StrokeOpacity = real_mosaicStrokeOpacity;
@@ -514,14 +514,14 @@ namespace Toolkit.Charting.Providers.Render
 
                 Mosaic.PathData.Add(new SVG.DOM.Paths.SvgMoveToSegment(new PointF(startX, heightPath)));
                 Mosaic.PathData.Add(new SVG.DOM.Paths.SvgLineSegment(Mosaic.PathData[0].End,
-                                                                new PointF(startX, (float)(heightPath - TableColumn[iColumn] * (VLine - 50) / TableColumnTotal))));
+                                                                new PointF(startX, (float)(heightPath - TableColumn[iRow] * (VLine - 50) / TableColumnTotal))));
                 Mosaic.PathData.Add(new SVG.DOM.Paths.SvgLineSegment(Mosaic.PathData[1].End,
-                                                                new PointF(startX + mosaicWidth, (float)(heightPath - TableColumn[iColumn] * (VLine - 50) / TableColumnTotal))));
+                                                                new PointF(startX + mosaicWidth, (float)(heightPath - TableColumn[iRow] * (VLine - 50) / TableColumnTotal))));
                 Mosaic.PathData.Add(new SVG.DOM.Paths.SvgLineSegment(Mosaic.PathData[2].End, new PointF(startX + mosaicWidth, heightPath)));
                 Mosaic.PathData.Add(new SVG.DOM.Paths.SvgClosePathSegment());
 
 
-                heightPath -= (float)(TableColumn[iColumn] * (VLine - 50) / TableColumnTotal);
+                heightPath -= (float)(TableColumn[iRow] * (VLine - 50) / TableColumnTotal);
 
 
                 g.Children.Add(Mosaic);
