@@ -151,7 +151,7 @@ namespace Toolkit.Charting.Providers.Render
                     Percentage layoutChart = options.GetOptionalValue(OPTION_LAYOUT_CHART, DEFAULT_OPTION_LAYOUT_CHART).ParseRequiredValue_Percentage();
                     bool layoutDisplayHolders = options.GetOptionalValue(OPTION_LAYOUT_PLACEHOLDERS, DEFAULT_OPTION_LAYOUT_PLACEHOLDERS).ParseRequiredValue_Bool();
                     string Order = options.GetOptionalValue(OPTION_TIMELINE_ORDER, DEFAULT_OPTION_TIMELINE_ORDER);
-                    doc = new SvgDocument() { ElementName = "svg" } as SvgDocument;
+                    doc = new SvgDocument() { ElementName = "svg" };
 
                     doc.Height = height;
                     doc.Width = width;
@@ -194,18 +194,16 @@ namespace Toolkit.Charting.Providers.Render
                     
                     if(Order=="CO")
                     {
-                    foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => ((VObject)v).Value.GetRequired("data", null).Date()))
+                    foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => v.Value.GetRequired("data", null).Date()))
                     {
-                        VObject O = item as VObject;
-                        Dic.Add(new KeyValuePair<DateTime, string>(O.Value.GetRequired("data", null).Date(), O.Value.GetRequired("text", null).String()));
+                        Dic.Add(new KeyValuePair<DateTime, string>(item.Value.GetRequired("data", null).Date(), item.Value.GetRequired("text", null).String()));
                     }
                     }
                 else
                 {
-                    foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => ((VObject)v).Value.GetRequired("data", null).Date()).Reverse())
+                    foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => v.Value.GetRequired("data", null).Date()).Reverse())
                         {
-                        VObject O = item as VObject;
-                        Dic.Add(new KeyValuePair<DateTime, string>(O.Value.GetRequired("data", null).Date(), O.Value.GetRequired("text", null).String()));
+                        Dic.Add(new KeyValuePair<DateTime, string>(item.Value.GetRequired("data", null).Date(), item.Value.GetRequired("text", null).String()));
                         }
                 }
                     Style(doc);
@@ -297,7 +295,7 @@ namespace Toolkit.Charting.Providers.Render
             SvgLine timeLine = new SvgLine();
             if (timeLineDisplay == "vertical")
             {
-                timeLine.StartX = (float)(holder.Width / 2);
+                timeLine.StartX = holder.Width / 2;
                 timeLine.StartY = (float)(holder.Height * 0.1);
                 timeLine.EndX = timeLine.StartX;
                 timeLine.EndY = (float)(holder.Height * 0.9);
@@ -306,7 +304,7 @@ namespace Toolkit.Charting.Providers.Render
             else
             {
                 timeLine.StartX = (float)(holder.Width * 0.1);
-                timeLine.StartY = (float)(holder.Height / 2);
+                timeLine.StartY = holder.Height / 2;
                 timeLine.EndX = (float)(holder.Width * 0.9);
                 timeLine.EndY = timeLine.StartY;
             }
@@ -385,16 +383,16 @@ namespace Toolkit.Charting.Providers.Render
             SvgText projectTitle = new SvgText();
             projectTitle.Text = data.Date.ToString("d");
             projectTitle.FontSize = 12;
-            projectTitle.X = (float)(position == "right" ? BX + 40 : position == "left" ? BX - 20 - BWidth : BX - BWidth / 2 + 10);
-            projectTitle.Y = (float)(position == "top" ? BY - 10 - BHeight : position == "bottom" ? BY + 50 : BY - BHeight / 2 + 20);
+            projectTitle.X = position == "right" ? BX + 40 : position == "left" ? BX - 20 - BWidth : BX - BWidth / 2 + 10;
+            projectTitle.Y = position == "top" ? BY - 10 - BHeight : position == "bottom" ? BY + 50 : BY - BHeight / 2 + 20;
             projectTitle.Class = "message";
-            r.Width = (float)BWidth;
-            r.Height = (float)BHeight;
+            r.Width = BWidth;
+            r.Height = BHeight;
             r.Class = "box";
             r.CornerRadiusX = (float)(BWidth * 0.05);
             r.CornerRadiusY = (float)(BHeight * 0.05);
-            r.X = (float)(position == "right" ? BX + 30 : position == "left" ? BX - 30 - BWidth : BX - BWidth / 2);
-            r.Y = (float)(position == "top" ? BY - 30 - r.Height.Value : position == "bottom" ? BY + 30 : BY - r.Height.Value/ 2);
+            r.X = position == "right" ? BX + 30 : position == "left" ? BX - 30 - BWidth : BX - BWidth / 2;
+            r.Y = position == "top" ? BY - 30 - r.Height.Value : position == "bottom" ? BY + 30 : BY - r.Height.Value/ 2;
             SvgText textMessage = WrappingMessage(TextMessage, (float)projectTitle.X, (float)projectTitle.Y + 2 * projectTitle.FontSize.Value, BWidth * 0.95f);
             if (textMessage.HasChildren() && textMessage.Children.First().ElementName == "tspan" &&  ! isTextWrapped)
             {
