@@ -190,20 +190,20 @@ namespace Toolkit.Charting.Providers.Render
                     {
                         ID = "viewport"
                     };
-                    List<KeyValuePair<DateTime, string>> Dic = new List<KeyValuePair<DateTime, string>>();
+                    List<KeyValuePair<DateTime, string>> events = new List<KeyValuePair<DateTime, string>>();
                     
                     if(Order=="CO")
                     {
                     foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => v.Value.GetRequired("data", null).Date()))
                     {
-                        Dic.Add(new KeyValuePair<DateTime, string>(item.Value.GetRequired("data", null).Date(), item.Value.GetRequired("text", null).String()));
+                        events.Add(new KeyValuePair<DateTime, string>(item.Value.GetRequired("data", null).Date(), item.Value.GetRequired("text", null).String()));
                     }
                     }
                 else
                 {
                     foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => v.Value.GetRequired("data", null).Date()).Reverse())
                         {
-                        Dic.Add(new KeyValuePair<DateTime, string>(item.Value.GetRequired("data", null).Date(), item.Value.GetRequired("text", null).String()));
+                        events.Add(new KeyValuePair<DateTime, string>(item.Value.GetRequired("data", null).Date(), item.Value.GetRequired("text", null).String()));
                         }
                 }
                     Style(doc);
@@ -214,7 +214,7 @@ namespace Toolkit.Charting.Providers.Render
                     }
                     if (layoutChart.Value > 0)
                     {
-                        Draw_Chart(viewPort, options, context, Dic, chartHolder);
+                        Draw_Chart(viewPort, options, context, events, chartHolder);
                         doc.Children.Add(viewPort);
                     }
                 }
@@ -290,8 +290,8 @@ namespace Toolkit.Charting.Providers.Render
         {
             string timeLineDisplay = options.GetOptionalValue(OPTION_TIMELINE_DISPLAY, DEFAULT_OPTION_TIMELINE_DISPLAY);
             SvgColourServer timeLineStroke = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_TIMELINE_STROKE, DEFAULT_OPTION_TIMELINE_STROKE)));
-            string OPACITY = options.GetOptionalValue(OPTION_TIMELINE_STROKE_WIDTH, String.Empty);
-            float timeLineStrokeWidth = (float)OPACITY.ParseOptionalValue_Double(DEFAULT_OPTION_TIMELINE_STROKE_WIDTH, context.Lang.Culture);
+            string strokeWidth = options.GetOptionalValue(OPTION_TIMELINE_STROKE_WIDTH, String.Empty);
+            float timeLineStrokeWidth = (float)strokeWidth.ParseOptionalValue_Double(DEFAULT_OPTION_TIMELINE_STROKE_WIDTH, context.Lang.Culture);
             SvgLine timeLine = new SvgLine();
             if (timeLineDisplay == "vertical")
             {
@@ -315,7 +315,7 @@ namespace Toolkit.Charting.Providers.Render
 
         }
 
-        private static void Draw_Chart(SvgGroup g, OptionSet options, Context context, List<KeyValuePair<DateTime, string>> Dic, RectangleF holder)
+        private static void Draw_Chart(SvgGroup g, OptionSet options, Context context, List<KeyValuePair<DateTime, string>> events, RectangleF holder)
         {
 
             string timeLineDisplay = options.GetOptionalValue(OPTION_TIMELINE_DISPLAY, DEFAULT_OPTION_TIMELINE_DISPLAY);
@@ -329,13 +329,13 @@ namespace Toolkit.Charting.Providers.Render
             int count = 1;
             SvgLine line = Draw_TimeLine(options, context, holder);
             g.Children.Add(line);
-            int div = Dic.Count+1;
+            int div = events.Count+1;
 
              BHeight = timeLineDisplay == "vertical" ? (float)(((float)line.EndY - (float)line.StartY) / div) : (float)((float)line.StartY * 0.7);
             BWidth = timeLineDisplay == "vertical" ? (float)((float)line.StartX * 0.8) : (float)(((float)line.EndX - (float)line.StartX) / div);
             float BX, BY;
             string position = String.Empty;
-            foreach (var item in Dic)
+            foreach (var item in events)
             {
                 SvgGroup group = new SvgGroup()
                 {
