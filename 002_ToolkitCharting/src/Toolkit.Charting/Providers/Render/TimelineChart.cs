@@ -366,7 +366,7 @@ namespace Toolkit.Charting.Providers.Render
                 (FlowPointer.Children.First() as SvgVisualElement).Stroke = bStroke;
                 group.Children.Add(FlowPointer);
                 SvgGroup m_Bg = new SvgGroup();
-                DrawMessagesBoxes(m_Bg, item.Key, item.Value, BWidth, BHeight, BX, BY, position);
+                DrawMessageBox(m_Bg, item.Key, item.Value, BWidth, BHeight, BX, BY, position);
                 (m_Bg.Children.First() as SvgVisualElement).Fill = bFill;
                 (m_Bg.Children.First() as SvgVisualElement).FillOpacity = bFillOpacity;
                 (m_Bg.Children.First() as SvgVisualElement).Stroke = bStroke;
@@ -376,16 +376,16 @@ namespace Toolkit.Charting.Providers.Render
 
             }
         }
-        private static void DrawMessagesBoxes(SvgGroup g, DateTime data, string TextMessage, float BWidth, float BHeight, float BX, float BY, string position)
+        private static void DrawMessageBox(SvgGroup g, DateTime date, string TextMessage, float BWidth, float BHeight, float BX, float BY, string position)
         { 
             
             SvgRectangle r = new SvgRectangle();
-            SvgText projectTitle = new SvgText();
-            projectTitle.Text = data.Date.ToString("d");
-            projectTitle.FontSize = 12;
-            projectTitle.X = position == "right" ? BX + 40 : position == "left" ? BX - 20 - BWidth : BX - BWidth / 2 + 10;
-            projectTitle.Y = position == "top" ? BY - 10 - BHeight : position == "bottom" ? BY + 50 : BY - BHeight / 2 + 20;
-            projectTitle.Class = "message";
+            SvgText dateText = new SvgText();
+            dateText.Text = date.Date.ToString("d");
+            dateText.FontSize = 12;
+            dateText.X = position == "right" ? BX + 40 : position == "left" ? BX - 20 - BWidth : BX - BWidth / 2 + 10;
+            dateText.Y = position == "top" ? BY - 10 - BHeight : position == "bottom" ? BY + 50 : BY - BHeight / 2 + 20;
+            dateText.Class = "message";
             r.Width = BWidth;
             r.Height = BHeight;
             r.Class = "box";
@@ -393,13 +393,13 @@ namespace Toolkit.Charting.Providers.Render
             r.CornerRadiusY = (float)(BHeight * 0.05);
             r.X = position == "right" ? BX + 30 : position == "left" ? BX - 30 - BWidth : BX - BWidth / 2;
             r.Y = position == "top" ? BY - 30 - r.Height.Value : position == "bottom" ? BY + 30 : BY - r.Height.Value/ 2;
-            SvgText textMessage = WrappingMessage(TextMessage, (float)projectTitle.X, (float)projectTitle.Y + 2 * projectTitle.FontSize.Value, BWidth * 0.95f);
+            SvgText textMessage = WrappingMessage(TextMessage, (float)dateText.X, (float)dateText.Y + 2 * dateText.FontSize.Value, BWidth * 0.95f);
             if (textMessage.HasChildren() && textMessage.Children.First().ElementName == "tspan" &&  ! isTextWrapped)
             {
                
-                BHeight = 3* projectTitle.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First()as SvgTextSpan).FontSize.Value > BHeight ? 3* projectTitle.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First() as SvgTextSpan).FontSize.Value : BHeight;
+                BHeight = 3* dateText.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First()as SvgTextSpan).FontSize.Value > BHeight ? 3* dateText.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First() as SvgTextSpan).FontSize.Value : BHeight;
                  isTextWrapped = true;
-                    DrawMessagesBoxes(g, data, TextMessage, BWidth, BHeight, BX, BY, position);
+                    DrawMessageBox(g, date, TextMessage, BWidth, BHeight, BX, BY, position);
                     return;
                
                 
@@ -408,7 +408,7 @@ namespace Toolkit.Charting.Providers.Render
 
            
                     g.Children.Add(r);
-                    g.Children.Add(projectTitle);
+                    g.Children.Add(dateText);
                     g.Children.Add(textMessage);
                     isTextWrapped = false;
 
@@ -467,12 +467,12 @@ namespace Toolkit.Charting.Providers.Render
                 if (calcString > width)
                 {
 
-                    int y = (message.Substring(0, Convert.ToInt32(width / calcCharSize)).LastIndexOf(' '));
-                    if (y < 0)
-                        y = Convert.ToInt32(width / calcCharSize);
-                    M.Text = message.Substring(0, y);
+                    int splitAt = (message.Substring(0, Convert.ToInt32(width / calcCharSize)).LastIndexOf(' '));
+                    if (splitAt < 0)
+                        splitAt = Convert.ToInt32(width / calcCharSize);
+                    M.Text = message.Substring(0, splitAt);
                     M.Y = (float)(M.Y + posY);
-                    message = message.ChopStart(y);
+                    message = message.ChopStart(splitAt);
                     message = message.Trim();
                     messageBox.Children.Add(M);
                 }
