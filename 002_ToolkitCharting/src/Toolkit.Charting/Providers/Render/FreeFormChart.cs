@@ -60,15 +60,10 @@ namespace Toolkit.Charting.Providers.Render
 				// Document.
 				//
 				root = new SvgDocument{ ElementName = "svg" };
-				root.Height =  (float)height;
-				root.Width = (float)width;
+				root.Height = height;
+				root.Width = width;
 				root.ViewBox = new SvgViewBox (0, 0, width, height);
 				
-				//
-				// Main group.
-				//
-				SvgGroup grMain = new SvgGroup{};
-			
 				//
 				// Build chart from data.
 				//
@@ -507,10 +502,9 @@ namespace Toolkit.Charting.Providers.Render
 			var r = new SvgUnitCollection();
 			var result = new SvgGroup();
 			
-			foreach(var i in _POINTS)
+			foreach(var point in _POINTS)
 			{
-				var pt = (float)i;
-				r.Add(pt);
+				r.Add((float)point);
 			}
 			
 			poly.Points = r;
