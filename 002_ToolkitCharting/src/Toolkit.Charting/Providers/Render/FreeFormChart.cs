@@ -351,7 +351,7 @@ namespace Toolkit.Charting.Providers.Render
 		private double _Height;
 		private double _CX;
 		private double _CY;
-		private string _ID;
+		private string _Title;
 		private double _Lift;
 				
 		public new void ParseFromXml(XElement elm)
@@ -379,14 +379,14 @@ namespace Toolkit.Charting.Providers.Render
 		public void SetHeight(double h)
 		{
 			_Height = h;
-			_ID = h.ToString();
+			_Title = h.ToString();
 			_Lift = _Height;
 		}
 		
 		public void SetWidth(double w)
 		{
 			_Width = w;
-			_ID = w.ToString();
+			_Title = w.ToString();
 		}
 		
 		
@@ -396,7 +396,7 @@ namespace Toolkit.Charting.Providers.Render
 			var result = new SvgGroup();
 			rect.Width = (float)_Width;
 			rect.Height = (float)_Height;
-			rect.Title = _ID;
+			rect.Title = _Title;
 			rect.X = (float)_X;
 			rect.Y = (float)(_Y - _Lift);
 			rect.CornerRadiusX = (float)_CX;
@@ -429,7 +429,7 @@ namespace Toolkit.Charting.Providers.Render
 		protected double _CX;
 		protected double _CY;
 		protected double _R;
-		private string _ID;
+		private string _Title;
 		private double _Lift;
 			
 		public new void ParseFromXml(XElement elm)
@@ -443,17 +443,17 @@ namespace Toolkit.Charting.Providers.Render
 		
 		public override SvgElement Draw()
 		{
-			var pie = new SvgCircle();
+			var circle = new SvgCircle();
 			var result = new SvgGroup();
-			pie.Title = _ID;
-			pie.CenterX = (float)_CX;
-			pie.CenterY = (float)(_CY - _Lift);
-			pie.Radius = (float)_R;
+			circle.Title = _Title;
+			circle.CenterX = (float)_CX;
+			circle.CenterY = (float)(_CY - _Lift);
+			circle.Radius = (float)_R;
 
 			
-			Draw(pie);
+			Draw(circle);
 			
-			result.Children.Add(pie);
+			result.Children.Add(circle);
 			return result;
 		}
 		
@@ -461,7 +461,7 @@ namespace Toolkit.Charting.Providers.Render
 		public void SetCenterY(double y)
 		{
 			_Lift = y;
-			_ID = y.ToString();
+			_Title = y.ToString();
 		}
 		
 		public new XElement UnparseToXml()
