@@ -75,8 +75,8 @@ namespace Toolkit.Charting.Providers.Render
 					// Shapes.
 					//
 					int count = 0;
-					SvgRectangle boxes;
-					SvgText txts;
+					SvgRectangle legendBox;
+					SvgText legendText;
 					foreach (AShape element in Shapes)
 					{
 						root.Children.Add(element.Draw());
@@ -87,21 +87,21 @@ namespace Toolkit.Charting.Providers.Render
 							//
 							// Add Legends
 							//
-							boxes = new SvgRectangle();
-							boxes.Width = 20;
-							boxes.Height = 20;
-							boxes.X = boxes.Width+(count*70);
-							boxes.Y = height-(2*boxes.Height);
-							boxes.Fill = (element.GetFill()==Color.Transparent)?(SvgPaintServer)new SvgColourServer(element.GetStroke()):(SvgPaintServer)new SvgColourServer(element.GetFill());
-							boxes.FillOpacity = (float)element.GetFillOpacity();
-							root.Children.Add(boxes);
-							txts = new SvgText();
-							txts.FontSize = 12;
-							txts.X = boxes.X+boxes.Width + txts.FontSize.Value/2;
-							txts.Y = boxes.Y+txts.FontSize.Value;
-							txts.Fill = new SvgColourServer(Color.Black);
-							txts.Text = Labels[count];
-							root.Children.Add(txts);
+							legendBox = new SvgRectangle();
+							legendBox.Width = 20;
+							legendBox.Height = 20;
+							legendBox.X = legendBox.Width+(count*70);
+							legendBox.Y = height-(2*legendBox.Height);
+							legendBox.Fill = (element.GetFill()==Color.Transparent)?new SvgColourServer(element.GetStroke()):new SvgColourServer(element.GetFill());
+							legendBox.FillOpacity = (float)element.GetFillOpacity();
+							root.Children.Add(legendBox);
+							legendText = new SvgText();
+							legendText.FontSize = 12;
+							legendText.X = legendBox.X+legendBox.Width + legendText.FontSize.Value/2;
+							legendText.Y = legendBox.Y+legendText.FontSize.Value;
+							legendText.Fill = new SvgColourServer(Color.Black);
+							legendText.Text = Labels[count];
+							root.Children.Add(legendText);
 							count++;
 						}
 					}
