@@ -60,15 +60,10 @@ namespace Toolkit.Charting.Providers.Render
 				// Document.
 				//
 				root = new SvgDocument{ ElementName = "svg" };
-				root.Height =  (float)height;
-				root.Width = (float)width;
+				root.Height = height;
+				root.Width = width;
 				root.ViewBox = new SvgViewBox (0, 0, width, height);
 				
-				//
-				// Main group.
-				//
-				SvgGroup grMain = new SvgGroup{};
-			
 				//
 				// Build chart from data.
 				//
@@ -80,8 +75,8 @@ namespace Toolkit.Charting.Providers.Render
 					// Shapes.
 					//
 					int count = 0;
-					SvgRectangle boxes;
-					SvgText txts;
+					SvgRectangle legendBox;
+					SvgText legendText;
 					foreach (AShape element in Shapes)
 					{
 						root.Children.Add(element.Draw());
@@ -92,21 +87,21 @@ namespace Toolkit.Charting.Providers.Render
 							//
 							// Add Legends
 							//
-							boxes = new SvgRectangle();
-							boxes.Width = 20;
-							boxes.Height = 20;
-							boxes.X = boxes.Width+(count*70);
-							boxes.Y = height-(2*boxes.Height);
-							boxes.Fill = (element.GetFill()==Color.Transparent)?(SvgPaintServer)new SvgColourServer(element.GetStroke()):(SvgPaintServer)new SvgColourServer(element.GetFill());
-							boxes.FillOpacity = (float)element.GetFillOpacity();
-							root.Children.Add(boxes);
-							txts = new SvgText();
-							txts.FontSize = 12;
-							txts.X = boxes.X+boxes.Width + txts.FontSize.Value/2;
-							txts.Y = boxes.Y+txts.FontSize.Value;
-							txts.Fill = new SvgColourServer(Color.Black);
-							txts.Text = Labels[count];
-							root.Children.Add(txts);
+							legendBox = new SvgRectangle();
+							legendBox.Width = 20;
+							legendBox.Height = 20;
+							legendBox.X = legendBox.Width+(count*70);
+							legendBox.Y = height-(2*legendBox.Height);
+							legendBox.Fill = (element.GetFill()==Color.Transparent)?new SvgColourServer(element.GetStroke()):new SvgColourServer(element.GetFill());
+							legendBox.FillOpacity = (float)element.GetFillOpacity();
+							root.Children.Add(legendBox);
+							legendText = new SvgText();
+							legendText.FontSize = 12;
+							legendText.X = legendBox.X+legendBox.Width + legendText.FontSize.Value/2;
+							legendText.Y = legendBox.Y+legendText.FontSize.Value;
+							legendText.Fill = new SvgColourServer(Color.Black);
+							legendText.Text = Labels[count];
+							root.Children.Add(legendText);
 							count++;
 						}
 					}
@@ -356,7 +351,7 @@ namespace Toolkit.Charting.Providers.Render
 		private double _Height;
 		private double _CX;
 		private double _CY;
-		private string _ID;
+		private string _Title;
 		private double _Lift;
 				
 		public new void ParseFromXml(XElement elm)
@@ -384,14 +379,14 @@ namespace Toolkit.Charting.Providers.Render
 		public void SetHeight(double h)
 		{
 			_Height = h;
-			_ID = h.ToString();
+			_Title = h.ToString();
 			_Lift = _Height;
 		}
 		
 		public void SetWidth(double w)
 		{
 			_Width = w;
-			_ID = w.ToString();
+			_Title = w.ToString();
 		}
 		
 		
@@ -401,7 +396,7 @@ namespace Toolkit.Charting.Providers.Render
 			var result = new SvgGroup();
 			rect.Width = (float)_Width;
 			rect.Height = (float)_Height;
-			rect.Title = _ID;
+			rect.Title = _Title;
 			rect.X = (float)_X;
 			rect.Y = (float)(_Y - _Lift);
 			rect.CornerRadiusX = (float)_CX;
@@ -434,7 +429,7 @@ namespace Toolkit.Charting.Providers.Render
 		protected double _CX;
 		protected double _CY;
 		protected double _R;
-		private string _ID;
+		private string _Title;
 		private double _Lift;
 			
 		public new void ParseFromXml(XElement elm)
@@ -448,17 +443,17 @@ namespace Toolkit.Charting.Providers.Render
 		
 		public override SvgElement Draw()
 		{
-			var pie = new SvgCircle();
+			var circle = new SvgCircle();
 			var result = new SvgGroup();
-			pie.Title = _ID;
-			pie.CenterX = (float)_CX;
-			pie.CenterY = (float)(_CY - _Lift);
-			pie.Radius = (float)_R;
+			circle.Title = _Title;
+			circle.CenterX = (float)_CX;
+			circle.CenterY = (float)(_CY - _Lift);
+			circle.Radius = (float)_R;
 
 			
-			Draw(pie);
+			Draw(circle);
 			
-			result.Children.Add(pie);
+			result.Children.Add(circle);
 			return result;
 		}
 		
@@ -466,7 +461,7 @@ namespace Toolkit.Charting.Providers.Render
 		public void SetCenterY(double y)
 		{
 			_Lift = y;
-			_ID = y.ToString();
+			_Title = y.ToString();
 		}
 		
 		public new XElement UnparseToXml()
@@ -507,10 +502,9 @@ namespace Toolkit.Charting.Providers.Render
 			var r = new SvgUnitCollection();
 			var result = new SvgGroup();
 			
-			foreach(var i in _POINTS)
+			foreach(var point in _POINTS)
 			{
-				var pt = (float)i;
-				r.Add(pt);
+				r.Add((float)point);
 			}
 			
 			poly.Points = r;

@@ -151,7 +151,7 @@ namespace Toolkit.Charting.Providers.Render
                     Percentage layoutChart = options.GetOptionalValue(OPTION_LAYOUT_CHART, DEFAULT_OPTION_LAYOUT_CHART).ParseRequiredValue_Percentage();
                     bool layoutDisplayHolders = options.GetOptionalValue(OPTION_LAYOUT_PLACEHOLDERS, DEFAULT_OPTION_LAYOUT_PLACEHOLDERS).ParseRequiredValue_Bool();
                     string Order = options.GetOptionalValue(OPTION_TIMELINE_ORDER, DEFAULT_OPTION_TIMELINE_ORDER);
-                    doc = new SvgDocument() { ElementName = "svg" } as SvgDocument;
+                    doc = new SvgDocument() { ElementName = "svg" };
 
                     doc.Height = height;
                     doc.Width = width;
@@ -190,22 +190,20 @@ namespace Toolkit.Charting.Providers.Render
                     {
                         ID = "viewport"
                     };
-                    List<KeyValuePair<DateTime, string>> Dic = new List<KeyValuePair<DateTime, string>>();
+                    List<KeyValuePair<DateTime, string>> events = new List<KeyValuePair<DateTime, string>>();
                     
                     if(Order=="CO")
                     {
-                    foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => ((VObject)v).Value.GetRequired("data", null).Date()))
+                    foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => v.Value.GetRequired("data", null).Date()))
                     {
-                        VObject O = item as VObject;
-                        Dic.Add(new KeyValuePair<DateTime, string>(O.Value.GetRequired("data", null).Date(), O.Value.GetRequired("text", null).String()));
+                        events.Add(new KeyValuePair<DateTime, string>(item.Value.GetRequired("data", null).Date(), item.Value.GetRequired("text", null).String()));
                     }
                     }
                 else
                 {
-                    foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => ((VObject)v).Value.GetRequired("data", null).Date()).Reverse())
+                    foreach (var item in (from v in table.Value select v as VObject).OrderBy(v => v.Value.GetRequired("data", null).Date()).Reverse())
                         {
-                        VObject O = item as VObject;
-                        Dic.Add(new KeyValuePair<DateTime, string>(O.Value.GetRequired("data", null).Date(), O.Value.GetRequired("text", null).String()));
+                        events.Add(new KeyValuePair<DateTime, string>(item.Value.GetRequired("data", null).Date(), item.Value.GetRequired("text", null).String()));
                         }
                 }
                     Style(doc);
@@ -216,7 +214,7 @@ namespace Toolkit.Charting.Providers.Render
                     }
                     if (layoutChart.Value > 0)
                     {
-                        Draw_Chart(viewPort, options, context, Dic, chartHolder);
+                        Draw_Chart(viewPort, options, context, events, chartHolder);
                         doc.Children.Add(viewPort);
                     }
                 }
@@ -292,12 +290,12 @@ namespace Toolkit.Charting.Providers.Render
         {
             string timeLineDisplay = options.GetOptionalValue(OPTION_TIMELINE_DISPLAY, DEFAULT_OPTION_TIMELINE_DISPLAY);
             SvgColourServer timeLineStroke = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_TIMELINE_STROKE, DEFAULT_OPTION_TIMELINE_STROKE)));
-            string OPACITY = options.GetOptionalValue(OPTION_TIMELINE_STROKE_WIDTH, String.Empty);
-            float timeLineStrokeWidth = (float)OPACITY.ParseOptionalValue_Double(DEFAULT_OPTION_TIMELINE_STROKE_WIDTH, context.Lang.Culture);
+            string strokeWidth = options.GetOptionalValue(OPTION_TIMELINE_STROKE_WIDTH, String.Empty);
+            float timeLineStrokeWidth = (float)strokeWidth.ParseOptionalValue_Double(DEFAULT_OPTION_TIMELINE_STROKE_WIDTH, context.Lang.Culture);
             SvgLine timeLine = new SvgLine();
             if (timeLineDisplay == "vertical")
             {
-                timeLine.StartX = (float)(holder.Width / 2);
+                timeLine.StartX = holder.Width / 2;
                 timeLine.StartY = (float)(holder.Height * 0.1);
                 timeLine.EndX = timeLine.StartX;
                 timeLine.EndY = (float)(holder.Height * 0.9);
@@ -306,7 +304,7 @@ namespace Toolkit.Charting.Providers.Render
             else
             {
                 timeLine.StartX = (float)(holder.Width * 0.1);
-                timeLine.StartY = (float)(holder.Height / 2);
+                timeLine.StartY = holder.Height / 2;
                 timeLine.EndX = (float)(holder.Width * 0.9);
                 timeLine.EndY = timeLine.StartY;
             }
@@ -317,7 +315,7 @@ namespace Toolkit.Charting.Providers.Render
 
         }
 
-        private static void Draw_Chart(SvgGroup g, OptionSet options, Context context, List<KeyValuePair<DateTime, string>> Dic, RectangleF holder)
+        private static void Draw_Chart(SvgGroup g, OptionSet options, Context context, List<KeyValuePair<DateTime, string>> events, RectangleF holder)
         {
 
             string timeLineDisplay = options.GetOptionalValue(OPTION_TIMELINE_DISPLAY, DEFAULT_OPTION_TIMELINE_DISPLAY);
@@ -331,13 +329,13 @@ namespace Toolkit.Charting.Providers.Render
             int count = 1;
             SvgLine line = Draw_TimeLine(options, context, holder);
             g.Children.Add(line);
-            int div = Dic.Count+1;
+            int div = events.Count+1;
 
              BHeight = timeLineDisplay == "vertical" ? (float)(((float)line.EndY - (float)line.StartY) / div) : (float)((float)line.StartY * 0.7);
             BWidth = timeLineDisplay == "vertical" ? (float)((float)line.StartX * 0.8) : (float)(((float)line.EndX - (float)line.StartX) / div);
             float BX, BY;
             string position = String.Empty;
-            foreach (var item in Dic)
+            foreach (var item in events)
             {
                 SvgGroup group = new SvgGroup()
                 {
@@ -368,7 +366,7 @@ namespace Toolkit.Charting.Providers.Render
                 (FlowPointer.Children.First() as SvgVisualElement).Stroke = bStroke;
                 group.Children.Add(FlowPointer);
                 SvgGroup m_Bg = new SvgGroup();
-                DrawMessagesBoxes(m_Bg, item.Key, item.Value, BWidth, BHeight, BX, BY, position);
+                DrawMessageBox(m_Bg, item.Key, item.Value, BWidth, BHeight, BX, BY, position);
                 (m_Bg.Children.First() as SvgVisualElement).Fill = bFill;
                 (m_Bg.Children.First() as SvgVisualElement).FillOpacity = bFillOpacity;
                 (m_Bg.Children.First() as SvgVisualElement).Stroke = bStroke;
@@ -378,30 +376,30 @@ namespace Toolkit.Charting.Providers.Render
 
             }
         }
-        private static void DrawMessagesBoxes(SvgGroup g, DateTime data, string TextMessage, float BWidth, float BHeight, float BX, float BY, string position)
+        private static void DrawMessageBox(SvgGroup g, DateTime date, string TextMessage, float BWidth, float BHeight, float BX, float BY, string position)
         { 
             
             SvgRectangle r = new SvgRectangle();
-            SvgText projectTitle = new SvgText();
-            projectTitle.Text = data.Date.ToString("d");
-            projectTitle.FontSize = 12;
-            projectTitle.X = (float)(position == "right" ? BX + 40 : position == "left" ? BX - 20 - BWidth : BX - BWidth / 2 + 10);
-            projectTitle.Y = (float)(position == "top" ? BY - 10 - BHeight : position == "bottom" ? BY + 50 : BY - BHeight / 2 + 20);
-            projectTitle.Class = "message";
-            r.Width = (float)BWidth;
-            r.Height = (float)BHeight;
+            SvgText dateText = new SvgText();
+            dateText.Text = date.Date.ToString("d");
+            dateText.FontSize = 12;
+            dateText.X = position == "right" ? BX + 40 : position == "left" ? BX - 20 - BWidth : BX - BWidth / 2 + 10;
+            dateText.Y = position == "top" ? BY - 10 - BHeight : position == "bottom" ? BY + 50 : BY - BHeight / 2 + 20;
+            dateText.Class = "message";
+            r.Width = BWidth;
+            r.Height = BHeight;
             r.Class = "box";
             r.CornerRadiusX = (float)(BWidth * 0.05);
             r.CornerRadiusY = (float)(BHeight * 0.05);
-            r.X = (float)(position == "right" ? BX + 30 : position == "left" ? BX - 30 - BWidth : BX - BWidth / 2);
-            r.Y = (float)(position == "top" ? BY - 30 - r.Height.Value : position == "bottom" ? BY + 30 : BY - r.Height.Value/ 2);
-            SvgText textMessage = WrappingMessage(TextMessage, (float)projectTitle.X, (float)projectTitle.Y + 2 * projectTitle.FontSize.Value, BWidth * 0.95f);
+            r.X = position == "right" ? BX + 30 : position == "left" ? BX - 30 - BWidth : BX - BWidth / 2;
+            r.Y = position == "top" ? BY - 30 - r.Height.Value : position == "bottom" ? BY + 30 : BY - r.Height.Value/ 2;
+            SvgText textMessage = WrappingMessage(TextMessage, (float)dateText.X, (float)dateText.Y + 2 * dateText.FontSize.Value, BWidth * 0.95f);
             if (textMessage.HasChildren() && textMessage.Children.First().ElementName == "tspan" &&  ! isTextWrapped)
             {
                
-                BHeight = 3* projectTitle.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First()as SvgTextSpan).FontSize.Value > BHeight ? 3* projectTitle.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First() as SvgTextSpan).FontSize.Value : BHeight;
+                BHeight = 3* dateText.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First()as SvgTextSpan).FontSize.Value > BHeight ? 3* dateText.FontSize.Value + textMessage.Children.Count * (textMessage.Children.First() as SvgTextSpan).FontSize.Value : BHeight;
                  isTextWrapped = true;
-                    DrawMessagesBoxes(g, data, TextMessage, BWidth, BHeight, BX, BY, position);
+                    DrawMessageBox(g, date, TextMessage, BWidth, BHeight, BX, BY, position);
                     return;
                
                 
@@ -410,7 +408,7 @@ namespace Toolkit.Charting.Providers.Render
 
            
                     g.Children.Add(r);
-                    g.Children.Add(projectTitle);
+                    g.Children.Add(dateText);
                     g.Children.Add(textMessage);
                     isTextWrapped = false;
 
@@ -469,12 +467,12 @@ namespace Toolkit.Charting.Providers.Render
                 if (calcString > width)
                 {
 
-                    int y = (message.Substring(0, Convert.ToInt32(width / calcCharSize)).LastIndexOf(' '));
-                    if (y < 0)
-                        y = Convert.ToInt32(width / calcCharSize);
-                    M.Text = message.Substring(0, y);
+                    int splitAt = (message.Substring(0, Convert.ToInt32(width / calcCharSize)).LastIndexOf(' '));
+                    if (splitAt < 0)
+                        splitAt = Convert.ToInt32(width / calcCharSize);
+                    M.Text = message.Substring(0, splitAt);
                     M.Y = (float)(M.Y + posY);
-                    message = message.ChopStart(y);
+                    message = message.ChopStart(splitAt);
                     message = message.Trim();
                     messageBox.Children.Add(M);
                 }
