@@ -89,8 +89,7 @@ namespace Toolkit.Charting.Providers
                 for (var c = 0; c < row.Value.Count; ++c)
                 {
                     var item = row.Value[c];
-                    var str2 = item.ToString();
-                    crs += str2;
+                    crs += item.ToString();
                     if ((c + 1) < row.Value.Count)
                         crs += ", ";
                 }
