@@ -66,13 +66,13 @@ namespace Toolkit.Charting.Providers
                     $"   chart.draw(data, options);{neol}" +
                     $"}}{neol}";
 
-                var res1 = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.FILE, Value = "https://www.google.com/jsapi" };
-                var res2 = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.INLINE, Value = js };
+                var apiScript   = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.FILE, Value = "https://www.google.com/jsapi" };
+                var chartScript = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.INLINE, Value = js };
                 return new WebFragment
                        {
                            MimeType  = "text/html",
                            Value     = div,
-                           Resources = { res1, res2 }
+                           Resources = { apiScript, chartScript }
                        };
 
             }
