@@ -41,7 +41,7 @@ namespace Toolkit.Charting.Providers.Render {
 
         private static Double DEFAULT_OPTION_SECTOR_STROKE_WIDTH = 1;
         private static Double DEFAULT_OPTION_SECTOR_STROKE_OPACITY = 1.0;
-        private static string DEFAULT_OPTION_SECTOR_FILL = "Black";
+        private static string DEFAULT_OPTION_SECTOR_STROKE_FILL = "Black";
         private static Double DEFAULT_OPTION_SECTOR_FILL_OPACITY = 0.7;
 
         private static string DEFAULT_OPTION_LABEL_LEGEND_FONT_SIZE = "12";
@@ -243,7 +243,7 @@ namespace Toolkit.Charting.Providers.Render {
             System.Drawing.Font LL_Font = new System.Drawing.Font(options.GetOptionalValue(OPTION_LABEL_LEGEND_FONT, DEFAULT_OPTION_LABEL_LEGEND_FONT), LL_FontSize);
 
             //Sector
-            SvgColourServer S_Stroke_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SECTOR_STROKE_FILL, DEFAULT_OPTION_SECTOR_FILL)));
+            SvgColourServer S_Stroke_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SECTOR_STROKE_FILL, DEFAULT_OPTION_SECTOR_STROKE_FILL)));
             string S_Stroke_Width_Text = options.GetOptionalValue(OPTION_SECTOR_STROKE_WIDTH, string.Empty);
             float S_Stroke_Width = (float)S_Stroke_Width_Text.ParseOptionalValue_Double(DEFAULT_OPTION_SECTOR_STROKE_WIDTH, context.Lang.Culture);
             string S_Stroke_Opacity_Text = options.GetOptionalValue(OPTION_SECTOR_STROKE_OPACITY, string.Empty);
