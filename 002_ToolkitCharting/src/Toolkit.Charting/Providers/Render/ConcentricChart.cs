@@ -214,11 +214,11 @@ namespace Toolkit.Charting.Providers.Render {
             if (!string.IsNullOrEmpty(text)) {
                 SvgGroup title = new SvgGroup() { ID = "Title" };
                 SvgText title_text = new SvgText();
-                title_text.FontSize = (float)tSize;
+                title_text.FontSize = tSize;
                 title_text.Text = text;
-                title_text.X = (float)(positionX == "center" ? holder.Width / 2 : positionX == "left" ? 0 : holder.Width);
+                title_text.X = positionX == "center" ? holder.Width / 2 : positionX == "left" ? 0 : holder.Width;
                 title_text.TextAnchor = (positionX == "center" ? SvgTextAnchor.Middle : positionX == "left" ? SvgTextAnchor.Start : SvgTextAnchor.End); ;
-                title_text.Y = (float)(holder.Y + (holder.Height / 2));
+                title_text.Y = holder.Y + (holder.Height / 2);
                 title_text.Fill = t_Fill;
                 title_text.FontFamily = t_Font;
                 title.Children.Add(title_text);
@@ -325,11 +325,11 @@ namespace Toolkit.Charting.Providers.Render {
         private static void Draw_Legend(SvgDocument doc, string text, float lSize, SvgColourServer lFill, Font lFont, float x, float y, SvgColourServer sFill, float SO, float SW, SvgColourServer rFill, float FO) {
             SvgText lText = new SvgText();
             lText.Text = text;
-            lText.FontSize = (float)lSize;
+            lText.FontSize = lSize;
             lText.Fill = lFill;
             lText.FontFamily = lFont;
-            lText.X = (float)(x + (2 * lSize));
-            lText.Y = (float)(y + lSize);
+            lText.X = x + (2 * lSize);
+            lText.Y = y + lSize;
             lText.Class = "tooltip";
 
             SvgRectangle rectangle = new SvgRectangle();
@@ -350,12 +350,12 @@ namespace Toolkit.Charting.Providers.Render {
             SvgText lText = new SvgText();
             lText.TextAnchor = SvgTextAnchor.Middle;
             lText.Text = text;
-            lText.FontSize = (float)FontSize;
+            lText.FontSize = FontSize;
             lText.Fill = Fill;
             lText.FontFamily = FontFamily;
             lText.Class = "tooltip";
-            lText.X = (float)x;
-            lText.Y = (float)y;
+            lText.X = x;
+            lText.Y = y;
             doc.Children.Add(lText);
         }
 
@@ -368,14 +368,14 @@ namespace Toolkit.Charting.Providers.Render {
             
             defs.Children.Add(path);
 
-            Label.FontSize = (float)FontSize;
+            Label.FontSize = FontSize;
             Label.Fill = cFill;
             Label.FontFamily = cFont;
             Label.Class = "tooltip";
 
             SvgTextPath tPath = new SvgTextPath();
             tPath.ReferencedElement = ("#" + id);
-            tPath.FontSize = (float)FontSize;
+            tPath.FontSize = FontSize;
             tPath.Text = text;
 
             Label.Children.Add(tPath);
