@@ -227,7 +227,7 @@ namespace Toolkit.Charting.Providers.Render {
         }
 
         private static void Draw_Chart(SvgDocument doc, OptionSet options, Context context, List<string> LabelList, List<double>[] ValueList, List<string> ColumnLabel, RectangleF holderL, RectangleF holderC) {
-            Random d = new Random();
+            Random random = new Random();
             List<SvgColourServer> Colour = new List<SvgColourServer>();
             int eradio = options.GetOptionalValue(OPTION_EXTERNAL_RADIOUS, DEFAULT_OPTION_EXTERNAL_RADIOUS).ToInt();
             int intradio = options.GetOptionalValue(OPTION_INTERNAL_RADIOUS, DEFAULT_OPTION_INTERNAL_RADIOUS).ToInt();
@@ -253,7 +253,7 @@ namespace Toolkit.Charting.Providers.Render {
 
             for (int i = 0; i < ValueList.Length; i++)
             {
-                Color RandomColor = Color.FromArgb(d.Next(0, 255), d.Next(0, 255), d.Next(0, 255));
+                Color RandomColor = Color.FromArgb(random.Next(0, 255), random.Next(0, 255), random.Next(0, 255));
                 Colour.Add(new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SECTOR_FILL + i, "#" + RandomColor.Name))));
             }
 
@@ -263,7 +263,7 @@ namespace Toolkit.Charting.Providers.Render {
             int paneldegree = 360;
             float cx = eradio + (holderC.Width*0.05f);
             float cy = holderC.Y + holderC.Height / 2;
-            float pie = (float)0.017453292;
+            float degToRad = (float)0.017453292;
 
             for (int k = 1; k <= ColumnLabel.Count; k++)
             {
@@ -279,10 +279,10 @@ namespace Toolkit.Charting.Providers.Render {
                 }
 
                 ////PATHS
-                float xPath = (float)(cx + ((eradio + LL_FontSize) * Math.Cos(-180 * pie)));
-                float xxPath = (float)(cx + ((eradio + LL_FontSize) * Math.Cos(-270 * pie)));
-                float yPath = (float)(cy + ((eradio + LL_FontSize) * Math.Sin(-180 * pie)));
-                float yyPath = (float)(cy + ((eradio + LL_FontSize) * Math.Sin(-270 * pie)));
+                float xPath = (float)(cx + ((eradio + LL_FontSize) * Math.Cos(-180 * degToRad)));
+                float xxPath = (float)(cx + ((eradio + LL_FontSize) * Math.Cos(-270 * degToRad)));
+                float yPath = (float)(cy + ((eradio + LL_FontSize) * Math.Sin(-180 * degToRad)));
+                float yyPath = (float)(cy + ((eradio + LL_FontSize) * Math.Sin(-270 * degToRad)));
 
                 Draw_CircularLabel(doc, defs, "path" + k, xPath, xxPath, yPath, yyPath, eradio, ColumnLabel[k - 1], LL_FontSize, LL_Font, LL_Fill);
 
@@ -293,22 +293,22 @@ namespace Toolkit.Charting.Providers.Render {
                         Draw_Legend(doc, LabelList[i], LL_FontSize, LL_Fill, LL_Font, (holderL.X), (holderL.Y + (i * (LL_FontSize * 2))), S_Stroke_Fill, S_Stroke_Opacity, S_Stroke_Width, Colour[i], S_Fill_Opacity);
                     }
                     w2 += (float)((paneldegree * ValueList[i][k - 1]) / Summa);
-                    float x1 = (float)(cx + (eradio * Math.Cos(-w * pie)));
-                    float x2 = (float)(cx + (eradio * Math.Cos(-w2 * pie)));
-                    float y1 = (float)(cy + (eradio * Math.Sin(-w * pie)));
-                    float y2 = (float)(cy + (eradio * Math.Sin(-w2 * pie)));
-                    float xx1 = (float)(cx + (intradio * Math.Cos(-w * pie)));
-                    float xx2 = (float)(cx + (intradio * Math.Cos(-w2 * pie)));
-                    float yy1 = (float)(cy + (intradio * Math.Sin(-w * pie)));
-                    float yy2 = (float)(cy + (intradio * Math.Sin(-w2 * pie)));
+                    float x1 = (float)(cx + (eradio * Math.Cos(-w * degToRad)));
+                    float x2 = (float)(cx + (eradio * Math.Cos(-w2 * degToRad)));
+                    float y1 = (float)(cy + (eradio * Math.Sin(-w * degToRad)));
+                    float y2 = (float)(cy + (eradio * Math.Sin(-w2 * degToRad)));
+                    float xx1 = (float)(cx + (intradio * Math.Cos(-w * degToRad)));
+                    float xx2 = (float)(cx + (intradio * Math.Cos(-w2 * degToRad)));
+                    float yy1 = (float)(cy + (intradio * Math.Sin(-w * degToRad)));
+                    float yy2 = (float)(cy + (intradio * Math.Sin(-w2 * degToRad)));
                     Draw_Sector(doc, x1, x2, y1, y2, xx1, xx2, yy1, yy2, eradio, intradio, (w2 - w > 180 ? SvgArcSize.Large : SvgArcSize.Small), S_Stroke_Fill, S_Stroke_Width, S_Stroke_Opacity, Colour[i], S_Fill_Opacity);
                     //Labels
                     if (ValueList[i][k - 1] > 0)
                     {
                         float ang = (w + w2) / 2;
                         double rad = (intradio + ((eradio - intradio) / 2));
-                        float x = (float)(cx + (rad * Math.Cos(-ang * pie)));
-                        float y = (float)(cy + (rad * Math.Sin(-ang * pie)));
+                        float x = (float)(cx + (rad * Math.Cos(-ang * degToRad)));
+                        float y = (float)(cy + (rad * Math.Sin(-ang * degToRad)));
                         Draw_LabelValue(doc, (ValueList[i][k - 1].ToString()), LV_FontSize, LV_Fill, LV_Font, x, y);
                     }
                     w = w2;
