@@ -217,7 +217,7 @@ namespace Toolkit.Charting.Providers.Render {
                 title_text.FontSize = tSize;
                 title_text.Text = text;
                 title_text.X = positionX == "center" ? holder.Width / 2 : positionX == "left" ? 0 : holder.Width;
-                title_text.TextAnchor = (positionX == "center" ? SvgTextAnchor.Middle : positionX == "left" ? SvgTextAnchor.Start : SvgTextAnchor.End); ;
+                title_text.TextAnchor = (positionX == "center" ? SvgTextAnchor.Middle : positionX == "left" ? SvgTextAnchor.Start : SvgTextAnchor.End);
                 title_text.Y = holder.Y + (holder.Height / 2);
                 title_text.Fill = t_Fill;
                 title_text.FontFamily = t_Font;
