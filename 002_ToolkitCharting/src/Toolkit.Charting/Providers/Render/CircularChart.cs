@@ -380,7 +380,7 @@ namespace Toolkit.Charting.Providers.Render {
                 currentwidth =0;
                 for (int j=0;j<LabelsGroup.Children.Count;j++){
                     if (LabelsGroup.Children[j] is SvgText) {
-                        currentwidth = ((SvgVisualElement)LabelsGroup.Children[j] as SvgText)
+                        currentwidth = (LabelsGroup.Children[j] as SvgText)
                             .Bounds.Right;
                     }
                     if (currentwidth > holder.Width) {
@@ -398,7 +398,7 @@ namespace Toolkit.Charting.Providers.Render {
                                         (LabelsGroup.Children.First() as SvgRectangle).X;
                                 }else {
                                     (LabelsGroup.Children[i] as SvgRectangle).X =
-                                        (float)((SvgVisualElement)LabelsGroup.Children[i - 1])
+                                        ((SvgVisualElement)LabelsGroup.Children[i - 1])
                                             .Bounds.Right + labelfontsize;
                                 }
                             }else {
@@ -409,7 +409,7 @@ namespace Toolkit.Charting.Providers.Render {
                                         (LabelsGroup.Children.First() as SvgCircle).CenterX;
                                 } else {
                                     (LabelsGroup.Children[i] as SvgCircle).CenterX = 
-                                        (float)((SvgVisualElement)
+                                        ((SvgVisualElement)
                                             LabelsGroup.Children[i - 1])
                                         .Bounds.Right + labelfontsize;
                                 }
