@@ -137,9 +137,8 @@ namespace Toolkit.Charting.Providers.Render {
                     ColourList.Add(new SvgColourServer(SectorColor));
                     }
                 }
-                SvgElement element = new SvgDocument();
-                element.ElementName = "svg";
-                doc = (SvgDocument)element;
+                doc = new SvgDocument();
+                doc.ElementName = "svg";
                 //Define and adjust the main dimensions of the chart
                 doc.Height = (float)height;
                 doc.Width = (float)width;
