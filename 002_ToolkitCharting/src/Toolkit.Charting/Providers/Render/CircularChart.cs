@@ -175,11 +175,11 @@ namespace Toolkit.Charting.Providers.Render {
                 foreach (DataRow row in table.Rows){
                     if (!string.IsNullOrEmpty(ValueColumn)){
                         valor = row[ValueColumn].ToString().Replace("\"", "");
-                        ValueList.Add(double.Parse(valor.ToString()));
+                        ValueList.Add(double.Parse(valor));
                     }
                     if (!string.IsNullOrEmpty(LabelColumn)){
                         valor = row[LabelColumn].ToString().Replace("\"", "");
-                        LabelList.Add(valor.ToString());
+                        LabelList.Add(valor);
                     }
                 }
                     
