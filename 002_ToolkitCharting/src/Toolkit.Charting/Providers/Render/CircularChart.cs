@@ -420,18 +420,18 @@ namespace Toolkit.Charting.Providers.Render {
             }
             doc.Children.Add(LabelsGroup);
         }
-        private static SvgPath Draw_Sector(SvgPath Sector, float rx, float ry, float r, float rin,float startAngle, float endAngle, bool IsArcCompatibility) {
+        private static SvgPath Draw_Sector(SvgPath Sector, float cx, float cy, float r, float rin,float startAngle, float endAngle, bool IsArcCompatibility) {
             //Convert to radians
             const float DEG_TO_RAD = 0.017453292F;
-            float startX = (float)(rx + r * Math.Cos(-startAngle * DEG_TO_RAD));
-            float endX = (float)(rx + r * Math.Cos(-endAngle * DEG_TO_RAD));
-            float startY = (float)(ry + r * Math.Sin(-startAngle * DEG_TO_RAD));
-            float endY = (float)(ry + r * Math.Sin(-endAngle * DEG_TO_RAD));
+            float startX = (float)(cx + r * Math.Cos(-startAngle * DEG_TO_RAD));
+            float endX = (float)(cx + r * Math.Cos(-endAngle * DEG_TO_RAD));
+            float startY = (float)(cy + r * Math.Sin(-startAngle * DEG_TO_RAD));
+            float endY = (float)(cy + r * Math.Sin(-endAngle * DEG_TO_RAD));
 
-            float startXin = (float)(rx + rin * Math.Cos(-startAngle * DEG_TO_RAD));
-            float endXin = (float)(rx + rin * Math.Cos(-endAngle * DEG_TO_RAD));
-            float startYin = (float)(ry + rin * Math.Sin(-startAngle * DEG_TO_RAD));
-            float endYin = (float)(ry + rin * Math.Sin(-endAngle * DEG_TO_RAD));
+            float startXin = (float)(cx + rin * Math.Cos(-startAngle * DEG_TO_RAD));
+            float endXin = (float)(cx + rin * Math.Cos(-endAngle * DEG_TO_RAD));
+            float startYin = (float)(cy + rin * Math.Sin(-startAngle * DEG_TO_RAD));
+            float endYin = (float)(cy + rin * Math.Sin(-endAngle * DEG_TO_RAD));
             Sector.PathData.Add(new SvgMoveToSegment(new PointF(startXin, startYin)));
             Sector.PathData.Add(new SvgLineSegment(Sector.PathData.Last.End, new PointF(startX, startY)));
             if (IsArcCompatibility) {
@@ -443,15 +443,15 @@ namespace Toolkit.Charting.Providers.Render {
                     SvgArcSweep.Positive, new PointF(startXin, startYin)));
             }else {
                 for (float A = startAngle; A < endAngle; A++) {
-                    float currentX = (float)(rx + r * Math.Cos(-A * DEG_TO_RAD));
-                    float currentY = (float)(ry + r * Math.Sin(-A * DEG_TO_RAD));
+                    float currentX = (float)(cx + r * Math.Cos(-A * DEG_TO_RAD));
+                    float currentY = (float)(cy + r * Math.Sin(-A * DEG_TO_RAD));
                     Sector.PathData.Add(new SvgLineSegment(Sector.PathData.Last.End, new PointF(currentX, currentY)));
                 }
                 Sector.PathData.Add(new SvgLineSegment(Sector.PathData.Last.End, new PointF(endX, endY)));
                 Sector.PathData.Add(new SvgLineSegment(Sector.PathData.Last.End, new PointF(endXin, endYin)));
                 for (float A = endAngle; A > startAngle; A--) {
-                    float currentX = (float)(rx + rin * Math.Cos(-A * DEG_TO_RAD));
-                    float currentY = (float)(ry + rin * Math.Sin(-A * DEG_TO_RAD));
+                    float currentX = (float)(cx + rin * Math.Cos(-A * DEG_TO_RAD));
+                    float currentY = (float)(cy + rin * Math.Sin(-A * DEG_TO_RAD));
                     Sector.PathData.Add(new SvgLineSegment(Sector.PathData.Last.End, new PointF(currentX, currentY)));
                 }
                 Sector.PathData.Add(new SvgLineSegment(Sector.PathData.Last.End, new PointF(startXin, startYin)));
