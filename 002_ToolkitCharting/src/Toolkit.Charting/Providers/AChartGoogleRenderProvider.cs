@@ -66,13 +66,13 @@ namespace Toolkit.Charting.Providers
                     $"   chart.draw(data, options);{neol}" +
                     $"}}{neol}";
 
-                var res1 = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.FILE, Value = "https://www.google.com/jsapi" };
-                var res2 = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.INLINE, Value = js };
+                var apiScript   = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.FILE, Value = "https://www.google.com/jsapi" };
+                var chartScript = new WebResource { Type = ResourceType.SCRIPT, Source = SourceType.INLINE, Value = js };
                 return new WebFragment
                        {
                            MimeType  = "text/html",
                            Value     = div,
-                           Resources = { res1, res2 }
+                           Resources = { apiScript, chartScript }
                        };
 
             }
@@ -89,8 +89,7 @@ namespace Toolkit.Charting.Providers
                 for (var c = 0; c < row.Value.Count; ++c)
                 {
                     var item = row.Value[c];
-                    var str2 = item.ToString();
-                    crs += str2;
+                    crs += item.ToString();
                     if ((c + 1) < row.Value.Count)
                         crs += ", ";
                 }

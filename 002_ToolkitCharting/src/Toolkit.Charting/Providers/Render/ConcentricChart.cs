@@ -31,7 +31,7 @@ namespace Toolkit.Charting.Providers.Render {
         private static string DEFAULT_OPTION_LAYOUT_CHART_WIDTH = "0%";
         private static string DEFAULT_OPTION_LAYOUT_LEGENDS_WIDTH = "0%";
         private static string DEFAULT_OPTION_EXTERNAL_RADIOUS = "0%";
-        private static string DEFAULT_OPTION_INTENAL_RADIOUS = "0%";
+        private static string DEFAULT_OPTION_INTERNAL_RADIOUS = "0%";
 
         private static string DEFAULT_OPTION_TITLE_TEXT = string.Empty;
         private static string DEFAULT_OPTION_TITLE_FONT_SIZE = "16";
@@ -41,7 +41,7 @@ namespace Toolkit.Charting.Providers.Render {
 
         private static Double DEFAULT_OPTION_SECTOR_STROKE_WIDTH = 1;
         private static Double DEFAULT_OPTION_SECTOR_STROKE_OPACITY = 1.0;
-        private static string DEFAULT_OPTION_SECTOR_FILL = "Black";
+        private static string DEFAULT_OPTION_SECTOR_STROKE_FILL = "Black";
         private static Double DEFAULT_OPTION_SECTOR_FILL_OPACITY = 0.7;
 
         private static string DEFAULT_OPTION_LABEL_LEGEND_FONT_SIZE = "12";
@@ -62,7 +62,7 @@ namespace Toolkit.Charting.Providers.Render {
         private static string OPTION_LAYOUT_CHART_WIDTH = "layout.chart.width";
         private static string OPTION_LAYOUT_LEGENDS_WIDTH = "layout.legends.width";
         private static string OPTION_EXTERNAL_RADIOUS = "r";
-        private static string OPTION_INTENAL_RADIOUS = "rin";
+        private static string OPTION_INTERNAL_RADIOUS = "rin";
         private static string OPTION_TITLE_TEXT = "title.text";
         private static string OPTION_TITLE_FONT_SIZE = "title.font.size";
         private static string OPTION_TITLE_POSITION_X = "title.position.x";
@@ -99,7 +99,7 @@ namespace Toolkit.Charting.Providers.Render {
             options.Add(new Option(OPTION_LAYOUT_CHART));
             options.Add(new Option(OPTION_LAYOUT_TITLE));
             options.Add(new Option(OPTION_EXTERNAL_RADIOUS));
-            options.Add(new Option(OPTION_INTENAL_RADIOUS));
+            options.Add(new Option(OPTION_INTERNAL_RADIOUS));
             options.Add(new Option(OPTION_TITLE_TEXT));
             options.Add(new Option(OPTION_TITLE_FONT_SIZE));
             options.Add(new Option(OPTION_TITLE_POSITION_X));
@@ -214,11 +214,11 @@ namespace Toolkit.Charting.Providers.Render {
             if (!string.IsNullOrEmpty(text)) {
                 SvgGroup title = new SvgGroup() { ID = "Title" };
                 SvgText title_text = new SvgText();
-                title_text.FontSize = (float)tSize;
+                title_text.FontSize = tSize;
                 title_text.Text = text;
-                title_text.X = (float)(positionX == "center" ? holder.Width / 2 : positionX == "left" ? 0 : holder.Width);
-                title_text.TextAnchor = (positionX == "center" ? SvgTextAnchor.Middle : positionX == "left" ? SvgTextAnchor.Start : SvgTextAnchor.End); ;
-                title_text.Y = (float)(holder.Y + (holder.Height / 2));
+                title_text.X = positionX == "center" ? holder.Width / 2 : positionX == "left" ? 0 : holder.Width;
+                title_text.TextAnchor = (positionX == "center" ? SvgTextAnchor.Middle : positionX == "left" ? SvgTextAnchor.Start : SvgTextAnchor.End);
+                title_text.Y = holder.Y + (holder.Height / 2);
                 title_text.Fill = t_Fill;
                 title_text.FontFamily = t_Font;
                 title.Children.Add(title_text);
@@ -227,10 +227,10 @@ namespace Toolkit.Charting.Providers.Render {
         }
 
         private static void Draw_Chart(SvgDocument doc, OptionSet options, Context context, List<string> LabelList, List<double>[] ValueList, List<string> ColumnLabel, RectangleF holderL, RectangleF holderC) {
-            Random d = new Random();
+            Random random = new Random();
             List<SvgColourServer> Colour = new List<SvgColourServer>();
             int eradio = options.GetOptionalValue(OPTION_EXTERNAL_RADIOUS, DEFAULT_OPTION_EXTERNAL_RADIOUS).ToInt();
-            int intradio = options.GetOptionalValue(OPTION_INTENAL_RADIOUS, DEFAULT_OPTION_INTENAL_RADIOUS).ToInt();
+            int intradio = options.GetOptionalValue(OPTION_INTERNAL_RADIOUS, DEFAULT_OPTION_INTERNAL_RADIOUS).ToInt();
             
             //Label Value
             float LV_FontSize = options.GetOptionalValue(OPTION_LABEL_VALUE_FONT_SIZE, DEFAULT_OPTION_LABEL_VALUE_FONT_SIZE).ToFloat();
@@ -243,7 +243,7 @@ namespace Toolkit.Charting.Providers.Render {
             System.Drawing.Font LL_Font = new System.Drawing.Font(options.GetOptionalValue(OPTION_LABEL_LEGEND_FONT, DEFAULT_OPTION_LABEL_LEGEND_FONT), LL_FontSize);
 
             //Sector
-            SvgColourServer S_Stroke_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SECTOR_STROKE_FILL, DEFAULT_OPTION_SECTOR_FILL)));
+            SvgColourServer S_Stroke_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SECTOR_STROKE_FILL, DEFAULT_OPTION_SECTOR_STROKE_FILL)));
             string S_Stroke_Width_Text = options.GetOptionalValue(OPTION_SECTOR_STROKE_WIDTH, string.Empty);
             float S_Stroke_Width = (float)S_Stroke_Width_Text.ParseOptionalValue_Double(DEFAULT_OPTION_SECTOR_STROKE_WIDTH, context.Lang.Culture);
             string S_Stroke_Opacity_Text = options.GetOptionalValue(OPTION_SECTOR_STROKE_OPACITY, string.Empty);
@@ -253,7 +253,7 @@ namespace Toolkit.Charting.Providers.Render {
 
             for (int i = 0; i < ValueList.Length; i++)
             {
-                Color RandomColor = Color.FromArgb(d.Next(0, 255), d.Next(0, 255), d.Next(0, 255));
+                Color RandomColor = Color.FromArgb(random.Next(0, 255), random.Next(0, 255), random.Next(0, 255));
                 Colour.Add(new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SECTOR_FILL + i, "#" + RandomColor.Name))));
             }
 
@@ -263,7 +263,7 @@ namespace Toolkit.Charting.Providers.Render {
             int paneldegree = 360;
             float cx = eradio + (holderC.Width*0.05f);
             float cy = holderC.Y + holderC.Height / 2;
-            float pie = (float)0.017453292;
+            float degToRad = (float)0.017453292;
 
             for (int k = 1; k <= ColumnLabel.Count; k++)
             {
@@ -279,10 +279,10 @@ namespace Toolkit.Charting.Providers.Render {
                 }
 
                 ////PATHS
-                float xPath = (float)(cx + ((eradio + LL_FontSize) * Math.Cos(-180 * pie)));
-                float xxPath = (float)(cx + ((eradio + LL_FontSize) * Math.Cos(-270 * pie)));
-                float yPath = (float)(cy + ((eradio + LL_FontSize) * Math.Sin(-180 * pie)));
-                float yyPath = (float)(cy + ((eradio + LL_FontSize) * Math.Sin(-270 * pie)));
+                float xPath = (float)(cx + ((eradio + LL_FontSize) * Math.Cos(-180 * degToRad)));
+                float xxPath = (float)(cx + ((eradio + LL_FontSize) * Math.Cos(-270 * degToRad)));
+                float yPath = (float)(cy + ((eradio + LL_FontSize) * Math.Sin(-180 * degToRad)));
+                float yyPath = (float)(cy + ((eradio + LL_FontSize) * Math.Sin(-270 * degToRad)));
 
                 Draw_CircularLabel(doc, defs, "path" + k, xPath, xxPath, yPath, yyPath, eradio, ColumnLabel[k - 1], LL_FontSize, LL_Font, LL_Fill);
 
@@ -293,22 +293,22 @@ namespace Toolkit.Charting.Providers.Render {
                         Draw_Legend(doc, LabelList[i], LL_FontSize, LL_Fill, LL_Font, (holderL.X), (holderL.Y + (i * (LL_FontSize * 2))), S_Stroke_Fill, S_Stroke_Opacity, S_Stroke_Width, Colour[i], S_Fill_Opacity);
                     }
                     w2 += (float)((paneldegree * ValueList[i][k - 1]) / Summa);
-                    float x1 = (float)(cx + (eradio * Math.Cos(-w * pie)));
-                    float x2 = (float)(cx + (eradio * Math.Cos(-w2 * pie)));
-                    float y1 = (float)(cy + (eradio * Math.Sin(-w * pie)));
-                    float y2 = (float)(cy + (eradio * Math.Sin(-w2 * pie)));
-                    float xx1 = (float)(cx + (intradio * Math.Cos(-w * pie)));
-                    float xx2 = (float)(cx + (intradio * Math.Cos(-w2 * pie)));
-                    float yy1 = (float)(cy + (intradio * Math.Sin(-w * pie)));
-                    float yy2 = (float)(cy + (intradio * Math.Sin(-w2 * pie)));
+                    float x1 = (float)(cx + (eradio * Math.Cos(-w * degToRad)));
+                    float x2 = (float)(cx + (eradio * Math.Cos(-w2 * degToRad)));
+                    float y1 = (float)(cy + (eradio * Math.Sin(-w * degToRad)));
+                    float y2 = (float)(cy + (eradio * Math.Sin(-w2 * degToRad)));
+                    float xx1 = (float)(cx + (intradio * Math.Cos(-w * degToRad)));
+                    float xx2 = (float)(cx + (intradio * Math.Cos(-w2 * degToRad)));
+                    float yy1 = (float)(cy + (intradio * Math.Sin(-w * degToRad)));
+                    float yy2 = (float)(cy + (intradio * Math.Sin(-w2 * degToRad)));
                     Draw_Sector(doc, x1, x2, y1, y2, xx1, xx2, yy1, yy2, eradio, intradio, (w2 - w > 180 ? SvgArcSize.Large : SvgArcSize.Small), S_Stroke_Fill, S_Stroke_Width, S_Stroke_Opacity, Colour[i], S_Fill_Opacity);
                     //Labels
                     if (ValueList[i][k - 1] > 0)
                     {
                         float ang = (w + w2) / 2;
                         double rad = (intradio + ((eradio - intradio) / 2));
-                        float x = (float)(cx + (rad * Math.Cos(-ang * pie)));
-                        float y = (float)(cy + (rad * Math.Sin(-ang * pie)));
+                        float x = (float)(cx + (rad * Math.Cos(-ang * degToRad)));
+                        float y = (float)(cy + (rad * Math.Sin(-ang * degToRad)));
                         Draw_LabelValue(doc, (ValueList[i][k - 1].ToString()), LV_FontSize, LV_Fill, LV_Font, x, y);
                     }
                     w = w2;
@@ -325,11 +325,11 @@ namespace Toolkit.Charting.Providers.Render {
         private static void Draw_Legend(SvgDocument doc, string text, float lSize, SvgColourServer lFill, Font lFont, float x, float y, SvgColourServer sFill, float SO, float SW, SvgColourServer rFill, float FO) {
             SvgText lText = new SvgText();
             lText.Text = text;
-            lText.FontSize = (float)lSize;
+            lText.FontSize = lSize;
             lText.Fill = lFill;
             lText.FontFamily = lFont;
-            lText.X = (float)(x + (2 * lSize));
-            lText.Y = (float)(y + lSize);
+            lText.X = x + (2 * lSize);
+            lText.Y = y + lSize;
             lText.Class = "tooltip";
 
             SvgRectangle rectangle = new SvgRectangle();
@@ -350,12 +350,12 @@ namespace Toolkit.Charting.Providers.Render {
             SvgText lText = new SvgText();
             lText.TextAnchor = SvgTextAnchor.Middle;
             lText.Text = text;
-            lText.FontSize = (float)FontSize;
+            lText.FontSize = FontSize;
             lText.Fill = Fill;
             lText.FontFamily = FontFamily;
             lText.Class = "tooltip";
-            lText.X = (float)x;
-            lText.Y = (float)y;
+            lText.X = x;
+            lText.Y = y;
             doc.Children.Add(lText);
         }
 
@@ -368,14 +368,14 @@ namespace Toolkit.Charting.Providers.Render {
             
             defs.Children.Add(path);
 
-            Label.FontSize = (float)FontSize;
+            Label.FontSize = FontSize;
             Label.Fill = cFill;
             Label.FontFamily = cFont;
             Label.Class = "tooltip";
 
             SvgTextPath tPath = new SvgTextPath();
             tPath.ReferencedElement = ("#" + id);
-            tPath.FontSize = (float)FontSize;
+            tPath.FontSize = FontSize;
             tPath.Text = text;
 
             Label.Children.Add(tPath);
