@@ -23,13 +23,13 @@ namespace Toolkit.Charting.Engines
 
             doc.Children.Add(new SvgRectangle()
             {
-                X = (float)(rect.X + strokeWidth / 2),
-                Y = (float)(rect.Y + strokeWidth / 2),
-                Width = (float)(rect.Width - strokeWidth),
-                Height = (float)(rect.Height - strokeWidth),
-                StrokeDashArray = new SvgUnitCollection(){(float)dashOn, (float)dashOff},
+                X = rect.X + strokeWidth / 2,
+                Y = rect.Y + strokeWidth / 2,
+                Width = rect.Width - strokeWidth,
+                Height = rect.Height - strokeWidth,
+                StrokeDashArray = new SvgUnitCollection(){dashOn, dashOff},
                 Stroke = new SvgColourServer(Color.Red),
-                StrokeWidth = (float)strokeWidth,
+                StrokeWidth = strokeWidth,
                 StrokeOpacity = 1f,
                 FillOpacity = 0f
             });
@@ -56,8 +56,8 @@ namespace Toolkit.Charting.Engines
             {
                 X = (float)x,
                 Y = (float)y,
-                Width = (float)(txt.Bounds.Width + 4),
-                Height = (float)(txt.FontSize.Value + 4),
+                Width = txt.Bounds.Width + 4,
+                Height = txt.FontSize.Value + 4,
                 Fill = new SvgColourServer(Color.Black),
                 FillOpacity = 0.5f,
                 Stroke = new SvgColourServer(Color.White),
@@ -65,8 +65,8 @@ namespace Toolkit.Charting.Engines
             };
 
             txt.TextAnchor = SvgTextAnchor.Middle;
-            txt.X = (float)((float)rect.X + ((float)rect.Width / 2) + 0.5f);
-            txt.Y = (float)((float)rect.Y + ((float)rect.Height / 2) + 4);
+            txt.X = (float)rect.X + ((float)rect.Width / 2) + 0.5f;
+            txt.Y = (float)rect.Y + ((float)rect.Height / 2) + 4;
 
             doc.Children.Add(rect);
             doc.Children.Add(txt);
