@@ -69,19 +69,17 @@ namespace Toolkit.Charting.Operators
                 string googleTarget = googleType + "_chart_" + Guid.NewGuid().ToString("N");
                 string googleGraph = "<div id=\"" + googleTarget + "\"" + "style=\"width:" + width + "px; height:" + height + "px;\"></div>";
 
-                string type = Type;
-                string package = Package;
                 string gOptions = options.UnparseToString( "{", "}", ", ", o => o.Name + ":" + ( o.Value.StartsWith( "{" ) ? o.Value : new VString( o.Value ).ToString() ) );
                 string gData = __ConvertTableToGoogleDataString( data as Table );
 
                 string NL = Environment.NewLine;
                 string code =
-                    "google.load('visualization', '1', {packages:['" + package + "']});" + NL +
+                    "google.load('visualization', '1', {packages:['" + Package + "']});" + NL +
                     "google.setOnLoadCallback(drawChart_" + googleTarget + ");" + NL +
                     "function drawChart_" + googleTarget + "() {" + NL +
                     "   var options = " + gOptions + ";" + NL +
                     "   var data = new google.visualization.arrayToDataTable(" + gData + ");" + NL +
-                    "   var chart = new google.visualization." + type + "(document.getElementById('" + googleTarget + "'));" + NL +
+                    "   var chart = new google.visualization." + Type + "(document.getElementById('" + googleTarget + "'));" + NL +
                     "   chart.draw(data, options);" + NL +
                     "}" + NL;
 
