@@ -65,8 +65,8 @@ namespace Toolkit.Charting.Operators
         {
             if ( data is Table )
             {
-                string googleType = "google";
-                string googleTarget = googleType + "_chart_" + Guid.NewGuid().ToString("N");
+                string idPrefix = "google";
+                string googleTarget = idPrefix + "_chart_" + Guid.NewGuid().ToString("N");
                 string googleGraph = "<div id=\"" + googleTarget + "\"" + "style=\"width:" + width + "px; height:" + height + "px;\"></div>";
 
                 string gOptions = options.UnparseToString( "{", "}", ", ", o => o.Name + ":" + ( o.Value.StartsWith( "{" ) ? o.Value : new VString( o.Value ).ToString() ) );
@@ -83,10 +83,10 @@ namespace Toolkit.Charting.Operators
                     "   chart.draw(data, options);" + NL +
                     "}" + NL;
 
-                WebResource graph = new WebResource();
-                graph.Type = ResourceType.SCRIPT;
-                graph.Source = SourceType.FILE;
-                graph.Value = "https://www.google.com/jsapi";
+                WebResource loader = new WebResource();
+                loader.Type = ResourceType.SCRIPT;
+                loader.Source = SourceType.FILE;
+                loader.Value = "https://www.google.com/jsapi";
 
                 WebResource code_resource = new WebResource();
                 code_resource.Type = ResourceType.SCRIPT;
@@ -99,7 +99,7 @@ namespace Toolkit.Charting.Operators
                     Value = googleGraph,
                     Resources =
                             {
-                                graph,
+                                loader,
                                 code_resource
                             }
                 };
