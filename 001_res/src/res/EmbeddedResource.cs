@@ -70,10 +70,10 @@ namespace Toolkit.Resources
 
         private static string _GetWebResourcePrefix(string filename)
         {
-            var type = Path.GetExtension(filename).ToLower();
+            var extension = Path.GetExtension(filename).ToLower();
             var prefix = string.Empty;
 
-            switch (type)
+            switch (extension)
             {
                 
                 case ".png":
@@ -102,7 +102,7 @@ namespace Toolkit.Resources
                     break;
 
                 default:
-                    throw new Exception(string.Format("{0} undefined resource type extension '{1}'", Config.DEFAULT_ERROR_MSG_PREFIX, type));
+                    throw new Exception(string.Format("{0} undefined resource type extension '{1}'", Config.DEFAULT_ERROR_MSG_PREFIX, extension));
             }
 
             return prefix;
