@@ -134,7 +134,6 @@ namespace Toolkit.Resources
             var elm = new XElement(XNamespace.Get(ns) + name);
             var t = string.Empty;
             var s = string.Empty;
-            var v = Value;
 
             switch (Type)
             {
@@ -176,7 +175,7 @@ namespace Toolkit.Resources
 
             elm.Add(new XAttribute(XML_ATT_KIND, t));
             elm.Add(new XAttribute(XML_ATT_SOURCE, s));
-            elm.Add(new XAttribute(XML_ATT_VALUE, v));
+            elm.Add(new XAttribute(XML_ATT_VALUE, Value));
 
             return elm;
         }
