@@ -102,7 +102,7 @@ namespace Toolkit.Charting.Providers.Data
 
 								public override object ComputeData (Context context = null) 
 												{
-												AValue retVal = ConvertXmlListVTable(__DataSource.Select().Root) ;
+												AValue retVal = ConvertXmlListToVTable(__DataSource.Select().Root) ;
 												return retVal;
 												}
 
@@ -110,7 +110,7 @@ namespace Toolkit.Charting.Providers.Data
 								// PRIVATE
 								//
 
-								private AValue ConvertXmlListVTable (XElement elm)
+								private AValue ConvertXmlListToVTable (XElement elm)
 												{
 												//
 												// headers
