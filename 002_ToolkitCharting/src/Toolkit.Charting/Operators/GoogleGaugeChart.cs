@@ -23,10 +23,10 @@ namespace Toolkit.Charting.Operators {
                 options.Add(new Option(OPTION_GREENFROM));
                 options.Add(new Option(OPTION_GREENTO));
                 options.Add(new Option(OPTION_HEIGHT));
-                options.Add(new Option(OPTION_MAJORTRICKS));
+                options.Add(new Option(OPTION_MAJORTICKS));
                 options.Add(new Option(OPTION_MAX));
                 options.Add(new Option(OPTION_MIN));
-                options.Add(new Option(OPTION_MINORTRICKS));
+                options.Add(new Option(OPTION_MINORTICKS));
                 options.Add(new Option(OPTION_REDCOLOR));
                 options.Add(new Option(OPTION_REDFROM));
                 options.Add(new Option(OPTION_REDTO));
@@ -45,10 +45,10 @@ namespace Toolkit.Charting.Operators {
         private static string OPTION_GREENFROM = "greenFrom";
         private static string OPTION_GREENTO = "greenTo";
         private static string OPTION_HEIGHT = "height";
-        private static string OPTION_MAJORTRICKS = "majorTicks";
+        private static string OPTION_MAJORTICKS = "majorTicks";
         private static string OPTION_MAX = "max";
         private static string OPTION_MIN = "min";
-        private static string OPTION_MINORTRICKS = "minorTicks";
+        private static string OPTION_MINORTICKS = "minorTicks";
         private static string OPTION_REDCOLOR = "redColor";
         private static string OPTION_REDFROM = "redFrom";
         private static string OPTION_REDTO = "redTo";

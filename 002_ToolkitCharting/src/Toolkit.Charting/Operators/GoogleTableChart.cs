@@ -24,7 +24,7 @@ namespace Toolkit.Charting.Operators
     private static string OPTION_PAGE = "page";
     private static string OPTION_PAGE_SIZE = "pageSize";
     private static string OPTION_RTL_TABLE = "rtlTable";//bool
-    private static string OPTION_SCROOL_LEFT = "scrollLeftStartPosition"; //Number of pixels
+    private static string OPTION_SCROLL_LEFT = "scrollLeftStartPosition"; //Number of pixels
     private static string OPTION_SHOW_ROW_NUMBER = "showRowNumber";
     private static string OPTION_SORT = "sort";
     private static string OPTION_SORT_ASCENDING = "sortAscending";
@@ -44,7 +44,7 @@ namespace Toolkit.Charting.Operators
         optionList.Add(new Option(OPTION_PAGE_SIZE));
         optionList.Add(new Option(OPTION_ROW_STYLE));
         optionList.Add(new Option(OPTION_RTL_TABLE));
-        optionList.Add(new Option(OPTION_SCROOL_LEFT));
+        optionList.Add(new Option(OPTION_SCROLL_LEFT));
         optionList.Add(new Option(OPTION_SHOW_ROW_NUMBER));
         optionList.Add(new Option(OPTION_SORT));
         optionList.Add(new Option(OPTION_SORT_ASCENDING));

@@ -23,14 +23,14 @@ namespace Toolkit.Charting.Operators
     #region Options
     private static string OPTION_HEADER_COLOR = "headerColor";
     private static string OPTION_HEADER_HEIGHT = "headerHeight";//Number of pixels
-    private static string OPTION_HEADER_HIGHTLIGHT_COLOR = "headerHighlightColor";// Colors.red
+    private static string OPTION_HEADER_HIGHLIGHT_COLOR = "headerHighlightColor";// Colors.red
     private static string OPTION_MAX_COLOR = "maxColor"; //Colors.red
     private static string OPTION_MAX_DEPTH = "maxDepth"; //Pos number
-    private static string OPTION_MAX_HIGHTLIGH_COLOR = "maxHighlightColor"; // Colors.red
+    private static string OPTION_MAX_HIGHLIGHT_COLOR = "maxHighlightColor"; // Colors.red
     private static string OPTION_MAX_POST_DEPTH = "maxPostDepth";
     private static string OPTION_MAX_COLOR_VALUE = "maxColorValue"; //float
     private static string OPTION_MID_COLOR = "midColor"; //Colors.red
-    private static string OPTION_MID_HIGHTLIGH_COLOR = "midHighlightColor"; // Colors.red
+    private static string OPTION_MID_HIGHLIGHT_COLOR = "midHighlightColor"; // Colors.red
     private static string OPTION_MIN_COLOR = "minColor";// Colors.red
     private static string OPTION_MIN_HIGHLIGHT_COLOR = "minHighlightColor"; // Colors.red
     private static string OPTION_MIN_COLOR_VALUE = "minColorValue"; // number
@@ -52,14 +52,14 @@ namespace Toolkit.Charting.Operators
         optionList.Add(new Option(OPTION_FONTSIZE));
         optionList.Add(new Option(OPTION_HEADER_COLOR));
         optionList.Add(new Option(OPTION_HEADER_HEIGHT));
-        optionList.Add(new Option(OPTION_HEADER_HIGHTLIGHT_COLOR));
+        optionList.Add(new Option(OPTION_HEADER_HIGHLIGHT_COLOR));
         optionList.Add(new Option(OPTION_MAX_COLOR));
         optionList.Add(new Option(OPTION_MAX_COLOR_VALUE));
         optionList.Add(new Option(OPTION_MAX_DEPTH));
-        optionList.Add(new Option(OPTION_MAX_HIGHTLIGH_COLOR));
+        optionList.Add(new Option(OPTION_MAX_HIGHLIGHT_COLOR));
         optionList.Add(new Option(OPTION_MAX_POST_DEPTH));
         optionList.Add(new Option(OPTION_MID_COLOR));
-        optionList.Add(new Option(OPTION_MID_HIGHTLIGH_COLOR));
+        optionList.Add(new Option(OPTION_MID_HIGHLIGHT_COLOR));
         optionList.Add(new Option(OPTION_MIN_COLOR));
         optionList.Add(new Option(OPTION_MIN_COLOR_VALUE));
         optionList.Add(new Option(OPTION_MIN_HIGHLIGHT_COLOR));

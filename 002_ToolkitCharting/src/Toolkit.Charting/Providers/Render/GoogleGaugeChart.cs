@@ -16,10 +16,10 @@ namespace Toolkit.Charting.Providers.Render
         private static String OPTION_GREENFROM          = "greenFrom";
         private static String OPTION_GREENTO            = "greenTo";
         private static String OPTION_HEIGHT             = "height";
-        private static String OPTION_MAJORTRICKS        = "majorTicks";
+        private static String OPTION_MAJORTICKS         = "majorTicks";
         private static String OPTION_MAX                = "max";
         private static String OPTION_MIN                = "min";
-        private static String OPTION_MINORTRICKS        = "minorTicks";
+        private static String OPTION_MINORTICKS         = "minorTicks";
         private static String OPTION_REDCOLOR           = "redColor";
         private static String OPTION_REDFROM            = "redFrom";
         private static String OPTION_REDTO              = "redTo";
@@ -45,10 +45,10 @@ namespace Toolkit.Charting.Providers.Render
             opts.Add(new Option(OPTION_GREENFROM));
             opts.Add(new Option(OPTION_GREENTO));
             opts.Add(new Option(OPTION_HEIGHT));
-            opts.Add(new Option(OPTION_MAJORTRICKS));
+            opts.Add(new Option(OPTION_MAJORTICKS));
             opts.Add(new Option(OPTION_MAX));
             opts.Add(new Option(OPTION_MIN));
-            opts.Add(new Option(OPTION_MINORTRICKS));
+            opts.Add(new Option(OPTION_MINORTICKS));
             opts.Add(new Option(OPTION_REDCOLOR));
             opts.Add(new Option(OPTION_REDFROM));
             opts.Add(new Option(OPTION_REDTO));

@@ -35,7 +35,7 @@ namespace Toolkit.Charting.Providers.Render {
 		private static string OPTION_PAGE = "page";
 		private static string OPTION_PAGE_SIZE = "pageSize";
 		private static string OPTION_RTL_TABLE = "rtlTable";
-		private static string OPTION_SCROOL_LEFT = "scrollLeftStartPosition";
+		private static string OPTION_SCROLL_LEFT = "scrollLeftStartPosition";
 		private static string OPTION_SHOW_ROW_NUMBER = "showRowNumber";
 		private static string OPTION_SORT = "sort";
 		private static string OPTION_SORT_ASCENDING = "sortAscending";
@@ -57,7 +57,7 @@ namespace Toolkit.Charting.Providers.Render {
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_PAGE_SIZE));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_ROW_STYLE));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_RTL_TABLE));
-			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_SCROOL_LEFT));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_SCROLL_LEFT));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_SHOW_ROW_NUMBER));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_SORT));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_SORT_ASCENDING));

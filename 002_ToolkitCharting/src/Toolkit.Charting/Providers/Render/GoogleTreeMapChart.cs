@@ -29,14 +29,14 @@ namespace Toolkit.Charting.Providers.Render {
 		#region | Fields |
 		private static string OPTION_HEADER_COLOR = "headerColor";
 		private static string OPTION_HEADER_HEIGHT = "headerHeight";
-		private static string OPTION_HEADER_HIGHTLIGHT_COLOR = "headerHighlightColor";
+		private static string OPTION_HEADER_HIGHLIGHT_COLOR = "headerHighlightColor";
 		private static string OPTION_MAX_COLOR = "maxColor";
 		private static string OPTION_MAX_DEPTH = "maxDepth";
-		private static string OPTION_MAX_HIGHTLIGH_COLOR = "maxHighlightColor";
+		private static string OPTION_MAX_HIGHLIGHT_COLOR = "maxHighlightColor";
 		private static string OPTION_MAX_POST_DEPTH = "maxPostDepth";
 		private static string OPTION_MAX_COLOR_VALUE = "maxColorValue";
 		private static string OPTION_MID_COLOR = "midColor";
-		private static string OPTION_MID_HIGHTLIGH_COLOR = "midHighlightColor";
+		private static string OPTION_MID_HIGHLIGHT_COLOR = "midHighlightColor";
 		private static string OPTION_MIN_COLOR = "minColor";
 		private static string OPTION_MIN_HIGHLIGHT_COLOR = "minHighlightColor";
 		private static string OPTION_MIN_COLOR_VALUE = "minColorValue";
@@ -60,14 +60,14 @@ namespace Toolkit.Charting.Providers.Render {
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_FONTSIZE));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_HEADER_COLOR));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_HEADER_HEIGHT));
-			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_HEADER_HIGHTLIGHT_COLOR));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_HEADER_HIGHLIGHT_COLOR));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MAX_COLOR));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MAX_COLOR_VALUE));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MAX_DEPTH));
-			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MAX_HIGHTLIGH_COLOR));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MAX_HIGHLIGHT_COLOR));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MAX_POST_DEPTH));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MID_COLOR));
-			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MID_HIGHTLIGH_COLOR));
+			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MID_HIGHLIGHT_COLOR));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MIN_COLOR));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MIN_COLOR_VALUE));
 			res.Add(new Toolkit.Core.CodeGen.Option(OPTION_MIN_HIGHLIGHT_COLOR));
