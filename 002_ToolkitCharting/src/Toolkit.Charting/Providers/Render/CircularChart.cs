@@ -30,7 +30,7 @@ namespace Toolkit.Charting.Providers.Render {
         private static string DEFAULT_OPTION_LAYOUT_CIRCLE = "0%";
         private static string DEFAULT_OPTION_LAYOUT_LEGENDS = "0%";
         private static string DEFAULT_OPTION_CHART_TOTAL_ANGLE = "180";
-        private static string DEFAULT_OPTION_CHART_INTERNAL_RADIOUS = "0%";
+        private static string DEFAULT_OPTION_CHART_INTERNAL_RADIUS = "0%";
         private static string DEFAULT_OPTION_TITLE_TEXT = string.Empty;
         private static string DEFAULT_OPTION_TITLE_POSITION_X = "center";
         private static string DEFAULT_OPTION_TITLE_FILL = "Black";
@@ -54,7 +54,7 @@ namespace Toolkit.Charting.Providers.Render {
         private static string OPTION_LAYOUT_CIRCLE = "layout.circle";
         private static string OPTION_LAYOUT_LEGENDS = "layout.legends";
         private static string OPTION_CHART_TOTAL_ANGLE = "chart.total.angle";
-        private static string OPTION_CHART_INTERNAL_RADIOUS = "chart.internal.radious";
+        private static string OPTION_CHART_INTERNAL_RADIUS = "chart.internal.radious";
         private static string OPTION_TITLE_TEXT = "title.text";
         private static string OPTION_TITLE_POSITION_X = "title.position.x";
         private static string OPTION_TITLE_FILL = "title.fill";
@@ -86,7 +86,7 @@ namespace Toolkit.Charting.Providers.Render {
             options.Add(new Option(OPTION_LAYOUT_LEGENDS));
             options.Add(new Option(OPTION_LAYOUT_PLACEHOLDERS));
             options.Add(new Option(OPTION_CHART_TOTAL_ANGLE));
-            options.Add(new Option(OPTION_CHART_INTERNAL_RADIOUS));
+            options.Add(new Option(OPTION_CHART_INTERNAL_RADIUS));
             options.Add(new Option(OPTION_TITLE_TEXT));
             options.Add(new Option(OPTION_TITLE_FONT_SIZE));
             options.Add(new Option(OPTION_TITLE_POSITION_X));
@@ -245,8 +245,8 @@ namespace Toolkit.Charting.Providers.Render {
             float Radius = StartX<StartY?StartX*0.95f:StartY*0.95f;
             //To calculate the actual centre and add the corresponding height to the angle is less than 180 degrees.
             StartY += TotalAngle > 180 ? holder.Y / 2 : holder.Y;
-            Percentage InternalRadious = options.GetOptionalValue(OPTION_CHART_INTERNAL_RADIOUS, DEFAULT_OPTION_CHART_INTERNAL_RADIOUS).ParseRequiredValue_Percentage();
-            int InRadius =  Convert.ToInt32(Radius * InternalRadious.Value);
+            Percentage InternalRadius = options.GetOptionalValue(OPTION_CHART_INTERNAL_RADIUS, DEFAULT_OPTION_CHART_INTERNAL_RADIUS).ParseRequiredValue_Percentage();
+            int InRadius =  Convert.ToInt32(Radius * InternalRadius.Value);
             bool ArcCompatibility = options.GetOptionalValue(OPTION_ARC_COMPATIBILITY, DEFAULT_OPTION_ARC_COMPATIBILITY).ParseRequiredValue_Bool();
             
             SvgColourServer SectorColorBorder = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_SECTOR_STROKE_FILL, DEFAULT_OPTION_SECTOR_STROKE_FILL)));

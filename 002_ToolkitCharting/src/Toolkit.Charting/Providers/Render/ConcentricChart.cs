@@ -30,8 +30,8 @@ namespace Toolkit.Charting.Providers.Render {
         private static string DEFAULT_OPTION_LAYOUT_CHART = "0%";
         private static string DEFAULT_OPTION_LAYOUT_CHART_WIDTH = "0%";
         private static string DEFAULT_OPTION_LAYOUT_LEGENDS_WIDTH = "0%";
-        private static string DEFAULT_OPTION_EXTERNAL_RADIOUS = "0%";
-        private static string DEFAULT_OPTION_INTERNAL_RADIOUS = "0%";
+        private static string DEFAULT_OPTION_EXTERNAL_RADIUS = "0%";
+        private static string DEFAULT_OPTION_INTERNAL_RADIUS = "0%";
 
         private static string DEFAULT_OPTION_TITLE_TEXT = string.Empty;
         private static string DEFAULT_OPTION_TITLE_FONT_SIZE = "16";
@@ -61,8 +61,8 @@ namespace Toolkit.Charting.Providers.Render {
         private static string OPTION_LAYOUT_CHART = "layout.chart";
         private static string OPTION_LAYOUT_CHART_WIDTH = "layout.chart.width";
         private static string OPTION_LAYOUT_LEGENDS_WIDTH = "layout.legends.width";
-        private static string OPTION_EXTERNAL_RADIOUS = "r";
-        private static string OPTION_INTERNAL_RADIOUS = "rin";
+        private static string OPTION_EXTERNAL_RADIUS = "r";
+        private static string OPTION_INTERNAL_RADIUS = "rin";
         private static string OPTION_TITLE_TEXT = "title.text";
         private static string OPTION_TITLE_FONT_SIZE = "title.font.size";
         private static string OPTION_TITLE_POSITION_X = "title.position.x";
@@ -98,8 +98,8 @@ namespace Toolkit.Charting.Providers.Render {
             options.Add(new Option(OPTION_LAYOUT_CHART_WIDTH));
             options.Add(new Option(OPTION_LAYOUT_CHART));
             options.Add(new Option(OPTION_LAYOUT_TITLE));
-            options.Add(new Option(OPTION_EXTERNAL_RADIOUS));
-            options.Add(new Option(OPTION_INTERNAL_RADIOUS));
+            options.Add(new Option(OPTION_EXTERNAL_RADIUS));
+            options.Add(new Option(OPTION_INTERNAL_RADIUS));
             options.Add(new Option(OPTION_TITLE_TEXT));
             options.Add(new Option(OPTION_TITLE_FONT_SIZE));
             options.Add(new Option(OPTION_TITLE_POSITION_X));
@@ -229,8 +229,8 @@ namespace Toolkit.Charting.Providers.Render {
         private static void Draw_Chart(SvgDocument doc, OptionSet options, Context context, List<string> LabelList, List<double>[] ValueList, List<string> ColumnLabel, RectangleF holderL, RectangleF holderC) {
             Random random = new Random();
             List<SvgColourServer> Colour = new List<SvgColourServer>();
-            int eradio = options.GetOptionalValue(OPTION_EXTERNAL_RADIOUS, DEFAULT_OPTION_EXTERNAL_RADIOUS).ToInt();
-            int intradio = options.GetOptionalValue(OPTION_INTERNAL_RADIOUS, DEFAULT_OPTION_INTERNAL_RADIOUS).ToInt();
+            int eradio = options.GetOptionalValue(OPTION_EXTERNAL_RADIUS, DEFAULT_OPTION_EXTERNAL_RADIUS).ToInt();
+            int intradio = options.GetOptionalValue(OPTION_INTERNAL_RADIUS, DEFAULT_OPTION_INTERNAL_RADIUS).ToInt();
             
             //Label Value
             float LV_FontSize = options.GetOptionalValue(OPTION_LABEL_VALUE_FONT_SIZE, DEFAULT_OPTION_LABEL_VALUE_FONT_SIZE).ToFloat();
