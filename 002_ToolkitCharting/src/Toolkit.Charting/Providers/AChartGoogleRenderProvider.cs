@@ -51,18 +51,16 @@ namespace Toolkit.Charting.Providers
                 var containerId = "google";
                 var divId       = $"{containerId}_chart_{Guid.NewGuid():N}";
                 var div         = $"<div id=\"{divId}\"style=\"width:{width}px; height:{height}px;\"></div>";
-                var type        = Type; // e.g. ColumnChart
-                var package     = Package; // e.g. corechart
                 var options     = chart.Options.Values.UnparseToString($"{{", $"}}", ", ", o => $"{o.Name}:{(o.Value.StartsWith("{") ? o.Value : new VString(o.Value).ToString())}");
                 var literal     = __ConvertTableToGoogleDataString((data as VTable));
                 var neol        = Environment.NewLine;
                 var js          =
-                    $"google.load('visualization', '1', {{packages:['{package}']}});{neol}" +
+                    $"google.load('visualization', '1', {{packages:['{Package}']}});{neol}" +
                     $"google.setOnLoadCallback(drawChart_{divId});{neol}" +
                     $"function drawChart_{divId}() {{{neol}" +
                     $"   var options = {options};{neol}" +
                     $"   var data = new google.visualization.arrayToDataTable({literal});{neol}" +
-                    $"   var chart = new google.visualization.{type}(document.getElementById('{divId}'));{neol}" +
+                    $"   var chart = new google.visualization.{Type}(document.getElementById('{divId}'));{neol}" +
                     $"   chart.draw(data, options);{neol}" +
                     $"}}{neol}";
 
