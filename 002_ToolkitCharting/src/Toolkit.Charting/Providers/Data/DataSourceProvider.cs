@@ -225,9 +225,9 @@ namespace Toolkit.Charting.Providers.Data
 												public XElement UnparseToXml()
 																{
 																XElement retVal = new XElement(((XNamespace) DataSourceProvider.NS) + DataSourceProvider.XML_ELM_PROPERTY_MAP);
-																retVal.Add(new XAttribute(((XNamespace) DataSourceProvider.NS) + "property", this.Property)) ;
-																retVal.Add(new XAttribute(((XNamespace) DataSourceProvider.NS) + "column", this.Column)) ;
-																retVal.Add(new XAttribute(((XNamespace) DataSourceProvider.NS) + "type", Type.ToString())) ;
+																retVal.Add(new XAttribute("property", this.Property)) ;
+																retVal.Add(new XAttribute("column", this.Column)) ;
+																retVal.Add(new XAttribute("type", Type.ToString())) ;
 																
 																return retVal ;
 																}
