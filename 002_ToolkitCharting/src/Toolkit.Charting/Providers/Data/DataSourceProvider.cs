@@ -193,9 +193,9 @@ namespace Toolkit.Charting.Providers.Data
 																XElement retVal = new XElement(((XNamespace) ns) + tag) ;
 																if (this.Namespace.isNotNullAndEmpty())
 																				{
-																				retVal.Add (new XAttribute(((XNamespace) ns) + "namespace", this.Namespace)) ;
+																				retVal.Add (new XAttribute("namespace", this.Namespace)) ;
 																				}
-																retVal.Add(new XAttribute(((XNamespace) ns) + "name", this.Name)) ;
+																retVal.Add(new XAttribute("name", this.Name)) ;
 																return retVal ;
 														}
 
