@@ -79,6 +79,7 @@ namespace Toolkit.Charting.Tests
 
             string none = Generator.GenerateHTMLFromUrl(EXAMPLE, new RenderOptions() { HtmlContainer = RenderOptions.HTML_CONTAINER_NONE }, new Context());
             Assert.StartsWith("<svg", none);
+            Assert.StartsWith("<svg", Generator.GenerateHTML(EXAMPLE, new RenderOptions() { HtmlContainer = RenderOptions.HTML_CONTAINER_NONE }, new Context()));
 
             Assert.ThrowsAny<IOException>(() => Generator.GenerateHTMLFromUrl(Path.Combine(Path.GetTempPath(), "missing-chart.xml"), new RenderOptions(), new Context()));
         }

@@ -48,7 +48,7 @@ namespace Toolkit.Charting.Engines
             return GenerateHTML(htmlString.ToString(), options, context);
         }
 
-        public static string GenerateHTML(string content, RenderOptions options, Context context)
+        private static string GenerateHTML(string content, RenderOptions options, Context context)
         {
             StringBuilder htmlString = new StringBuilder();
             string container = string.Empty;
