@@ -76,6 +76,7 @@ namespace Toolkit.Charting.Providers
           Bitmap bitmap = svg.Draw();
           MemoryStream stream = new MemoryStream();
           bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+          bitmap.Dispose();
           frag.Value = stream;
           break;
         default:
