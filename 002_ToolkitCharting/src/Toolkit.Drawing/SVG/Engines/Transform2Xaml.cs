@@ -13,7 +13,7 @@ namespace Toolkit.Drawing.SVG.Engines
         public static string Run(SvgDocument doc)
         {
             XslCompiledTransform xslt = new XslCompiledTransform();
-            using (XmlReader xsl = XmlReader.Create(EmbeddedResource.GetContentAsStream(ResourceType.XSL, Config.RESX_XSL_SVG2XAML)))
+            using (XmlReader xsl = XmlReader.Create(EmbeddedResource.GetContentAsStream(ResourceType.XSL, Config.RESX_XSL_SVG2XAML), new XmlReaderSettings() { CloseInput = true }))
             {
                 xslt.Load(xsl);
             }
