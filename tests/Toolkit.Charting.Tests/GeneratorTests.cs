@@ -131,6 +131,16 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void BarChartDrawsEveryRowOfAnOddTable()
+        {
+            var table = new DataTable { Columns = { "Fruit", { "Qty", typeof(int) } } };
+            table.Rows.Add("Apples", 30);
+            table.Rows.Add("Plums", DBNull.Value);
+            XElement svg = RenderTable(EXAMPLE, table);
+            Assert.Equal(new[] { "Apples: 30", "Plums: 0" }, svg.Descendants(SVG + "rect").Select(r => (string)r.Attribute("title")).Where(t => t != null));
+        }
+
+        [Fact]
         public void DataScriptProviderGivesTheWrittenTable()
         {
             var chart = Parsing.Parse(EXAMPLE, new Context());

@@ -70,6 +70,14 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void DrawsAMissingValueAsZero()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Month", "Sales" }, new object[] { "Jan", 30.0 }, new object[] { "Feb", DBNull.Value });
+            XElement columns = svg.Elements(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == "Columns");
+            Assert.Equal(new[] { "30", "0" }, columns.Elements(GeneratorTests.SVG + "rect").Select(c => (string)c.Attribute("title")));
+        }
+
+        [Fact]
         public void GivesNoDocumentForDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

@@ -75,6 +75,14 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void DrawsAMissingValueAsZero()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Month", "North" }, new object[] { "Jan", 12.0 }, new object[] { "Feb", DBNull.Value });
+            XElement series = svg.Descendants(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == "a.0.graph");
+            Assert.Equal(new[] { "12", "0" }, series.Elements(GeneratorTests.SVG + "circle").Select(p => (string)p.Attribute("title")));
+        }
+
+        [Fact]
         public void GivesNoDocumentForDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

@@ -250,7 +250,7 @@ namespace Toolkit.Charting.Providers.Render
 
                 foreach (DataRow item in results.Rows)
                 {
-                    double value = double.Parse(item[optValuesColumnName].ToString());
+                    double value = item.IsNull(optValuesColumnName) ? 0 : double.Parse(item[optValuesColumnName].ToString());
                     values.Add(value);
 
                     if (!string.IsNullOrEmpty(item.ItemArray[0].ToString()))

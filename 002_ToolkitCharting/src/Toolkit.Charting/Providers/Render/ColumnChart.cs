@@ -213,7 +213,7 @@ namespace Toolkit.Charting.Providers.Render
                         {
                             if (dc.ColumnName.Equals(dataValue))
                             {
-                                dataList_Value.Add(Convert.ToDouble(dr[dataValue]));
+                                dataList_Value.Add(dr.IsNull(dataValue) ? 0 : Convert.ToDouble(dr[dataValue]));
 
                             }
                         }

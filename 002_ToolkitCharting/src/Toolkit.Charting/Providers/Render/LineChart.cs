@@ -196,7 +196,7 @@ namespace Toolkit.Charting.Providers.Render
                             {
                                 if (VList[curCol] == null)
                                     VList[curCol] = new List<double>();
-                                VList[curCol].Add(Convert.ToDouble(dr[LList[curCol]]));
+                                VList[curCol].Add(dr.IsNull(LList[curCol]) ? 0 : Convert.ToDouble(dr[LList[curCol]]));
                                 curCol++;
                             }
                         }
