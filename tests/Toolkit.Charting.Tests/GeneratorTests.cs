@@ -135,9 +135,10 @@ namespace Toolkit.Charting.Tests
         {
             var table = new DataTable { Columns = { "Fruit", { "Qty", typeof(int) } } };
             table.Rows.Add("Apples", 30);
+            table.Rows.Add("", 50);
             table.Rows.Add("Plums", DBNull.Value);
             XElement svg = RenderTable(EXAMPLE, table);
-            Assert.Equal(new[] { "Apples: 30", "Plums: 0" }, svg.Descendants(SVG + "rect").Select(r => (string)r.Attribute("title")).Where(t => t != null));
+            Assert.Equal(new[] { "Apples: 30", ": 50", "Plums: 0" }, svg.Descendants(SVG + "rect").Select(r => (string)r.Attribute("title")).Where(t => t != null));
         }
 
         [Fact]

@@ -277,6 +277,10 @@ namespace Toolkit.Charting.Providers.Render
                             labels.Add(label);
                         }
                     }
+                    else
+                    {
+                        labels.Add(string.Empty);
+                    }
                 }
 
                 total = values.Sum();
