@@ -139,6 +139,9 @@ namespace Toolkit.Charting.Tests
             table.Rows.Add("Plums", DBNull.Value);
             XElement svg = RenderTable(EXAMPLE, table);
             Assert.Equal(new[] { "Apples: 30", ": 50", "Plums: 0" }, svg.Descendants(SVG + "rect").Select(r => (string)r.Attribute("title")).Where(t => t != null));
+
+            svg = RenderTable(EXAMPLE, new object[] { "Fruit", "Qty" }, new object[] { "Apples", 0 }, new object[] { "Pears", 0 });
+            Assert.All(svg.Descendants(SVG + "rect").Where(r => r.Attribute("title") != null), r => Assert.Equal(0, (double)r.Attribute("width")));
         }
 
         [Fact]

@@ -532,7 +532,7 @@ namespace Toolkit.Charting.Providers.Render
 
             for (int i = 0; i < ValueList.Count; i++)
             {
-                float w_Bar = (float)(ValueList[i] * (holder.Width - legends) / total);
+                float w_Bar = total == 0 ? 0 : (float)(ValueList[i] * (holder.Width - legends) / total);
                 Draw_Bars(gRoot, barColorList[i], barFillOpacity, strokeBar, barStrokeWidth, barStrokeOpacity, legends, start_Y, w_Bar, dimensionBar, hasAnimation);
 
                 (gRoot.Children.Last() as SvgVisualElement).Title = fLabelList[i] + ": " + ValueList[i];
