@@ -83,6 +83,14 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void PutsEachPointOverItsOwnLabelWhenLabelsRepeat()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Month", "North" }, new object[] { "Jan", 10.0 }, new object[] { "Feb", 20.0 }, new object[] { "Jan", 30.0 });
+            Func<string, XElement> group = id => svg.Descendants(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == id);
+            Assert.Equal(group("Axis_X").Elements().Select(t => (double)t.Attribute("x")), group("a.0.graph").Elements(GeneratorTests.SVG + "circle").Select(p => (double)p.Attribute("cx")));
+        }
+
+        [Fact]
         public void GivesNoDocumentForDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

@@ -468,7 +468,7 @@ namespace Toolkit.Charting.Providers.Render
                     Line.StartX = curXAxis;
                     Line.StartY = curYAxis;
 
-                    foreach (SvgText t in AxisX.Children)
+                    foreach (SvgText t in AxisX.Children.Skip(j))
                     {
                         if (t.Text.Equals(AList[j]))
                         {
