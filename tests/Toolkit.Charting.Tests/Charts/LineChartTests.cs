@@ -91,6 +91,19 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void ChainsEachSegmentAfterTheMarkerBefore()
+        {
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            chart.Options["animation.support"].Value = "true";
+            XElement[] anims = GeneratorTests.RenderSvg(chart).Descendants(GeneratorTests.SVG + "animate").ToArray();
+            // every begin names one animation; a segment waits for the radius animation of the marker before it
+            Func<XElement, XElement> after = a => anims.Single(b => (string)b.Attribute("id") + ".end" == (string)a.Attribute("begin"));
+            Assert.All(anims.Where(a => ((string)a.Attribute("begin")).StartsWith("anim")), a => after(a));
+            Assert.All(anims.Where(a => a.Parent.Name.LocalName == "line" && (string)a.Attribute("attributeName") == "opacity" && (string)a.Attribute("begin") != "0s"),
+                a => Assert.Equal("r", (string)after(a).Attribute("attributeName")));
+        }
+
+        [Fact]
         public void GivesNoDocumentForDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

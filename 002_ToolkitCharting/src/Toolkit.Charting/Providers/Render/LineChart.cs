@@ -554,7 +554,7 @@ namespace Toolkit.Charting.Providers.Render
                 o.Fill = "freeze";
 
                 SvgAnimate r = new SvgAnimate();
-                o.ID = AnimateId + "r";
+                r.ID = AnimateId + "r";
                 r.AttributeName = "r";
                 r.AttributeType = "XML";
                 r.From = radius;
