@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using Toolkit.Charting.Engines;
 using Toolkit.Charting.Model;
 using Toolkit.Charting.Providers;
+using Toolkit.Charting.Providers.Data;
 using Toolkit.Core.CodeGen;
 using Toolkit.Runtime.Values;
 using Xunit;
@@ -93,14 +94,23 @@ namespace Toolkit.Charting.Tests
         [Fact]
         public void ChainsEachSegmentAfterTheMarkerBefore()
         {
-            Chart chart = Parsing.Parse(DEFINITION, new Context());
-            chart.Options["animation.support"].Value = "true";
-            XElement[] anims = GeneratorTests.RenderSvg(chart).Descendants(GeneratorTests.SVG + "animate").ToArray();
-            // every begin names one animation; a segment waits for the radius animation of the marker before it
-            Func<XElement, XElement> after = a => anims.Single(b => (string)b.Attribute("id") + ".end" == (string)a.Attribute("begin"));
-            Assert.All(anims.Where(a => ((string)a.Attribute("begin")).StartsWith("anim")), a => after(a));
-            Assert.All(anims.Where(a => a.Parent.Name.LocalName == "line" && (string)a.Attribute("attributeName") == "opacity" && (string)a.Attribute("begin") != "0s"),
-                a => Assert.Equal("r", (string)after(a).Attribute("attributeName")));
+            // the definition's table, and one of twelve series of twelve points (series 1 point 11 against series 11 point 1)
+            var table = new DataTable { Columns = { "Month" } };
+            Enumerable.Range(0, 12).ToList().ForEach(s => table.Columns.Add("S" + s, typeof(double)));
+            Enumerable.Range(0, 12).ToList().ForEach(p => table.Rows.Add(new object[] { "M" + p }.Concat(Enumerable.Repeat((object)1.0, 12)).ToArray()));
+            foreach (DataTable data in new[] { null, table })
+            {
+                Chart chart = Parsing.Parse(DEFINITION, new Context());
+                chart.Options["animation.support"].Value = "true";
+                if (data != null)
+                    chart.DataProvider = new InstanceValueProvider(data);
+                XElement[] anims = GeneratorTests.RenderSvg(chart).Descendants(GeneratorTests.SVG + "animate").ToArray();
+                // every begin names one animation; a segment waits for the radius animation of the marker before it
+                Func<XElement, XElement> after = a => anims.Single(b => (string)b.Attribute("id") + ".end" == (string)a.Attribute("begin"));
+                Assert.All(anims.Where(a => ((string)a.Attribute("begin")).StartsWith("anim")), a => after(a));
+                Assert.All(anims.Where(a => a.Parent.Name.LocalName == "line" && (string)a.Attribute("attributeName") == "opacity" && (string)a.Attribute("begin") != "0s"),
+                    a => Assert.Equal("r", (string)after(a).Attribute("attributeName")));
+            }
         }
 
         [Fact]

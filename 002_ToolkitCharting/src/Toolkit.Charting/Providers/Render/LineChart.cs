@@ -494,29 +494,29 @@ namespace Toolkit.Charting.Providers.Render
                         Line.Opacity = 0;
 
                         SvgAnimate anim = new SvgAnimate();
-                        anim.ID = "anim"+i+j+"o";
+                        anim.ID = "anim" + i + "_" + j + "o";
                         anim.AttributeName = "opacity";
                         anim.AttributeType = "XML";
                         anim.From = 0;
                         anim.To = 1;
                         anim.Duration = "0.5s";
-                        anim.Begin = j == 1 ? "0s" : "anim" + i + (j - 1) + "xr.end";
+                        anim.Begin = j == 1 ? "0s" : "anim" + i + "_" + (j - 1) + "xr.end";
                         anim.Fill = "freeze";
 
                         SvgAnimate anim2 = new SvgAnimate();
-                        anim2.ID = "anim" + i + j + "x";
+                        anim2.ID = "anim" + i + "_" + j + "x";
                         anim2.AttributeName = "x2";
                         anim2.AttributeType = "XML";
                         anim2.From = Line.StartX;
                         anim2.To = Line.EndX;
                         anim2.Duration = "0.5s";
-                        anim2.Begin = j == 1 ? "0s" : "anim" + i + (j - 1) + "o.end";
+                        anim2.Begin = j == 1 ? "0s" : "anim" + i + "_" + (j - 1) + "o.end";
                         anim2.Fill = "freeze";
 
                         Line.Children.Add(anim);
                         Line.Children.Add(anim2);
                     }
-                    Draw_LinesMarkers(CurLine, curXAxis, curYAxis, CList[i], usedLineFillOpacity, usedLineWidth + 1, VList[i][j].ToString(), usedAnimationSupport, j>0? "anim" + i + j + "x" : null);
+                    Draw_LinesMarkers(CurLine, curXAxis, curYAxis, CList[i], usedLineFillOpacity, usedLineWidth + 1, VList[i][j].ToString(), usedAnimationSupport, j>0? "anim" + i + "_" + j + "x" : null);
 
                     if (j > 0)
                         CurLine.Children.Add(Line);
