@@ -132,6 +132,20 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void BarChartDrawsEveryRowOfAnOddTable()
+        {
+            var table = new DataTable { Columns = { "Fruit", { "Qty", typeof(int) } } };
+            table.Rows.Add("Apples", 30);
+            table.Rows.Add("", 50);
+            table.Rows.Add("Plums", DBNull.Value);
+            XElement svg = RenderTable(EXAMPLE, table);
+            Assert.Equal(new[] { "Apples: 30", ": 50", "Plums: 0" }, svg.Descendants(SVG + "rect").Select(r => (string)r.Attribute("title")).Where(t => t != null));
+
+            svg = RenderTable(EXAMPLE, new object[] { "Fruit", "Qty" }, new object[] { "Apples", 0 }, new object[] { "Pears", 0 });
+            Assert.All(svg.Descendants(SVG + "rect").Where(r => r.Attribute("title") != null), r => Assert.Equal(0, (double)r.Attribute("width")));
+        }
+
+        [Fact]
         public void DataScriptProviderGivesTheWrittenTable()
         {
             var chart = Parsing.Parse(EXAMPLE, new Context());

@@ -250,7 +250,7 @@ namespace Toolkit.Charting.Providers.Render
 
                 foreach (DataRow item in results.Rows)
                 {
-                    double value = double.Parse(item[optValuesColumnName].ToString());
+                    double value = item.IsNull(optValuesColumnName) ? 0 : double.Parse(item[optValuesColumnName].ToString());
                     values.Add(value);
 
                     if (!string.IsNullOrEmpty(item.ItemArray[0].ToString()))
@@ -276,6 +276,10 @@ namespace Toolkit.Charting.Providers.Render
 
                             labels.Add(label);
                         }
+                    }
+                    else
+                    {
+                        labels.Add(string.Empty);
                     }
                 }
 
@@ -528,7 +532,7 @@ namespace Toolkit.Charting.Providers.Render
 
             for (int i = 0; i < ValueList.Count; i++)
             {
-                float w_Bar = (float)(ValueList[i] * (holder.Width - legends) / total);
+                float w_Bar = total == 0 ? 0 : (float)(ValueList[i] * (holder.Width - legends) / total);
                 Draw_Bars(gRoot, barColorList[i], barFillOpacity, strokeBar, barStrokeWidth, barStrokeOpacity, legends, start_Y, w_Bar, dimensionBar, hasAnimation);
 
                 (gRoot.Children.Last() as SvgVisualElement).Title = fLabelList[i] + ": " + ValueList[i];
