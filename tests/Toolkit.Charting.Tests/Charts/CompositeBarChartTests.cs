@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -57,6 +58,17 @@ namespace Toolkit.Charting.Tests
 
             Assert.Equal(new[] { "0" }, svg.Descendants(GeneratorTests.SVG + "text").Where(t => (string)t.Attribute("text-anchor") == "end").Select(t => t.Value));
             Assert.Equal(12, svg.Descendants(GeneratorTests.SVG + "g").Where(g => ((string)g.Attribute("id") ?? "").EndsWith(".graph")).SelectMany(g => g.Elements(GeneratorTests.SVG + "rect")).Count());
+        }
+
+        [Fact]
+        public void DrawsATableWithoutRowsAsAnEmptyChart()
+        {
+            DataTable table = new DataTable();
+            new[] { "Quarter", "North", "South", "West" }.ToList().ForEach(c => table.Columns.Add(c));
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, table);
+
+            Assert.DoesNotContain(svg.Descendants(GeneratorTests.SVG + "rect"), r => (string)r.Attribute("class") == "tooltip");
+            Assert.Equal(3, svg.Descendants().Count(e => ((string)e.Attribute("id") ?? "").EndsWith(".text-legend")));
         }
 
         [Fact]

@@ -384,7 +384,7 @@ namespace Toolkit.Charting.Providers.Render
             SvgGroup gBars = new SvgGroup() { ID = "Bars" };
             float position = holder.X + holder.Width * 5 / 100;
             float XAxis = 0;
-            SvgGroup[] gSeries = new SvgGroup[TableRows[0].Count];
+            SvgGroup[] gSeries = new SvgGroup[TableRows.Length == 0 ? 0 : TableRows[0].Count];
 
             for (int i = 0; i < TableRows.Count(); i++)
             {
