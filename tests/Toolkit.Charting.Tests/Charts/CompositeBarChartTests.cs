@@ -61,6 +61,23 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void AnimatesEachSegmentAfterTheOneBelowIt()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants().Single(o => (string)o.Attribute("name") == "animation.enabled").SetAttributeValue("value", "true");
+            XElement svg = GeneratorTests.RenderSvg(Parsing.Parse(definition, new Context()));
+            string[] ids = svg.Descendants().Select(e => (string)e.Attribute("id")).Where(id => id != null).ToArray();
+            Func<int, int, XElement> segment = (s, row) => svg.Descendants().Single(e => (string)e.Attribute("id") == "a." + s + ".graph").Elements().ElementAt(row);
+
+            Assert.Equal(ids.Distinct(), ids);
+            for (int row = 0; row < 4; row++)
+            {
+                string below = (string)segment(0, row).Elements().Single(a => a.Attribute("id") != null).Attribute("id");
+                Assert.Equal(new[] { "0s", below + ".end", below + ".end" }, segment(1, row).Elements().Select(a => (string)a.Attribute("begin")));
+            }
+        }
+
+        [Fact]
         public void DrawsATableWithoutRowsAsAnEmptyChart()
         {
             DataTable table = new DataTable();

@@ -432,8 +432,8 @@ namespace Toolkit.Charting.Providers.Render
                         {
                             AttributeName = "y",
                             AttributeType = "XML",
-                            Begin = (j == 0 ? "0s" : "a" + j + ".end"),
-                            ID = (j == 0 ? "a" + j : ""),
+                            Begin = (j == 0 ? "0s" : "a" + i + "_" + (j - 1) + ".end"),
+                            ID = "a" + i + "_" + j,
                             Duration = "1s",
                             From = XAxis,
                             To = rect.Y,  
@@ -445,8 +445,8 @@ namespace Toolkit.Charting.Providers.Render
                         {
                             AttributeName = "height",
                             AttributeType = "XML",
-                            Begin = (j == 0 ? "0s" : "a" + j + ".end"),
-                            ID = (j == 0 ? "a" + j : ""),
+                            Begin = (j == 0 ? "0s" : "a" + i + "_" + (j - 1) + ".end"),
+                            ID = "",
                             Duration = "1s",
                             From = 0,
                             To = rect.Height,
