@@ -32,6 +32,20 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void FunnelChartFadesInEachSegmentWithItsLegendAfterTheOneBelow()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants().Single(o => (string)o.Attribute("name") == "animation.enabled").SetAttributeValue("value", "true");
+            XElement svg = GeneratorTests.RenderSvg(Parsing.Parse(definition, new Context()));
+            string[] ids = svg.Descendants().Select(e => (string)e.Attribute("id")).Where(id => id != null).ToArray();
+            Func<string, string> begin = id => (string)svg.Descendants().Single(e => (string)e.Attribute("id") == id).Element(GeneratorTests.SVG + "animate").Attribute("begin");
+
+            Assert.Equal(ids.Distinct(), ids);
+            Assert.All(Enumerable.Range(1, 4), i => Assert.Equal(new[] { "a" + (i - 1) + ".end" }, new[] { "graph", "mark-legend", "text-legend" }.Select(k => begin("a." + i + "." + k)).Distinct()));
+            Assert.All(Enumerable.Range(1, 4), i => Assert.Contains("a" + (i - 1), ids));
+        }
+
+        [Fact]
         public void FunnelChartsDrawnTogetherKeepTheirOwnSlope()
         {
             Func<int, string> render = width => (string)GeneratorTests.Render(DEFINITION, "image/svg+xml", o => o.Width = width).Value;

@@ -318,8 +318,8 @@ namespace Toolkit.Charting.Providers.Render
                     {
                         (l.Children[l.Children.Count - 2] as SvgVisualElement).Opacity = 0;
                         (l.Children.Last() as SvgVisualElement).Opacity = 0;
-                        (l.Children[l.Children.Count - 2] as SvgVisualElement).Children.Add(animate);
-                        (l.Children.Last() as SvgVisualElement).Children.Add(animate);
+                        (l.Children[l.Children.Count - 2] as SvgVisualElement).Children.Add(new SvgAnimate() { AttributeName = "opacity", AttributeType = "XML", Begin = animate.Begin, Duration = "0.5s", From = 0, To = 1, Fill = "freeze" });
+                        (l.Children.Last() as SvgVisualElement).Children.Add(new SvgAnimate() { AttributeName = "opacity", AttributeType = "XML", Begin = animate.Begin, Duration = "0.5s", From = 0, To = 1, Fill = "freeze" });
                     }
                 }
             }
