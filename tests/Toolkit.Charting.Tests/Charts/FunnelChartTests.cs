@@ -24,6 +24,7 @@ namespace Toolkit.Charting.Tests
             float[][] d = segments.Select(p => ((string)p.Attribute("d")).Split(' ').Where(s => s != "M" && s != "L" && s != "Z").Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray()).ToArray();
 
             Assert.Equal(new[] { "#e4572e", "#29335c", "#f3a712", "#669bbc", "#a8c686" }, segments.Select(p => (string)p.Attribute("fill")));
+            Assert.Equal(new[] { "1000", "400", "250", "150", "100" }, segments.Select(p => (string)p.Attribute("title")));
             Assert.Equal(89.6f, d[0][2] - d[0][0], 3);
             Assert.All(Enumerable.Range(1, 4), i => Assert.Equal(d[i - 1][5], d[i][1], 3));
             Assert.Equal(new[] { 1000.0, 400, 250, 150, 100 }, d.Select(s => Math.Round((s[1] - s[5]) / (d[4][1] - d[4][5]) * 100)));

@@ -290,7 +290,7 @@ namespace Toolkit.Charting.Providers.Render
             float yPoint = y0 - lSize;
             for (int i = 0; i < ValueList.Count; ++i)
             {
-                g.Children.Add(Draw_Funnel(g.HasChildren() ? 2 * ((g.Children.Last() as SvgPath).PathData[2].End.X) : chartWidthB, g.HasChildren() ? (g.Children.Last() as SvgPath).PathData[2].End.Y : y0, (float)(chartHeight * ValueList[i] / sum)));
+                g.Children.Add(Draw_Funnel(g.HasChildren() ? 2 * ((g.Children.Last() as SvgPath).PathData[2].End.X) : chartWidthB, g.HasChildren() ? (g.Children.Last() as SvgPath).PathData[2].End.Y : y0, (float)(chartHeight * ValueList[i] / sum), ValueList[i]));
                 (g.Children.Last() as SvgPath).Fill = funColor[i];
                 (g.Children.Last() as SvgPath).FillOpacity = funFillOpacity;
                 (g.Children.Last() as SvgPath).Stroke = fStroke;
@@ -335,11 +335,11 @@ namespace Toolkit.Charting.Providers.Render
             doc.Children.Add(g);
             doc.Children.Add(l);
         }
-        private SvgElement Draw_Funnel(float w0, float y0, float h)
+        private SvgElement Draw_Funnel(float w0, float y0, float h, double value)
         {
             SvgPath graph = new SvgPath();
             graph.Class = "tooltip";
-            graph.Title = h.ToString();
+            graph.Title = value.ToString();
 
             graph.PathData.Add( new SvgMoveToSegment(new PointF(-w0 / 2, y0)));
             graph.PathData.Add( new SvgLineSegment(graph.PathData.Last.End, new PointF(w0 / 2, y0)));
