@@ -301,7 +301,7 @@ namespace Toolkit.Charting.Providers.Render
             float XAxisPosition = holder.Y + holder.Height - 2 * XFontSize;
             float distance = (float)(GuidesAt.Value * (XAxisPosition - (holder.Y + holder.Height * 0.05f)));
             float YFontSize = options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT_SIZE, DEFAULT_OPTION_AXISY_LEGEND_FONT_SIZE).ToFloat();            
-            System.Drawing.Font YFont = new System.Drawing.Font(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT, DEFAULT_OPTION_AXISY_LEGEND_FONT), XFontSize);
+            System.Drawing.Font YFont = new System.Drawing.Font(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT, DEFAULT_OPTION_AXISY_LEGEND_FONT), YFontSize);
             SvgColourServer YFill = new SvgColourServer((System.Drawing.Color)ColourConvert.ConvertFrom(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FILL, DEFAULT_OPTION_AXISY_LEGEND_FILL)));
 
             SvgPath PathY = new SvgPath();
