@@ -258,7 +258,7 @@ namespace Toolkit.Charting.Providers.Render
             // Label legend
             float OptionLabelLegendFontSize = options.GetOptionalValue(OPTION_LABEL_LEGEND_FONT_SIZE, DEFAULT_OPTION_LABEL_LEGEND_FONT_SIZE).ToInt();
             SvgColourServer OptionLabelLegendFill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_LEGEND_FILL, DEFAULT_OPTION_LABEL_LEGEND_FILL)));
-            Font OptionLabelLegendFont = new Font(options.GetOptionalValue(OPTION_LABEL_LEGEND_FONT, DEFAULT_OPTION_LABEL_LEGEND_FONT), OptionLabelLegendFontSize);
+            using Font OptionLabelLegendFont = new Font(options.GetOptionalValue(OPTION_LABEL_LEGEND_FONT, DEFAULT_OPTION_LABEL_LEGEND_FONT), OptionLabelLegendFontSize);
             
             for (int col = 0; col < LabelList.Count; col++)
             {
