@@ -61,6 +61,15 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void FitsTheTallestBarToTheAxisHoweverSmallTheValues()
+        {
+            Func<int, double[]> heights = unit => GeneratorTests.RenderTable(DEFINITION, new object[] { "Quarter", "North", "South", "West" }, new object[] { "Q1", 3 * unit, 2 * unit, unit }, new object[] { "Q2", unit, unit, unit })
+                .Descendants(GeneratorTests.SVG + "rect").Where(r => (string)r.Attribute("class") == "tooltip").Select(r => Math.Round((double)r.Attribute("height"), 2)).ToArray();
+
+            Assert.Equal(heights(100), heights(1));
+        }
+
+        [Fact]
         public void AnimatesEachSegmentAfterTheOneBelowIt()
         {
             XElement definition = XElement.Load(DEFINITION);

@@ -379,7 +379,7 @@ namespace Toolkit.Charting.Providers.Render
             float XAxisPosition = holder.Y + holder.Height - 2 * FontSize;
             float MaxHeight = XAxisPosition - (holder.Y + holder.Height * 0.05f);
             double Scale = 1;
-            if (total > MaxHeight)Scale = MaxHeight/total;
+            if (total > 0)Scale = MaxHeight/total;
 
             SvgGroup gBars = new SvgGroup() { ID = "Bars" };
             float position = holder.X + holder.Width * 5 / 100;
