@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -57,6 +58,43 @@ namespace Toolkit.Charting.Tests
 
             Assert.Equal(new[] { "0" }, svg.Descendants(GeneratorTests.SVG + "text").Where(t => (string)t.Attribute("text-anchor") == "end").Select(t => t.Value));
             Assert.Equal(12, svg.Descendants(GeneratorTests.SVG + "g").Where(g => ((string)g.Attribute("id") ?? "").EndsWith(".graph")).SelectMany(g => g.Elements(GeneratorTests.SVG + "rect")).Count());
+        }
+
+        [Fact]
+        public void FitsTheTallestBarToTheAxisHoweverSmallTheValues()
+        {
+            Func<int, double[]> heights = unit => GeneratorTests.RenderTable(DEFINITION, new object[] { "Quarter", "North", "South", "West" }, new object[] { "Q1", 3 * unit, 2 * unit, unit }, new object[] { "Q2", unit, unit, unit })
+                .Descendants(GeneratorTests.SVG + "rect").Where(r => (string)r.Attribute("class") == "tooltip").Select(r => Math.Round((double)r.Attribute("height"), 2)).ToArray();
+
+            Assert.Equal(heights(100), heights(1));
+        }
+
+        [Fact]
+        public void AnimatesEachSegmentAfterTheOneBelowIt()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants().Single(o => (string)o.Attribute("name") == "animation.enabled").SetAttributeValue("value", "true");
+            XElement svg = GeneratorTests.RenderSvg(Parsing.Parse(definition, new Context()));
+            string[] ids = svg.Descendants().Select(e => (string)e.Attribute("id")).Where(id => id != null).ToArray();
+            Func<int, int, XElement> segment = (s, row) => svg.Descendants().Single(e => (string)e.Attribute("id") == "a." + s + ".graph").Elements().ElementAt(row);
+
+            Assert.Equal(ids.Distinct(), ids);
+            for (int row = 0; row < 4; row++)
+            {
+                string below = (string)segment(0, row).Elements().Single(a => a.Attribute("id") != null).Attribute("id");
+                Assert.Equal(new[] { "0s", below + ".end", below + ".end" }, segment(1, row).Elements().Select(a => (string)a.Attribute("begin")));
+            }
+        }
+
+        [Fact]
+        public void DrawsATableWithoutRowsAsAnEmptyChart()
+        {
+            DataTable table = new DataTable();
+            new[] { "Quarter", "North", "South", "West" }.ToList().ForEach(c => table.Columns.Add(c));
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, table);
+
+            Assert.DoesNotContain(svg.Descendants(GeneratorTests.SVG + "rect"), r => (string)r.Attribute("class") == "tooltip");
+            Assert.Equal(3, svg.Descendants().Count(e => ((string)e.Attribute("id") ?? "").EndsWith(".text-legend")));
         }
 
         [Fact]

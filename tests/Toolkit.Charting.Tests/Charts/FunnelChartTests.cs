@@ -24,11 +24,26 @@ namespace Toolkit.Charting.Tests
             float[][] d = segments.Select(p => ((string)p.Attribute("d")).Split(' ').Where(s => s != "M" && s != "L" && s != "Z").Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray()).ToArray();
 
             Assert.Equal(new[] { "#e4572e", "#29335c", "#f3a712", "#669bbc", "#a8c686" }, segments.Select(p => (string)p.Attribute("fill")));
+            Assert.Equal(new[] { "1000", "400", "250", "150", "100" }, segments.Select(p => (string)p.Attribute("title")));
             Assert.Equal(89.6f, d[0][2] - d[0][0], 3);
             Assert.All(Enumerable.Range(1, 4), i => Assert.Equal(d[i - 1][5], d[i][1], 3));
             Assert.Equal(new[] { 1000.0, 400, 250, 150, 100 }, d.Select(s => Math.Round((s[1] - s[5]) / (d[4][1] - d[4][5]) * 100)));
             Assert.Equal(new[] { "Visitors", "Leads", "Prospects", "Offers", "Customers" },
                 Enumerable.Range(0, 5).Select(i => svg.Descendants().Single(e => (string)e.Attribute("id") == "a." + i + ".text-legend").Value));
+        }
+
+        [Fact]
+        public void FunnelChartFadesInEachSegmentWithItsLegendAfterTheOneBelow()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants().Single(o => (string)o.Attribute("name") == "animation.enabled").SetAttributeValue("value", "true");
+            XElement svg = GeneratorTests.RenderSvg(Parsing.Parse(definition, new Context()));
+            string[] ids = svg.Descendants().Select(e => (string)e.Attribute("id")).Where(id => id != null).ToArray();
+            Func<string, string> begin = id => (string)svg.Descendants().Single(e => (string)e.Attribute("id") == id).Element(GeneratorTests.SVG + "animate").Attribute("begin");
+
+            Assert.Equal(ids.Distinct(), ids);
+            Assert.All(Enumerable.Range(1, 4), i => Assert.Equal(new[] { "a" + (i - 1) + ".end" }, new[] { "graph", "mark-legend", "text-legend" }.Select(k => begin("a." + i + "." + k)).Distinct()));
+            Assert.All(Enumerable.Range(1, 4), i => Assert.Contains("a" + (i - 1), ids));
         }
 
         [Fact]

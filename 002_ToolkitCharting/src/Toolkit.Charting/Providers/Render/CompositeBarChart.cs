@@ -301,7 +301,7 @@ namespace Toolkit.Charting.Providers.Render
             float XAxisPosition = holder.Y + holder.Height - 2 * XFontSize;
             float distance = (float)(GuidesAt.Value * (XAxisPosition - (holder.Y + holder.Height * 0.05f)));
             float YFontSize = options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT_SIZE, DEFAULT_OPTION_AXISY_LEGEND_FONT_SIZE).ToFloat();            
-            System.Drawing.Font YFont = new System.Drawing.Font(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT, DEFAULT_OPTION_AXISY_LEGEND_FONT), XFontSize);
+            System.Drawing.Font YFont = new System.Drawing.Font(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FONT, DEFAULT_OPTION_AXISY_LEGEND_FONT), YFontSize);
             SvgColourServer YFill = new SvgColourServer((System.Drawing.Color)ColourConvert.ConvertFrom(options.GetOptionalValue(CompositeBarChart.OPTION_AXISY_LEGEND_FILL, DEFAULT_OPTION_AXISY_LEGEND_FILL)));
 
             SvgPath PathY = new SvgPath();
@@ -379,12 +379,12 @@ namespace Toolkit.Charting.Providers.Render
             float XAxisPosition = holder.Y + holder.Height - 2 * FontSize;
             float MaxHeight = XAxisPosition - (holder.Y + holder.Height * 0.05f);
             double Scale = 1;
-            if (total > MaxHeight)Scale = MaxHeight/total;
+            if (total > 0)Scale = MaxHeight/total;
 
             SvgGroup gBars = new SvgGroup() { ID = "Bars" };
             float position = holder.X + holder.Width * 5 / 100;
             float XAxis = 0;
-            SvgGroup[] gSeries = new SvgGroup[TableRows[0].Count];
+            SvgGroup[] gSeries = new SvgGroup[TableRows.Length == 0 ? 0 : TableRows[0].Count];
 
             for (int i = 0; i < TableRows.Count(); i++)
             {
@@ -432,8 +432,8 @@ namespace Toolkit.Charting.Providers.Render
                         {
                             AttributeName = "y",
                             AttributeType = "XML",
-                            Begin = (j == 0 ? "0s" : "a" + j + ".end"),
-                            ID = (j == 0 ? "a" + j : ""),
+                            Begin = (j == 0 ? "0s" : "a" + i + "_" + (j - 1) + ".end"),
+                            ID = "a" + i + "_" + j,
                             Duration = "1s",
                             From = XAxis,
                             To = rect.Y,  
@@ -445,8 +445,8 @@ namespace Toolkit.Charting.Providers.Render
                         {
                             AttributeName = "height",
                             AttributeType = "XML",
-                            Begin = (j == 0 ? "0s" : "a" + j + ".end"),
-                            ID = (j == 0 ? "a" + j : ""),
+                            Begin = (j == 0 ? "0s" : "a" + i + "_" + (j - 1) + ".end"),
+                            ID = "",
                             Duration = "1s",
                             From = 0,
                             To = rect.Height,
