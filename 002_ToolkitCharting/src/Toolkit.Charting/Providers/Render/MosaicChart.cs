@@ -400,6 +400,12 @@ namespace Toolkit.Charting.Providers.Render
                 subAxis.PathData.Add(new SVG.DOM.Paths.SvgLineSegment(subAxis.PathData[0].End, new PointF(axisPos, axis.PathData[0].End.Y + 5f)));
                 subAxis.Stroke = new SVG.DOM.Pathing.SvgColourServer(Color.Black);
                 g.Children.Add(subAxis);
+
+                // Columns without width get only the first mark
+                if (mosaicWidth <= 0)
+                {
+                    break;
+                }
             }
 
             //Draw step per 10%
