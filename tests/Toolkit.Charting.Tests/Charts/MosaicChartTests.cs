@@ -52,6 +52,18 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void MosaicChartDrawsAnAllZeroColumnFlatAndEndsWithoutAChartWidth()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Channel", "Q1", "Q2" }, new object[] { "Retail", 40.0, 0.0 }, new object[] { "Online", 35.0, 0.0 });
+            Assert.All(svg.Descendants(GeneratorTests.SVG + "g").Single(g => (string)g.Attribute("id") == "Q2").Elements(GeneratorTests.SVG + "path"),
+                p => Assert.Equal(new[] { 455f }, Numbers(p).Where((n, i) => i % 2 == 1).Distinct()));
+
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            chart.Options.Remove("layout.chart.width");
+            Assert.Equal(2, GeneratorTests.RenderSvg(chart).Descendants(GeneratorTests.SVG + "g").Count(g => (string)g.Attribute("id") == "Q1" || (string)g.Attribute("id") == "Q3"));
+        }
+
+        [Fact]
         public void MosaicChartRefusesDataOtherThanADataTable()
         {
             Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(RadarChartTests.WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));

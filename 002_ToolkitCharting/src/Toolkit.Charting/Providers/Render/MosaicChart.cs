@@ -504,7 +504,8 @@ namespace Toolkit.Charting.Providers.Render
             float real_mosaicStrokeOpacity = (float)mosaicStrokeOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_MOSAIC_STROKE_OPACITY, context.Lang.Culture);
 
 
-            double TableColumnTotal = TableColumn.Sum();
+            // A column that sums to zero is not divided by zero, so its zero pieces stay at no height
+            double TableColumnTotal = TableColumn.Sum() == 0 ? 1 : TableColumn.Sum();
 
             float heightPath = VLine - 1;
             for (int iRow = 0; iRow < TableColumn.Count(); iRow++)
