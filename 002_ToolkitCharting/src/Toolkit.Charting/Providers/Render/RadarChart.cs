@@ -256,8 +256,8 @@ namespace Toolkit.Charting.Providers.Render
                     Draw_Title(svgChartOutput, options, rectTitle);
                 }
 
-                // Area for Chart
-                if (percentageChart.Value > 0)
+                // Area for Chart (a table without rows has neither axes nor values to draw)
+                if (percentageChart.Value > 0 && dataTable.Rows.Count > 0)
                 {
 
                     // Draw Guides
