@@ -482,7 +482,7 @@ namespace Toolkit.Charting.Providers.Render
                 for (int j = 0; j < ValuesList[i].Count; j++)
                 {
 
-                    double value = (ValuesList[i][j] * r_group) / maxV;
+                    double value = maxV > 0 ? (ValuesList[i][j] * r_group) / maxV : 0;
                     value = value < 0 ? rx : value;
 
                     anguloRangoUnidadSuma = anguloRangoUnidad + anguloCompletoEnGrados;
@@ -493,7 +493,7 @@ namespace Toolkit.Charting.Providers.Render
                         x = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidadSuma * degreesToRadians)));
                         y = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidadSuma * degreesToRadians)));
 
-                        value = (ValuesList[i][ValuesList[i].Count - 1] * r_group) / maxV;
+                        value = maxV > 0 ? (ValuesList[i][ValuesList[i].Count - 1] * r_group) / maxV : 0;
                         value = value < 0 ? rx : value;
 
                         x2 = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidad * degreesToRadians)));
