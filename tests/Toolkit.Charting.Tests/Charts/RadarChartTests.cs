@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -51,6 +52,18 @@ namespace Toolkit.Charting.Tests
             Assert.Equal(16, ring.Length);
             Assert.Equal(ring[0], ring[14], 2);
             Assert.Equal(ring[1], ring[15], 2);
+        }
+
+        [Fact]
+        public void RadarChartDrawsNegativeValuesAsZerosAndATableWithoutRowsAsAnEmptyChart()
+        {
+            Func<int, int, string> radar = (speed, power) => (string)GeneratorTests.RenderTable(DEFINITION, new object[] { "Skill", "Alice" }, new object[] { "Speed", speed },
+                new object[] { "Power", power }, new object[] { "Tech", 0 }).Descendants(GeneratorTests.SVG + "path").Single(p => (string)p.Attribute("class") == "radar").Attribute("d");
+
+            Assert.Equal(radar(80, 0), radar(80, -20));
+            Assert.DoesNotContain("NaN", radar(0, -20));
+            XElement empty = GeneratorTests.RenderTable(DEFINITION, new DataTable() { Columns = { "Skill", { "Alice", typeof(int) } } });
+            Assert.Equal("Team skills", empty.Descendants(GeneratorTests.SVG + "text").Single().Value);
         }
 
         [Fact]

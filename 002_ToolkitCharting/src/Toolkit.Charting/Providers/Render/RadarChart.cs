@@ -483,7 +483,7 @@ namespace Toolkit.Charting.Providers.Render
                 {
 
                     double value = maxV > 0 ? (ValuesList[i][j] * r_group) / maxV : 0;
-                    value = value < 0 ? rx : value;
+                    value = value < 0 ? 0 : value;
 
                     anguloRangoUnidadSuma = anguloRangoUnidad + anguloCompletoEnGrados;
 
@@ -494,7 +494,7 @@ namespace Toolkit.Charting.Providers.Render
                         y = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidadSuma * degreesToRadians)));
 
                         value = maxV > 0 ? (ValuesList[i][ValuesList[i].Count - 1] * r_group) / maxV : 0;
-                        value = value < 0 ? rx : value;
+                        value = value < 0 ? 0 : value;
 
                         x2 = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidad * degreesToRadians)));
                         y2 = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidad * degreesToRadians)));
