@@ -263,7 +263,8 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     Draw_Title(doc, options, Holder_Title);
                 }
-                if (LayoutChart.Value > 0)
+                // A table without rows has no axes to scale nor bubbles to draw
+                if (LayoutChart.Value > 0 && VList.Count > 0)
                 {
                     Draw_Chart(doc, options, context, AYList, AXList, VList, DOMColoursBubbles, Holder_Chart);
                     Draw_Legends(doc, options, context, LList, DOMColoursBubbles, Holder_Legends);
