@@ -560,7 +560,7 @@ namespace Toolkit.Charting.Providers.Render
                 bubble.StrokeOpacity = p_Bubble_Stroke_Fill_Opacity;
                 bubble.StrokeWidth = p_Bubble_Stroke_Width;
                 bubble.Title = tlt;
-                bubble.Radius = (float)(RelY / 2 * (VList[i] / average));
+                bubble.Radius = average == 0 ? 0 : (float)(RelY / 2 * (VList[i] / average));
 
 
                 bubble.ID = "a." + i + ".graph";
