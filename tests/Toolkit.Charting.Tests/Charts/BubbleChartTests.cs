@@ -1,8 +1,10 @@
 using System;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Toolkit.Charting.Engines;
 using Toolkit.Charting.Model;
 using Toolkit.Charting.Providers.Render;
 using Toolkit.Core.CodeGen;
@@ -56,6 +58,20 @@ namespace Toolkit.Charting.Tests
             svg = GeneratorTests.RenderTable(DEFINITION, header, new object[] { "Avon", 12.0, 10.0, 5.0 }, new object[] { "Brent", 25.0, 40.0, 10.0 });
             onLabel(0, "10");
             onLabel(1, "40");
+        }
+
+        [Fact]
+        public void BubbleChartNamesTheAxesOnlyByTheirLegendsAndDrawsZeroValuesAndNoRows()
+        {
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            chart.Options.Remove("label.axis.legend.x.text");
+            chart.Options.Remove("label.axis.legend.y.text");
+            Assert.Equal(": 22 - : 12", (string)GeneratorTests.RenderSvg(chart).Descendants(GeneratorTests.SVG + "circle").First().Attribute("title"));
+
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "City", "Income", "Age", "Population" }, new object[] { "Avon", 12, 22, 0 }, new object[] { "Brent", 25, 35, 0 });
+            Assert.All(svg.Descendants(GeneratorTests.SVG + "circle").Where(c => c.Attribute("title") != null), c => Assert.Equal("0", (string)c.Attribute("r")));
+            XElement empty = GeneratorTests.RenderTable(DEFINITION, new DataTable() { Columns = { "City", "Income", "Age", "Population" } });
+            Assert.Equal("Cities", empty.Descendants(GeneratorTests.SVG + "text").Single().Value);
         }
 
         [Fact]

@@ -549,7 +549,7 @@ namespace Toolkit.Charting.Providers.Render
             float RelX = (float)(Convert.ToDouble(((xaxis.Children[2] as SvgText).X).Value) - Convert.ToDouble(((xaxis.Children[1] as SvgText).X).Value));
             for (int i = 0; i < VList.Count(); i++)
             {
-                String tlt = (yaxis.Children[0] as SvgText).Text + ": " + (AYList[i]) + " - " + (xaxis.Children[0] as SvgText).Text + ": " + (AXList[i]);
+                String tlt = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_Y_TEXT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_Y_TEXT) + ": " + (AYList[i]) + " - " + options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_X_TEXT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_X_TEXT) + ": " + (AXList[i]);
 
                 SvgCircle bubble = new SvgCircle();
 
