@@ -385,7 +385,7 @@ namespace Toolkit.Charting.Providers.Render
 
             float p_AxisX_Leg_Font_Size = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT_SIZE, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT_SIZE).ToFloat();
 
-            Font p_AxisX_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisX_Font_Size);
+            Font p_AxisX_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisX_Leg_Font_Size);
 
             SvgColourServer p_AxisX_Leg_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FILL, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FILL)));
 
@@ -460,7 +460,7 @@ namespace Toolkit.Charting.Providers.Render
 
             float p_AxisY_Leg_Font_Size = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT_SIZE, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT_SIZE).ToFloat();
 
-            Font p_AxisY_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisY_Font_Size);
+            Font p_AxisY_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisY_Leg_Font_Size);
 
             SvgColourServer p_AxisY_Leg_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FILL, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FILL)));
 
