@@ -292,7 +292,7 @@ namespace Toolkit.Charting.Providers.Render {
                     {
                         Draw_Legend(doc, LabelList[i], LL_FontSize, LL_Fill, LL_Font, (holderL.X), (holderL.Y + (i * (LL_FontSize * 2))), S_Stroke_Fill, S_Stroke_Opacity, S_Stroke_Width, Colour[i], S_Fill_Opacity);
                     }
-                    w2 += (float)((paneldegree * ValueList[i][k - 1]) / Summa);
+                    w2 += Summa == 0 ? 0 : (float)((paneldegree * ValueList[i][k - 1]) / Summa);
                     float x1 = (float)(cx + (eradio * Math.Cos(-w * degToRad)));
                     float x2 = (float)(cx + (eradio * Math.Cos(-w2 * degToRad)));
                     float y1 = (float)(cy + (eradio * Math.Sin(-w * degToRad)));
