@@ -47,6 +47,18 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void DrawsAnAllZeroRingEmptyAndASectorOfTheWholeRingAround()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Fruit", "Y2022", "Y2023", "Y2024" }, new object[] { "Apples", 30, 0, 40 }, new object[] { "Pears", 20, 0, 0 });
+            string[][] sectors = svg.Elements(GeneratorTests.SVG + "path").Select(p => p.Attribute("d").Value.Split(' ')).ToArray();
+
+            Assert.All(sectors, p => Assert.DoesNotContain("NaN", p));
+            // the Apples sector of the Y2024 ring: its outer arc goes the long way round to a point apart from its start
+            Assert.Equal("1", sectors[4][10]);
+            Assert.NotEqual(sectors[4][4] + " " + sectors[4][5], sectors[4][12] + " " + sectors[4][13]);
+        }
+
+        [Fact]
         public void RejectsDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

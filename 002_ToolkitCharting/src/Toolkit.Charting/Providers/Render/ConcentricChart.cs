@@ -293,6 +293,8 @@ namespace Toolkit.Charting.Providers.Render {
                         Draw_Legend(doc, LabelList[i], LL_FontSize, LL_Fill, LL_Font, (holderL.X), (holderL.Y + (i * (LL_FontSize * 2))), S_Stroke_Fill, S_Stroke_Opacity, S_Stroke_Width, Colour[i], S_Fill_Opacity);
                     }
                     w2 += Summa == 0 ? 0 : (float)((paneldegree * ValueList[i][k - 1]) / Summa);
+                    // A sector of the whole ring ends just short of where it starts, as an arc that ends where it starts draws nothing
+                    w2 = Math.Min(w2, w + paneldegree - 0.01f);
                     float x1 = (float)(cx + (eradio * Math.Cos(-w * degToRad)));
                     float x2 = (float)(cx + (eradio * Math.Cos(-w2 * degToRad)));
                     float y1 = (float)(cy + (eradio * Math.Sin(-w * degToRad)));
