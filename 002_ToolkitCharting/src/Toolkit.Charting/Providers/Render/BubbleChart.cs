@@ -263,7 +263,8 @@ namespace Toolkit.Charting.Providers.Render
                 {
                     Draw_Title(doc, options, Holder_Title);
                 }
-                if (LayoutChart.Value > 0)
+                // A table without rows has no axes to scale nor bubbles to draw
+                if (LayoutChart.Value > 0 && VList.Count > 0)
                 {
                     Draw_Chart(doc, options, context, AYList, AXList, VList, DOMColoursBubbles, Holder_Chart);
                     Draw_Legends(doc, options, context, LList, DOMColoursBubbles, Holder_Legends);
@@ -384,7 +385,7 @@ namespace Toolkit.Charting.Providers.Render
 
             float p_AxisX_Leg_Font_Size = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT_SIZE, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT_SIZE).ToFloat();
 
-            Font p_AxisX_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisX_Font_Size);
+            Font p_AxisX_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisX_Leg_Font_Size);
 
             SvgColourServer p_AxisX_Leg_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FILL, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FILL)));
 
@@ -459,7 +460,7 @@ namespace Toolkit.Charting.Providers.Render
 
             float p_AxisY_Leg_Font_Size = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT_SIZE, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT_SIZE).ToFloat();
 
-            Font p_AxisY_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisY_Font_Size);
+            Font p_AxisY_Leg_Font = new Font(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FONT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FONT), p_AxisY_Leg_Font_Size);
 
             SvgColourServer p_AxisY_Leg_Fill = new SvgColourServer((Color)ColourConvert.ConvertFrom(options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_FILL, DEFAULT_OPTION_LABEL_AXIS_LEGEND_FILL)));
 
@@ -548,7 +549,7 @@ namespace Toolkit.Charting.Providers.Render
             float RelX = (float)(Convert.ToDouble(((xaxis.Children[2] as SvgText).X).Value) - Convert.ToDouble(((xaxis.Children[1] as SvgText).X).Value));
             for (int i = 0; i < VList.Count(); i++)
             {
-                String tlt = (yaxis.Children[0] as SvgText).Text + ": " + (AYList[i]) + " - " + (xaxis.Children[0] as SvgText).Text + ": " + (AXList[i]);
+                String tlt = options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_Y_TEXT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_Y_TEXT) + ": " + (AYList[i]) + " - " + options.GetOptionalValue(OPTION_LABEL_AXIS_LEGEND_X_TEXT, DEFAULT_OPTION_LABEL_AXIS_LEGEND_X_TEXT) + ": " + (AXList[i]);
 
                 SvgCircle bubble = new SvgCircle();
 
@@ -559,7 +560,7 @@ namespace Toolkit.Charting.Providers.Render
                 bubble.StrokeOpacity = p_Bubble_Stroke_Fill_Opacity;
                 bubble.StrokeWidth = p_Bubble_Stroke_Width;
                 bubble.Title = tlt;
-                bubble.Radius = (float)(RelY / 2 * (VList[i] / average));
+                bubble.Radius = average == 0 ? 0 : (float)(RelY / 2 * (VList[i] / average));
 
 
                 bubble.ID = "a." + i + ".graph";

@@ -400,6 +400,12 @@ namespace Toolkit.Charting.Providers.Render
                 subAxis.PathData.Add(new SVG.DOM.Paths.SvgLineSegment(subAxis.PathData[0].End, new PointF(axisPos, axis.PathData[0].End.Y + 5f)));
                 subAxis.Stroke = new SVG.DOM.Pathing.SvgColourServer(Color.Black);
                 g.Children.Add(subAxis);
+
+                // Columns without width get only the first mark
+                if (mosaicWidth <= 0)
+                {
+                    break;
+                }
             }
 
             //Draw step per 10%
@@ -498,7 +504,8 @@ namespace Toolkit.Charting.Providers.Render
             float real_mosaicStrokeOpacity = (float)mosaicStrokeOpacity.ParseOptionalValue_Double(DEFAULT_OPTION_MOSAIC_STROKE_OPACITY, context.Lang.Culture);
 
 
-            double TableColumnTotal = TableColumn.Sum();
+            // A column that sums to zero is not divided by zero, so its zero pieces stay at no height
+            double TableColumnTotal = TableColumn.Sum() == 0 ? 1 : TableColumn.Sum();
 
             float heightPath = VLine - 1;
             for (int iRow = 0; iRow < TableColumn.Count(); iRow++)

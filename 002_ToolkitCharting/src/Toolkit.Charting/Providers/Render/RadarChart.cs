@@ -256,8 +256,8 @@ namespace Toolkit.Charting.Providers.Render
                     Draw_Title(svgChartOutput, options, rectTitle);
                 }
 
-                // Area for Chart
-                if (percentageChart.Value > 0)
+                // Area for Chart (a table without rows has neither axes nor values to draw)
+                if (percentageChart.Value > 0 && dataTable.Rows.Count > 0)
                 {
 
                     // Draw Guides
@@ -482,8 +482,8 @@ namespace Toolkit.Charting.Providers.Render
                 for (int j = 0; j < ValuesList[i].Count; j++)
                 {
 
-                    double value = (ValuesList[i][j] * r_group) / maxV;
-                    value = value < 0 ? rx : value;
+                    double value = maxV > 0 ? (ValuesList[i][j] * r_group) / maxV : 0;
+                    value = value < 0 ? 0 : value;
 
                     anguloRangoUnidadSuma = anguloRangoUnidad + anguloCompletoEnGrados;
 
@@ -493,8 +493,8 @@ namespace Toolkit.Charting.Providers.Render
                         x = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidadSuma * degreesToRadians)));
                         y = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidadSuma * degreesToRadians)));
 
-                        value = (ValuesList[i][ValuesList[i].Count - 1] * r_group) / maxV;
-                        value = value < 0 ? rx : value;
+                        value = maxV > 0 ? (ValuesList[i][ValuesList[i].Count - 1] * r_group) / maxV : 0;
+                        value = value < 0 ? 0 : value;
 
                         x2 = (float)(rx + (value * System.Math.Cos(-anguloRangoUnidad * degreesToRadians)));
                         y2 = (float)(ry + (value * System.Math.Sin(-anguloRangoUnidad * degreesToRadians)));
