@@ -46,6 +46,14 @@ namespace Toolkit.Charting.Tests
             return RenderSvg(chart);
         }
 
+        // The definition's chart drawn from a table whose last cell (a zero) is then missing: both draw alike.
+        internal static void DrawsAMissingValueAsZero(string definition, params object[][] rows)
+        {
+            string zero = RenderTable(definition, rows).ToString();
+            rows[rows.Length - 1][rows[0].Length - 1] = DBNull.Value;
+            Assert.Equal(zero, RenderTable(definition, rows).ToString());
+        }
+
         // Runs a step under another current culture, then puts the former one back.
         internal static void InCulture(string name, Action step)
         {

@@ -81,5 +81,11 @@ namespace Toolkit.Charting.Tests
 
             Assert.Null(((BubbleChart)chart.RenderProvider).GenerateSVGChart(chart, chart.DataProvider.ComputeData(new Context()), new RenderOptions(), new Context()));
         }
+
+        [Fact]
+        public void BubbleChartDrawsAMissingValueAsZero()
+        {
+            GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "City", "Income", "Age", "Population" }, new object[] { "Avon", 12, 22, 5 }, new object[] { "Brent", 25, 35, 0 });
+        }
     }
 }

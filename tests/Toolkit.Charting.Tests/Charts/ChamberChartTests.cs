@@ -49,5 +49,11 @@ namespace Toolkit.Charting.Tests
             Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(RadarChartTests.WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
             Assert.Contains("requires a valid table value", error.Message);
         }
+
+        [Fact]
+        public void ChamberChartDrawsAMissingValueAsZero()
+        {
+            GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "Party", "Seats" }, new object[] { "Labour", 10 }, new object[] { "Greens", 0 });
+        }
     }
 }

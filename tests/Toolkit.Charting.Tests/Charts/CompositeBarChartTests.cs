@@ -106,5 +106,11 @@ namespace Toolkit.Charting.Tests
             Exception e = Assert.Throws<Exception>(() => Generator.Generate(chart, new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
             Assert.Contains("requires a valid table value", e.Message);
         }
+
+        [Fact]
+        public void CompositeBarChartDrawsAMissingValueAsZero()
+        {
+            GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "Quarter", "North", "South" }, new object[] { "Q1", 300, 250 }, new object[] { "Q2", 350, 0 });
+        }
     }
 }

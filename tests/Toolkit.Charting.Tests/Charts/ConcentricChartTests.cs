@@ -67,5 +67,11 @@ namespace Toolkit.Charting.Tests
             Exception e = Assert.Throws<Exception>(() => Generator.Generate(chart, new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
             Assert.Contains("requires a valid table value", e.Message);
         }
+
+        [Fact]
+        public void ConcentricChartDrawsAMissingValueAsZero()
+        {
+            GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "Fruit", "Y2022", "Y2023" }, new object[] { "Apples", 30, 35 }, new object[] { "Pears", 20, 0 });
+        }
     }
 }

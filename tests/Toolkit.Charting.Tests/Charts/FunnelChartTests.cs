@@ -62,5 +62,11 @@ namespace Toolkit.Charting.Tests
             Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(RadarChartTests.WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
             Assert.Contains("requires a valid table value", error.Message);
         }
+
+        [Fact]
+        public void FunnelChartDrawsAMissingValueAsZero()
+        {
+            GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "Stage", "Count" }, new object[] { "Visitors", 1000 }, new object[] { "Leads", 0 });
+        }
     }
 }

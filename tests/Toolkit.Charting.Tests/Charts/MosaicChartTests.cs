@@ -69,5 +69,11 @@ namespace Toolkit.Charting.Tests
             Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(RadarChartTests.WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
             Assert.Contains("requires a valid table value", error.Message);
         }
+
+        [Fact]
+        public void MosaicChartDrawsAMissingValueAsZero()
+        {
+            GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "Channel", "Q1", "Q2" }, new object[] { "Retail", 40.0, 30.0 }, new object[] { "Online", 35.0, 0.0 });
+        }
     }
 }

@@ -72,5 +72,11 @@ namespace Toolkit.Charting.Tests
             Exception error = Assert.ThrowsAny<Exception>(() => Generator.Generate(WithValueTable(DEFINITION), new RenderOptions() { MimeType = "image/svg+xml" }, new Context()));
             Assert.Contains("requires a valid table value", error.Message);
         }
+
+        [Fact]
+        public void RadarChartDrawsAMissingValueAsZero()
+        {
+            GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "Skill", "Alice" }, new object[] { "Speed", 80 }, new object[] { "Power", 50 }, new object[] { "Stamina", 0 });
+        }
     }
 }

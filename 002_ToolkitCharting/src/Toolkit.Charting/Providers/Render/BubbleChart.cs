@@ -245,15 +245,15 @@ namespace Toolkit.Charting.Providers.Render
                         }
                         if (dc.ColumnName.Equals(AxisXColumnName))
                         {
-                            AXList.Add(Convert.ToDouble(dr[AxisXColumnName]));
+                            AXList.Add(dr.IsNull(AxisXColumnName) ? 0 : Convert.ToDouble(dr[AxisXColumnName]));
                         }
                         if (dc.ColumnName.Equals(AxisYColumnName))
                         {
-                            AYList.Add(Convert.ToDouble(dr[AxisYColumnName]));
+                            AYList.Add(dr.IsNull(AxisYColumnName) ? 0 : Convert.ToDouble(dr[AxisYColumnName]));
                         }
                         if (dc.ColumnName.Equals(ValueColumnName))
                         {
-                            VList.Add(Convert.ToDouble(dr[ValueColumnName]));
+                            VList.Add(dr.IsNull(ValueColumnName) ? 0 : Convert.ToDouble(dr[ValueColumnName]));
                         }
                     }
                 }

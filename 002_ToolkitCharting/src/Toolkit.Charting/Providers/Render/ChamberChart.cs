@@ -190,7 +190,7 @@ namespace Toolkit.Charting.Providers.Render
                         }
                         else if (column.ColumnName.Equals(NameDataColumn))
                         {
-                            int value = Convert.ToInt32(row[NameDataColumn].ToString());
+                            int value = row.IsNull(NameDataColumn) ? 0 : Convert.ToInt32(row[NameDataColumn].ToString());
                             ValueList.Add(value);
                         }
                     }

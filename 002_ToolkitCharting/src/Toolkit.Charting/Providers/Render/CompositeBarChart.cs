@@ -229,7 +229,7 @@ namespace Toolkit.Charting.Providers.Render
                         }
                         else
                         {
-                            cellText = item[column.ColumnName].ToString().Replace(@"""", "");
+                            cellText = item.IsNull(column) ? "0" : item[column.ColumnName].ToString().Replace(@"""", "");
                             TableRows[row].Add(double.Parse(cellText));
                             total += double.Parse(cellText);
                         }

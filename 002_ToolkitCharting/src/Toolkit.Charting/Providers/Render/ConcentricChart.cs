@@ -181,7 +181,7 @@ namespace Toolkit.Charting.Providers.Render {
                     labels_x_list.Add(labelx);
                     Info[k] = new List<double>();
                     for (int y = 1; y < dt.Columns.Count; y++) {
-                        double infoy = Double.Parse(r[dt.Columns[y].ColumnName].ToString());
+                        double infoy = r.IsNull(dt.Columns[y]) ? 0 : Double.Parse(r[dt.Columns[y].ColumnName].ToString());
                         Info[k].Add(infoy);
                     }
                     k++;

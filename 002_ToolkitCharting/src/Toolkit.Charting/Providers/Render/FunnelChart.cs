@@ -178,7 +178,7 @@ namespace Toolkit.Charting.Providers.Render
                 foreach (DataRow row in dtb.Rows)
                 {
                     string label = row[dtb.Columns[0].ColumnName].ToString().Replace("\"", "");
-                    double value = Double.Parse(row[dtb.Columns[1].ColumnName].ToString().Replace("\"", ""));
+                    double value = row.IsNull(dtb.Columns[1]) ? 0 : Double.Parse(row[dtb.Columns[1].ColumnName].ToString().Replace("\"", ""));
 
                     labels.Add(label);
                     values.Add(value);

@@ -226,7 +226,7 @@ namespace Toolkit.Charting.Providers.Render
                         }
                         else
                         {
-                            TableColumn[iColumn - 1].Add(double.Parse(dataTable.Rows[iRow].ItemArray[iColumn].ToString()));
+                            TableColumn[iColumn - 1].Add(dataTable.Rows[iRow].IsNull(iColumn) ? 0 : double.Parse(dataTable.Rows[iRow].ItemArray[iColumn].ToString()));
                         }                       
                     }
                 }

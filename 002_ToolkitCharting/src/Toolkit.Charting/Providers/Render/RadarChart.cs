@@ -240,7 +240,7 @@ namespace Toolkit.Charting.Providers.Render
                         }
                         else
                         {
-                            double value = Convert.ToDouble(dataTable.Rows[i][Columna.ColumnName]);
+                            double value = dataTable.Rows[i].IsNull(Columna) ? 0 : Convert.ToDouble(dataTable.Rows[i][Columna.ColumnName]);
                             ValuesList[j].Add(value);
                             j++;
                         }
