@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -37,6 +38,11 @@ namespace Toolkit.Charting.Tests
             Func<string[], string> end = p => p[Array.IndexOf(p, "A") + 6] + " " + p[Array.IndexOf(p, "A") + 7];
             Assert.Equal(rows.Select(i => start(d[(i + 1) % 5])), rows.Select(i => end(d[i])));
             Assert.Equal("1", d[0][Array.IndexOf(d[0], "A") + 4]);
+
+            // the full circle's top (centre y, moved by its group, less the radius) keeps below the 10% title, within the 70% box (48 to 384)
+            Func<string, double> num = s => double.Parse(s, CultureInfo.InvariantCulture);
+            double moved = num(byId("a.0.graph").Parent.Attribute("transform").Value.Split('(', ',', ')')[2]);
+            Assert.InRange(num(d[0][2]) + moved - (num(d[0][4]) - num(d[0][1])), 48, 384);
         }
 
         [Fact]

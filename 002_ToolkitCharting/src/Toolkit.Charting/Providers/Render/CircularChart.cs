@@ -243,8 +243,8 @@ namespace Toolkit.Charting.Providers.Render {
             float StartY = TotalAngle>180 ? holder.Height/2: holder.Height;//StartY is the proportional height of the chart
             //Calculate the radius of the chart
             float Radius = StartX<StartY?StartX*0.95f:StartY*0.95f;
-            //To calculate the actual centre and add the corresponding height to the angle is less than 180 degrees.
-            StartY += TotalAngle > 180 ? holder.Y / 2 : holder.Y;
+            //To calculate the actual centre add the height above the holder, whatever the angle.
+            StartY += holder.Y;
             Percentage InternalRadius = options.GetOptionalValue(OPTION_CHART_INTERNAL_RADIUS, DEFAULT_OPTION_CHART_INTERNAL_RADIUS).ParseRequiredValue_Percentage();
             int InRadius =  Convert.ToInt32(Radius * InternalRadius.Value);
             bool ArcCompatibility = options.GetOptionalValue(OPTION_ARC_COMPATIBILITY, DEFAULT_OPTION_ARC_COMPATIBILITY).ParseRequiredValue_Bool();
