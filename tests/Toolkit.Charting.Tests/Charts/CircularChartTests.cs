@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -43,6 +44,22 @@ namespace Toolkit.Charting.Tests
             Func<string, double> num = s => double.Parse(s, CultureInfo.InvariantCulture);
             double moved = num(byId("a.0.graph").Parent.Attribute("transform").Value.Split('(', ',', ')')[2]);
             Assert.InRange(num(d[0][2]) + moved - (num(d[0][4]) - num(d[0][1])), 48, 384);
+        }
+
+        [Fact]
+        public void DrawsATableWithoutRowsWithHorizontalLegends()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            XNamespace ns = definition.Name.Namespace;
+            definition.Element(ns + "options").Add(new XElement(ns + "option", new XAttribute("name", "label.position.display"), new XAttribute("value", "horizontal")));
+            Chart chart = Parsing.Parse(definition, new Context());
+            var table = new DataTable();
+            table.Columns.Add("Browser");
+            table.Columns.Add("Share", typeof(double));
+            chart.DataProvider = new InstanceValueProvider(table);
+
+            XElement svg = GeneratorTests.RenderSvg(chart);
+            Assert.Equal(new[] { "Browser share" }, svg.Descendants(GeneratorTests.SVG + "text").Select(t => t.Value));
         }
 
         [Fact]

@@ -373,7 +373,7 @@ namespace Toolkit.Charting.Providers.Render {
                     LabelsGroup.Transforms.Add(new SvgTranslate(holder.Width- MaxWidth - labelfontsize/2));
                 }
                 
-            }else if (((SvgVisualElement)LabelsGroup.Children.Last()).Bounds.Right > holder.Width){
+            }else if (LabelsGroup.HasChildren() && ((SvgVisualElement)LabelsGroup.Children.Last()).Bounds.Right > holder.Width){
                 //If for some reason the legend do not fit in the holder it is realigned and repositioned to fit
                 float currentwidth;
                 currentwidth =0;
