@@ -46,6 +46,19 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void ActivityChartDrawsAListInAnyOrderOrEmpty()
+        {
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            Func<int> drawn = () => GeneratorTests.RenderSvg(chart).Elements(SVG + "g").Single(g => (string)g.Attribute("id") == "viewport").Elements().Count();
+            VList list = (VList)((AValueProvider)chart.DataProvider).Value;
+            list.Value.Add(list.Value[0]);
+            list.Value.RemoveAt(0);
+            Assert.Equal(6, drawn());
+            ((AValueProvider)chart.DataProvider).Value = new VList();
+            Assert.Equal(0, drawn());
+        }
+
+        [Fact]
         public void ActivityChartNeedsAList()
         {
             var context = new Context();

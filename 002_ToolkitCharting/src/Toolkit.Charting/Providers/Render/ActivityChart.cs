@@ -180,8 +180,8 @@ namespace Toolkit.Charting.Providers.Render {
             var NoColor=AValue.String(options.GetOptionalValue(OPTION_DECISION_NO_COLOR,DEFAULT_OPTION_DECISION_NO_COLOR));
 
             // Size for start and finish nodes activities
-            int firstY=(dataList.Value[0] as VObject).Value["y"].Int();
-            int firstRadius=(dataList.Value[0] as VObject).Value["radius"].Int();
+            int firstY=(dataList.Value.FirstOrDefault() as VObject)?.Value.GetOptional("y",null)?.Int() ?? 0;
+            int firstRadius=(dataList.Value.FirstOrDefault() as VObject)?.Value.GetOptional("radius",null)?.Int() ?? 0;
 
             dataList.Value.ToList().ForEach((v) => {
                 int distAct=24;
