@@ -46,6 +46,13 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void ActivityChartDrawsTheSameChartAlikeEachTime()
+        {
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            Assert.Equal(GeneratorTests.RenderSvg(chart).ToString(), GeneratorTests.RenderSvg(chart).ToString());
+        }
+
+        [Fact]
         public void ActivityChartDrawsAListInAnyOrderOrEmpty()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

@@ -183,6 +183,11 @@ namespace Toolkit.Charting.Providers.Render {
             int firstY=(dataList.Value.FirstOrDefault() as VObject)?.Value.GetOptional("y",null)?.Int() ?? 0;
             int firstRadius=(dataList.Value.FirstOrDefault() as VObject)?.Value.GetOptional("radius",null)?.Int() ?? 0;
 
+            // Move copies of the activities, so that the given list keeps its places for the next drawing
+            VList copies=new VList();
+            dataList.Value.ToList().ForEach((v) => { VObject copy=new VObject(); (v as VObject).Value.ToList().ForEach((p) => copy.Value.Add(p)); copies.Value.Add(copy); });
+            dataList=copies;
+
             dataList.Value.ToList().ForEach((v) => {
                 int distAct=24;
                 int valAdd;
