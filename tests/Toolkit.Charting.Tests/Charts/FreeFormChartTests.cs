@@ -1,8 +1,11 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Toolkit.Charting.Engines;
+using Toolkit.Charting.Model;
+using Toolkit.Charting.Providers.Data;
 using Toolkit.Charting.Providers.Render;
 using Toolkit.Core.CodeGen;
 using Xunit;
@@ -71,6 +74,25 @@ namespace Toolkit.Charting.Tests
             XElement svg = Render("<slice cx='320' cy='240' radius='100' startangle='0' endangle='0' fill='Red'/><slice cx='320' cy='240' radius='100' startangle='0' endangle='360' fill='Blue'/>",
                 new double[] { 25, 75 });
             Assert.Equal(new[] { "25%", "75%" }, svg.Descendants(SVG + "path").Select(p => (string)p.Attribute("title")));
+        }
+
+        [Fact]
+        public void FreeFormChartNamesItsLegendsAfterTheTableOfEachDrawing()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants(FREEFORM + "polyline").Remove();
+            definition.Descendants(FREEFORM + "shapes").Single().Add(new XElement(FREEFORM + "rectangle", new XAttribute("x", 100), new XAttribute("y", 400), new XAttribute("width", 40), new XAttribute("height", 0)));
+            Chart chart = Parsing.Parse(definition, new Context());
+            Func<string, string> legend = column =>
+            {
+                var table = new DataTable();
+                table.Columns.Add(column, typeof(double));
+                table.Rows.Add(120.0);
+                chart.DataProvider = new InstanceValueProvider(table);
+                return GeneratorTests.RenderSvg(chart).Elements(SVG + "text").Single().Value;
+            };
+            Assert.Equal("Visitors", legend("Visitors"));
+            Assert.Equal("Sales", legend("Sales"));
         }
 
         [Fact]

@@ -113,6 +113,7 @@ namespace Toolkit.Charting.Providers.Render
 		public void BuildChart(DataTable data)
 		{
 			int index = 0;
+			Labels.Clear();
 			foreach (DataColumn col in data.Columns)
 			{
 				Labels.Add(col.ColumnName);
