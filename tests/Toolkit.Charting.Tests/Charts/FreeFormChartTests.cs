@@ -96,6 +96,18 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void FreeFormShapesKeepTheirColoursWhenWrittenAndReadAgain()
+        {
+            Line line = new Line(), lineAgain = new Line();
+            line.ParseFromXml(XElement.Parse("<line x1='0' y1='0' x2='10' y2='10' stroke='Red'/>"));
+            lineAgain.ParseFromXml(line.UnparseToXml());
+            Rectangle rect = new Rectangle(), rectAgain = new Rectangle();
+            rect.ParseFromXml(XElement.Parse("<rectangle x='0' y='0' width='10' height='10' stroke='Green' fill='Blue'/>"));
+            rectAgain.ParseFromXml(rect.UnparseToXml());
+            Assert.Equal(new[] { "Red", "Green", "Blue" }, new[] { lineAgain.GetStroke().Name, rectAgain.GetStroke().Name, rectAgain.GetFill().Name });
+        }
+
+        [Fact]
         public void FreeFormChartReadsOnlyItsShapes()
         {
             XElement definition = XElement.Load(DEFINITION);

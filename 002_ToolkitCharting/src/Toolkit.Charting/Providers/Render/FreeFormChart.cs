@@ -339,7 +339,7 @@ namespace Toolkit.Charting.Providers.Render
 				new XAttribute("y1", _Y1),
 				new XAttribute("x2", _X2),
 				new XAttribute("y2", _Y2),
-				new XAttribute("stroke",_Stroke),
+				new XAttribute("stroke",_Stroke.Name),
 				new XAttribute("stroke-opacity",_StrokeOpacity));
 		}
 	}
@@ -418,9 +418,9 @@ namespace Toolkit.Charting.Providers.Render
 				new XAttribute("height",_Height),
 				_CX>0?new XAttribute("cx",_CX):null,
 				_CY>0?new XAttribute("cy",_CY):null,
-				new XAttribute("stroke",_Stroke),
+				new XAttribute("stroke",_Stroke.Name),
 				new XAttribute("stroke-opacity",_StrokeOpacity),
-				new XAttribute("fill",_Fill),
+				new XAttribute("fill",_Fill.Name),
 				new XAttribute("fill-opacity",_FillOpacity));
 		}
 	}
@@ -471,9 +471,9 @@ namespace Toolkit.Charting.Providers.Render
 				new XAttribute("cx",_CX),
 				new XAttribute("cy",_CY),
 				new XAttribute("radius",_R),
-				new XAttribute("stroke",_Stroke),
+				new XAttribute("stroke",_Stroke.Name),
 				new XAttribute("stroke-opacity",_StrokeOpacity),
-				new XAttribute("fill",_Fill),
+				new XAttribute("fill",_Fill.Name),
 				new XAttribute("fill-opacity",_FillOpacity));
 		}
 	}
@@ -537,9 +537,9 @@ namespace Toolkit.Charting.Providers.Render
 
 			return new XElement("polygon",
 				new XAttribute("points", final),
-				new XAttribute("stroke", _Stroke),
+				new XAttribute("stroke", _Stroke.Name),
 				new XAttribute("stroke-opacity", _StrokeOpacity),
-				new XAttribute("fill", _Fill),
+				new XAttribute("fill", _Fill.Name),
 				new XAttribute("fill-opacity", _FillOpacity));
 		}
 	}
