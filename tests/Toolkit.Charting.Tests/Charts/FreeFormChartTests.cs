@@ -31,6 +31,10 @@ namespace Toolkit.Charting.Tests
             // A legend box in each polyline's stroke colour, named after the table's columns.
             Assert.Equal(new[] { "Q1", "Q2", "Q3", "Q4" }, svg.Elements(SVG + "text").Select(t => t.Value));
             Assert.Equal(new[] { "#ff0000", "#008000", "#0000ff", "#ffa500" }, svg.Elements(SVG + "rect").Select(r => (string)r.Attribute("fill")));
+
+            // the same chart drawn again is drawn alike
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            Assert.Equal(GeneratorTests.RenderSvg(chart).ToString(), GeneratorTests.RenderSvg(chart).ToString());
         }
 
         // The definition with other shapes, drawn from rows of numbers (columns A, B, …).

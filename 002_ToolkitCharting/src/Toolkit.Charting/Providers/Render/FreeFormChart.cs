@@ -27,6 +27,7 @@ namespace Toolkit.Charting.Providers.Render
 		
 		private IList<string> Labels;
 		private IList<AShape> Shapes ;
+		private XElement ShapesXml;
 		public FreeFormChart ()
 			: base ()
 		{
@@ -114,6 +115,9 @@ namespace Toolkit.Charting.Providers.Render
 		{
 			int index = 0;
 			Labels.Clear();
+			// Each drawing moves the shapes, so start again from the shapes as read
+			if (ShapesXml != null)
+				ParseFromXml(ShapesXml);
 			foreach (DataColumn col in data.Columns)
 			{
 				Labels.Add(col.ColumnName);
@@ -185,6 +189,7 @@ namespace Toolkit.Charting.Providers.Render
 		{
 			elm.VerifyName(FREEFORM_XML_NAMESPACE, "shapes");
 			
+			ShapesXml = elm;
 			Shapes.Clear();
 			AShape shape;
 			foreach (var e in elm.Elements())
