@@ -63,6 +63,14 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void DrawsATableOfOneRowAsAWholeCircle()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Browser", "Share" }, new object[] { "Chrome", 55.5 });
+            // the arc round from (479.6, 216) back to itself goes by the circle's far side at x = 320 - 159.6
+            Assert.Contains(" 160.4 216 ", (string)svg.Descendants().Single(e => (string)e.Attribute("id") == "a.0.graph").Attribute("d"));
+        }
+
+        [Fact]
         public void RejectsDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

@@ -436,9 +436,16 @@ namespace Toolkit.Charting.Providers.Render {
             Sector.PathData.Add(new SvgLineSegment(Sector.PathData.Last.End, new PointF(startX, startY)));
             if (IsArcCompatibility) {
                 SvgArcSize largearc = endAngle - startAngle > 180 ? SvgArcSize.Large : SvgArcSize.Small;
+                if (endAngle - startAngle >= 360) {
+                    //An arc that ends where it starts draws nothing, so a whole circle goes by the opposite point first
+                    Sector.PathData.Add(new SvgArcSegment(Sector.PathData.Last.End, r, r, 0, largearc, SvgArcSweep.Negative, new PointF(2 * cx - startX, 2 * cy - startY)));
+                }
                 Sector.PathData.Add(new SvgArcSegment (Sector.PathData.Last.End, r, r, 0, largearc,
                     SvgArcSweep.Negative, new PointF(endX, endY)));
                 Sector.PathData.Add(new SvgLineSegment( Sector.PathData.Last.End, new PointF(endXin, endYin)));
+                if (endAngle - startAngle >= 360) {
+                    Sector.PathData.Add(new SvgArcSegment(Sector.PathData.Last.End, rin, rin, 0, largearc, SvgArcSweep.Positive, new PointF(2 * cx - startXin, 2 * cy - startYin)));
+                }
                 Sector.PathData.Add(new SvgArcSegment(Sector.PathData.Last.End, rin, rin, 0, largearc,
                     SvgArcSweep.Positive, new PointF(startXin, startYin)));
             }else {
