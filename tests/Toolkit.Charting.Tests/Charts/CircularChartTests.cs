@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -37,6 +39,35 @@ namespace Toolkit.Charting.Tests
             Func<string[], string> end = p => p[Array.IndexOf(p, "A") + 6] + " " + p[Array.IndexOf(p, "A") + 7];
             Assert.Equal(rows.Select(i => start(d[(i + 1) % 5])), rows.Select(i => end(d[i])));
             Assert.Equal("1", d[0][Array.IndexOf(d[0], "A") + 4]);
+
+            // the full circle's top (centre y, moved by its group, less the radius) keeps below the 10% title, within the 70% box (48 to 384)
+            Func<string, double> num = s => double.Parse(s, CultureInfo.InvariantCulture);
+            double moved = num(byId("a.0.graph").Parent.Attribute("transform").Value.Split('(', ',', ')')[2]);
+            Assert.InRange(num(d[0][2]) + moved - (num(d[0][4]) - num(d[0][1])), 48, 384);
+        }
+
+        [Fact]
+        public void DrawsATableWithoutRowsWithHorizontalLegends()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            XNamespace ns = definition.Name.Namespace;
+            definition.Element(ns + "options").Add(new XElement(ns + "option", new XAttribute("name", "label.position.display"), new XAttribute("value", "horizontal")));
+            Chart chart = Parsing.Parse(definition, new Context());
+            var table = new DataTable();
+            table.Columns.Add("Browser");
+            table.Columns.Add("Share", typeof(double));
+            chart.DataProvider = new InstanceValueProvider(table);
+
+            XElement svg = GeneratorTests.RenderSvg(chart);
+            Assert.Equal(new[] { "Browser share" }, svg.Descendants(GeneratorTests.SVG + "text").Select(t => t.Value));
+        }
+
+        [Fact]
+        public void DrawsATableOfOneRowAsAWholeCircle()
+        {
+            XElement svg = GeneratorTests.RenderTable(DEFINITION, new object[] { "Browser", "Share" }, new object[] { "Chrome", 55.5 });
+            // the arc round from (479.6, 216) back to itself goes by the circle's far side at x = 320 - 159.6
+            Assert.Contains(" 160.4 216 ", (string)svg.Descendants().Single(e => (string)e.Attribute("id") == "a.0.graph").Attribute("d"));
         }
 
         [Fact]

@@ -1,8 +1,11 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Toolkit.Charting.Engines;
+using Toolkit.Charting.Model;
+using Toolkit.Charting.Providers.Data;
 using Toolkit.Charting.Providers.Render;
 using Toolkit.Core.CodeGen;
 using Xunit;
@@ -28,6 +31,10 @@ namespace Toolkit.Charting.Tests
             // A legend box in each polyline's stroke colour, named after the table's columns.
             Assert.Equal(new[] { "Q1", "Q2", "Q3", "Q4" }, svg.Elements(SVG + "text").Select(t => t.Value));
             Assert.Equal(new[] { "#ff0000", "#008000", "#0000ff", "#ffa500" }, svg.Elements(SVG + "rect").Select(r => (string)r.Attribute("fill")));
+
+            // the same chart drawn again is drawn alike
+            Chart chart = Parsing.Parse(DEFINITION, new Context());
+            Assert.Equal(GeneratorTests.RenderSvg(chart).ToString(), GeneratorTests.RenderSvg(chart).ToString());
         }
 
         // The definition with other shapes, drawn from rows of numbers (columns A, B, …).
@@ -71,6 +78,37 @@ namespace Toolkit.Charting.Tests
             XElement svg = Render("<slice cx='320' cy='240' radius='100' startangle='0' endangle='0' fill='Red'/><slice cx='320' cy='240' radius='100' startangle='0' endangle='360' fill='Blue'/>",
                 new double[] { 25, 75 });
             Assert.Equal(new[] { "25%", "75%" }, svg.Descendants(SVG + "path").Select(p => (string)p.Attribute("title")));
+        }
+
+        [Fact]
+        public void FreeFormChartNamesItsLegendsAfterTheTableOfEachDrawing()
+        {
+            XElement definition = XElement.Load(DEFINITION);
+            definition.Descendants(FREEFORM + "polyline").Remove();
+            definition.Descendants(FREEFORM + "shapes").Single().Add(new XElement(FREEFORM + "rectangle", new XAttribute("x", 100), new XAttribute("y", 400), new XAttribute("width", 40), new XAttribute("height", 0)));
+            Chart chart = Parsing.Parse(definition, new Context());
+            Func<string, string> legend = column =>
+            {
+                var table = new DataTable();
+                table.Columns.Add(column, typeof(double));
+                table.Rows.Add(120.0);
+                chart.DataProvider = new InstanceValueProvider(table);
+                return GeneratorTests.RenderSvg(chart).Elements(SVG + "text").Single().Value;
+            };
+            Assert.Equal("Visitors", legend("Visitors"));
+            Assert.Equal("Sales", legend("Sales"));
+        }
+
+        [Fact]
+        public void FreeFormShapesKeepTheirColoursWhenWrittenAndReadAgain()
+        {
+            Line line = new Line(), lineAgain = new Line();
+            line.ParseFromXml(XElement.Parse("<line x1='0' y1='0' x2='10' y2='10' stroke='Red'/>"));
+            lineAgain.ParseFromXml(line.UnparseToXml());
+            Rectangle rect = new Rectangle(), rectAgain = new Rectangle();
+            rect.ParseFromXml(XElement.Parse("<rectangle x='0' y='0' width='10' height='10' stroke='Green' fill='Blue'/>"));
+            rectAgain.ParseFromXml(rect.UnparseToXml());
+            Assert.Equal(new[] { "Red", "Green", "Blue" }, new[] { lineAgain.GetStroke().Name, rectAgain.GetStroke().Name, rectAgain.GetFill().Name });
         }
 
         [Fact]

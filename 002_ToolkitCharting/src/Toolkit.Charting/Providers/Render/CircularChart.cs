@@ -243,8 +243,8 @@ namespace Toolkit.Charting.Providers.Render {
             float StartY = TotalAngle>180 ? holder.Height/2: holder.Height;//StartY is the proportional height of the chart
             //Calculate the radius of the chart
             float Radius = StartX<StartY?StartX*0.95f:StartY*0.95f;
-            //To calculate the actual centre and add the corresponding height to the angle is less than 180 degrees.
-            StartY += TotalAngle > 180 ? holder.Y / 2 : holder.Y;
+            //To calculate the actual centre add the height above the holder, whatever the angle.
+            StartY += holder.Y;
             Percentage InternalRadius = options.GetOptionalValue(OPTION_CHART_INTERNAL_RADIUS, DEFAULT_OPTION_CHART_INTERNAL_RADIUS).ParseRequiredValue_Percentage();
             int InRadius =  Convert.ToInt32(Radius * InternalRadius.Value);
             bool ArcCompatibility = options.GetOptionalValue(OPTION_ARC_COMPATIBILITY, DEFAULT_OPTION_ARC_COMPATIBILITY).ParseRequiredValue_Bool();
@@ -373,7 +373,7 @@ namespace Toolkit.Charting.Providers.Render {
                     LabelsGroup.Transforms.Add(new SvgTranslate(holder.Width- MaxWidth - labelfontsize/2));
                 }
                 
-            }else if (((SvgVisualElement)LabelsGroup.Children.Last()).Bounds.Right > holder.Width){
+            }else if (LabelsGroup.HasChildren() && ((SvgVisualElement)LabelsGroup.Children.Last()).Bounds.Right > holder.Width){
                 //If for some reason the legend do not fit in the holder it is realigned and repositioned to fit
                 float currentwidth;
                 currentwidth =0;
@@ -436,9 +436,16 @@ namespace Toolkit.Charting.Providers.Render {
             Sector.PathData.Add(new SvgLineSegment(Sector.PathData.Last.End, new PointF(startX, startY)));
             if (IsArcCompatibility) {
                 SvgArcSize largearc = endAngle - startAngle > 180 ? SvgArcSize.Large : SvgArcSize.Small;
+                if (endAngle - startAngle >= 360) {
+                    //An arc that ends where it starts draws nothing, so a whole circle goes by the opposite point first
+                    Sector.PathData.Add(new SvgArcSegment(Sector.PathData.Last.End, r, r, 0, largearc, SvgArcSweep.Negative, new PointF(2 * cx - startX, 2 * cy - startY)));
+                }
                 Sector.PathData.Add(new SvgArcSegment (Sector.PathData.Last.End, r, r, 0, largearc,
                     SvgArcSweep.Negative, new PointF(endX, endY)));
                 Sector.PathData.Add(new SvgLineSegment( Sector.PathData.Last.End, new PointF(endXin, endYin)));
+                if (endAngle - startAngle >= 360) {
+                    Sector.PathData.Add(new SvgArcSegment(Sector.PathData.Last.End, rin, rin, 0, largearc, SvgArcSweep.Positive, new PointF(2 * cx - startXin, 2 * cy - startYin)));
+                }
                 Sector.PathData.Add(new SvgArcSegment(Sector.PathData.Last.End, rin, rin, 0, largearc,
                     SvgArcSweep.Positive, new PointF(startXin, startYin)));
             }else {

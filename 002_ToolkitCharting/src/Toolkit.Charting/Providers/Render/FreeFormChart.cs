@@ -27,6 +27,7 @@ namespace Toolkit.Charting.Providers.Render
 		
 		private IList<string> Labels;
 		private IList<AShape> Shapes ;
+		private XElement ShapesXml;
 		public FreeFormChart ()
 			: base ()
 		{
@@ -113,6 +114,10 @@ namespace Toolkit.Charting.Providers.Render
 		public void BuildChart(DataTable data)
 		{
 			int index = 0;
+			Labels.Clear();
+			// Each drawing moves the shapes, so start again from the shapes as read
+			if (ShapesXml != null)
+				ParseFromXml(ShapesXml);
 			foreach (DataColumn col in data.Columns)
 			{
 				Labels.Add(col.ColumnName);
@@ -184,6 +189,7 @@ namespace Toolkit.Charting.Providers.Render
 		{
 			elm.VerifyName(FREEFORM_XML_NAMESPACE, "shapes");
 			
+			ShapesXml = elm;
 			Shapes.Clear();
 			AShape shape;
 			foreach (var e in elm.Elements())
@@ -338,7 +344,7 @@ namespace Toolkit.Charting.Providers.Render
 				new XAttribute("y1", _Y1),
 				new XAttribute("x2", _X2),
 				new XAttribute("y2", _Y2),
-				new XAttribute("stroke",_Stroke),
+				new XAttribute("stroke",_Stroke.Name),
 				new XAttribute("stroke-opacity",_StrokeOpacity));
 		}
 	}
@@ -417,9 +423,9 @@ namespace Toolkit.Charting.Providers.Render
 				new XAttribute("height",_Height),
 				_CX>0?new XAttribute("cx",_CX):null,
 				_CY>0?new XAttribute("cy",_CY):null,
-				new XAttribute("stroke",_Stroke),
+				new XAttribute("stroke",_Stroke.Name),
 				new XAttribute("stroke-opacity",_StrokeOpacity),
-				new XAttribute("fill",_Fill),
+				new XAttribute("fill",_Fill.Name),
 				new XAttribute("fill-opacity",_FillOpacity));
 		}
 	}
@@ -470,9 +476,9 @@ namespace Toolkit.Charting.Providers.Render
 				new XAttribute("cx",_CX),
 				new XAttribute("cy",_CY),
 				new XAttribute("radius",_R),
-				new XAttribute("stroke",_Stroke),
+				new XAttribute("stroke",_Stroke.Name),
 				new XAttribute("stroke-opacity",_StrokeOpacity),
-				new XAttribute("fill",_Fill),
+				new XAttribute("fill",_Fill.Name),
 				new XAttribute("fill-opacity",_FillOpacity));
 		}
 	}
@@ -536,9 +542,9 @@ namespace Toolkit.Charting.Providers.Render
 
 			return new XElement("polygon",
 				new XAttribute("points", final),
-				new XAttribute("stroke", _Stroke),
+				new XAttribute("stroke", _Stroke.Name),
 				new XAttribute("stroke-opacity", _StrokeOpacity),
-				new XAttribute("fill", _Fill),
+				new XAttribute("fill", _Fill.Name),
 				new XAttribute("fill-opacity", _FillOpacity));
 		}
 	}
