@@ -71,6 +71,13 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
+        public void DrawsAMissingValueAsZeroAndAllZerosWithoutNaN()
+        {
+            GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "Browser", "Share" }, new object[] { "Chrome", 0.0 }, new object[] { "Safari", 0.0 });
+            Assert.DoesNotContain("NaN", GeneratorTests.RenderTable(DEFINITION, new object[] { "Browser", "Share" }, new object[] { "Chrome", 0.0 }).ToString());
+        }
+
+        [Fact]
         public void RejectsDataOtherThanATable()
         {
             Chart chart = Parsing.Parse(DEFINITION, new Context());

@@ -175,7 +175,7 @@ namespace Toolkit.Charting.Providers.Render {
                 foreach (DataRow row in table.Rows){
                     if (!string.IsNullOrEmpty(ValueColumn)){
                         valor = row[ValueColumn].ToString().Replace("\"", "");
-                        ValueList.Add(double.Parse(valor));
+                        ValueList.Add(row.IsNull(ValueColumn) ? 0 : double.Parse(valor));
                     }
                     if (!string.IsNullOrEmpty(LabelColumn)){
                         valor = row[LabelColumn].ToString().Replace("\"", "");
@@ -266,7 +266,7 @@ namespace Toolkit.Charting.Providers.Render {
             double SumValue = ValueList.Sum();
             for (int i=0;i<ValueList.Count;i++){
                 //Computing the angles of every sector
-                EndAngle +=  (float)(TotalAngle * ValueList[i] / SumValue);
+                EndAngle +=  SumValue == 0 ? 0 : (float)(TotalAngle * ValueList[i] / SumValue);
                 //generate the SvgPath for each sector
                 SvgPath PathChart = new SvgPath();
                 PathChart.Stroke = SectorColorBorder;
