@@ -40,7 +40,7 @@ namespace Toolkit.Charting.Providers.Render
                new XAttribute("y1", _Y1),
                new XAttribute("x2", _X2),
                new XAttribute("y2", _Y2),
-               new XAttribute("stroke", _Stroke),
+               new XAttribute("stroke", _Stroke.Name),
                new XAttribute("stroke-opacity", _StrokeOpacity));
         }
 

@@ -45,9 +45,9 @@ namespace Toolkit.Charting.Providers.Render
                 new XAttribute("cy", _CY),
                 new XAttribute("rx", _RX),
                 new XAttribute("ry", _RY),
-                new XAttribute("stroke", _Stroke),
+                new XAttribute("stroke", _Stroke.Name),
                 new XAttribute("stroke-opacity", _StrokeOpacity),
-                new XAttribute("fill", _Fill),
+                new XAttribute("fill", _Fill.Name),
                 new XAttribute("fill-opacity", _FillOpacity));
         }
 

@@ -92,9 +92,9 @@ namespace Toolkit.Charting.Providers.Render
 
             return new XElement("polyline",
                 new XAttribute("points", points),
-                new XAttribute("stroke", _Stroke),
+                new XAttribute("stroke", _Stroke.Name),
                 new XAttribute("stroke-opacity", _StrokeOpacity),
-                new XAttribute("fill", _Fill),
+                new XAttribute("fill", _Fill.Name),
                 new XAttribute("fill-opacity", _FillOpacity));
         }
 

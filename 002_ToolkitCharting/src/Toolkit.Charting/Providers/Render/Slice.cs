@@ -70,9 +70,9 @@ namespace Toolkit.Charting.Providers.Render
                 new XAttribute("radius", _R),
                 new XAttribute("startangle", _StartAngle),
                 new XAttribute("endangle", _EndAngle),
-                new XAttribute("stroke", _Stroke),
+                new XAttribute("stroke", _Stroke.Name),
                 new XAttribute("stroke-opacity", _StrokeOpacity),
-                new XAttribute("fill", _Fill),
+                new XAttribute("fill", _Fill.Name),
                 new XAttribute("fill-opacity", _FillOpacity));
         }
     }
