@@ -64,9 +64,10 @@ namespace Toolkit.Charting.Tests
         }
 
         [Fact]
-        public void FunnelChartDrawsAMissingValueAsZero()
+        public void FunnelChartDrawsAMissingValueAsZeroAndAllZerosWithoutNaN()
         {
             GeneratorTests.DrawsAMissingValueAsZero(DEFINITION, new object[] { "Stage", "Count" }, new object[] { "Visitors", 1000 }, new object[] { "Leads", 0 });
+            Assert.DoesNotContain("NaN", GeneratorTests.RenderTable(DEFINITION, new object[] { "Stage", "Count" }, new object[] { "Visitors", 0 }).ToString());
         }
     }
 }

@@ -290,7 +290,7 @@ namespace Toolkit.Charting.Providers.Render
             float yPoint = y0 - lSize;
             for (int i = 0; i < ValueList.Count; ++i)
             {
-                g.Children.Add(Draw_Funnel(g.HasChildren() ? 2 * ((g.Children.Last() as SvgPath).PathData[2].End.X) : chartWidthB, g.HasChildren() ? (g.Children.Last() as SvgPath).PathData[2].End.Y : y0, (float)(chartHeight * ValueList[i] / sum), ValueList[i]));
+                g.Children.Add(Draw_Funnel(g.HasChildren() ? 2 * ((g.Children.Last() as SvgPath).PathData[2].End.X) : chartWidthB, g.HasChildren() ? (g.Children.Last() as SvgPath).PathData[2].End.Y : y0, sum == 0 ? 0 : (float)(chartHeight * ValueList[i] / sum), ValueList[i]));
                 (g.Children.Last() as SvgPath).Fill = funColor[i];
                 (g.Children.Last() as SvgPath).FillOpacity = funFillOpacity;
                 (g.Children.Last() as SvgPath).Stroke = fStroke;
